@@ -8,7 +8,8 @@ public abstract class CM_GUIComponent
         STATE_NONE = -1,
         STATE_ON,
         STATE_DISABLED,
-        STATE_OFF
+        STATE_OFF,
+        STATE_VISIBLE = STATE_NONE	// the tutorials' name for "no override"
     };
 
     public enum Values

@@ -260,7 +260,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 	
 	private void UpdateIntroState()
 	{
-		CM_MessageStruct rMessageStruct = null;
+		CM_BaseMessage rMessageStruct = null;
 		
 		rMessageStruct = m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_EDIT_PHASE);
 		if (rMessageStruct != null)
@@ -305,7 +305,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 		float fTotal = m_rGameLevel.PathManager.TotalSmellAmount;
 		
 		// Below the undo ratio and no mouse drawing
-		if ((fActual < fTotal * m_fUndoRatio) && m_rGameLevel.PathManager.TouchState == CM_PathManager.TouchStates.TOUCH_STATE_IDLE)
+		if ((fActual < fTotal * m_fUndoRatio) && m_rGameLevel.PathManager.TouchState == CM_PathManager.TouchMode.MODE_NOTOUCH)
 		{
 			NextState = (int)States.STATE_UNDO_LINE_IMAGE;
 			
@@ -461,7 +461,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 				if (!m_bShowWrongTexture)
 				{
 					if (m_rGameLevel.PathManager.SelectedSmellAmount < fRequired ||
-					    m_rSamplePath.IsPathValid() == CM_SamplePathTutorial.CheckPath.PATH_INVALID)
+					    m_rSamplePath.IsPathValid() == CM_SamplePathTutorial.CheckPath.PATH_NOT_VALID)
 					{
 						m_bShowRightTexture = false;
 						m_bShowWrongTexture = true;
@@ -478,7 +478,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 			}
 		}
 		
-		CM_MessageStruct rMessageStruct = null;
+		CM_BaseMessage rMessageStruct = null;
 		rMessageStruct = m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_EDIT_PHASE);
 		if (rMessageStruct != null)
 		{
@@ -496,7 +496,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 	
 	private void UpdatePressPlayState()
 	{
-		CM_MessageStruct rMessageStruct = null;
+		CM_BaseMessage rMessageStruct = null;
 		
 		rMessageStruct = m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_RUN_PHASE);
 		if (rMessageStruct != null)

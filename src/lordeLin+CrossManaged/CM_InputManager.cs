@@ -107,16 +107,19 @@ public class CM_InputManager
 			vPointers = new CM_PointerInfo[TouchesCount];
 			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_ANDROID)
 			{
-				vPointers[0].m_iFingerIndex = CM_AndroidJNIBridge.Instance.getPointerId(0);                           
-				vPointers[0].m_vPosition = new Vector2(CM_AndroidJNIBridge.Instance.getX(0), CM_AndroidJNIBridge.Instance.getY(0));
-				vPointers[0].m_eSource = CM_AndroidJNIBridge.Instance.isStylusTouch ? CM_PointerInfo.PointerSource.SOURCE_STYLUS : CM_PointerInfo.PointerSource.SOURCE_FINGER;
+				for (int i = 0; i < TouchesCount; i++)
+				{
+				vPointers[i].m_iFingerIndex = CM_AndroidJNIBridge.Instance.getPointerId(i);                           
+				vPointers[i].m_vPosition = new Vector2(CM_AndroidJNIBridge.Instance.getX(i), CM_AndroidJNIBridge.Instance.getY(i));
+				vPointers[i].m_eSource = CM_AndroidJNIBridge.Instance.isStylusTouch ? CM_PointerInfo.PointerSource.SOURCE_STYLUS : CM_PointerInfo.PointerSource.SOURCE_FINGER;
+				}
 			}
 			else if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_TOUCH)
 			{
 				for (int i = 0; i < TouchesCount; i++)                                                                         
 				{
 					Touch touch = Input.GetTouch(i);
-					vPointers[i].m_eSource = CM_PointerInfo.PointerSource.SOURCE_STYLUS;                                                            //eSource
+					vPointers[i].m_eSource = CM_PointerInfo.PointerSource.SOURCE_FINGER;                                                            //eSource
 					vPointers[i].m_iFingerIndex = touch.fingerId;                                                                           //iIndex
 					vPointers[i].m_vPosition = touch.position;                                                                              //vPosition
 				}
@@ -161,7 +164,7 @@ public class CM_InputManager
 					Touch touch = Input.GetTouch(i);                                                                                    	//cattura il relativo toch
 					if (touch.fingerId == iPointerIndex)                                                                                    	//testa se la tua finger abbia id uguale a quello cercato
 					{
-						vPointer.m_eSource = CM_PointerInfo.PointerSource.SOURCE_STYLUS;                                                        //inizializzato sorgente
+						vPointer.m_eSource = CM_PointerInfo.PointerSource.SOURCE_FINGER;                                                        //inizializzato sorgente
 						vPointer.m_iFingerIndex = touch.fingerId;                                                                               //inizializzato identificatorePuntatore
 						vPointer.m_vPosition = touch.position ;                                                                                 	//inizializzato posizione
 						break;

@@ -148,15 +148,15 @@ public class CM_Button : CM_LevelObject
 		switch ( eChannel )
 		{
 		case Channel.CHANNEL_RED:
-			eOut = bDrawMode ? MessageID.MSGID_BUTTON_ONDRAW_CHANNEL_1 : MessageID.MSGID_BUTTON_ON_CHANNEL_1;
+			eOut = bDrawMode ? MessageID.MSGID_DRAW_CHANNEL_RED : MessageID.MSGID_CHANNEL_RED;
 			break;
 			
 		case Channel.CHANNEL_BLUE:
-			eOut = bDrawMode ? MessageID.MSGID_BUTTON_ONDRAW_CHANNEL_2 : MessageID.MSGID_BUTTON_ON_CHANNEL_2;
+			eOut = bDrawMode ? MessageID.MSGID_DRAW_CHANNEL_BLUE : MessageID.MSGID_CHANNEL_BLUE;
 			break;
 
 		case Channel.CHANNEL_GREEN:
-			eOut = bDrawMode ? MessageID.MSGID_BUTTON_ONDRAW_CHANNEL_3 : MessageID.MSGID_BUTTON_ON_CHANNEL_3;
+			eOut = bDrawMode ? MessageID.MSGID_DRAW_CHANNEL_GREEN : MessageID.MSGID_CHANNEL_GREEN;
 			break;
 		default:
 			break;

@@ -17,6 +17,13 @@ public class CM_Level : CM_LevelObject
         STATE_COUNT
     };
 
+    // the HUD's names for States: its "play" state is the edit phase, where the Play button shows
+    public enum LevelState
+    {
+        LEVEL_STATE_INVALID = States.STATE_NONE, LEVEL_STATE_PLAY = States.STATE_IDLE, LEVEL_STATE_IDLE = States.STATE_PLAY,
+        LEVEL_STATE_RESOLVE = States.STATE_WAITTIMELAPSE, LEVEL_STATE_TRANSITIONEND = States.STATE_ENDLEVELCUT
+    };
+
     public enum EndType
     {
         END_NONE = -1,
@@ -666,7 +673,7 @@ public class CM_Level : CM_LevelObject
         {
         	rBaseTutorial = new CM_BaseLevelTutorial(this);
         }
-        else if (CM_SceneData.m_WorldsData[iCurrentWorld][iCurrentLevel].m_eTutorialName == TutorialName.TUTORIAL_FIRST_LEVEL)
+        else if (CM_SceneData.m_WorldsData[iCurrentWorld][iCurrentLevel].m_eTutorialName == TutorialName.TUTORIAL_DRAW)
         {
             rBaseTutorial = new CM_LevelTutorial_W1L1(this);
         }

@@ -76,6 +76,15 @@ public class CM_PathPainter : CM_LevelObject {
 
 		// inizializza l'interpolatore floating
 		m_FloatingScaleInterpolator = new CM_DoubleSinInterpolator();
+	}
+	
+	// [inherit from CM_LevelObject]
+	override public void Start() {
+		base.Start();
+
+		// Si adatta al gridSize corrente
+		m_fTimeBetweenParticles *= m_rGameLevel.WorldDescriptor.GetCurrentGridSizeRatio();
+		m_fMaxShiftScale *= m_rGameLevel.WorldDescriptor.GetCurrentGridSizeRatio();
 		m_FloatingScaleInterpolator.SetInterpolationValues(m_fMaxShiftScale, 
 		                                                   m_fAmplitudeScaleA,
 		                                                   m_fAmplitudeScaleB,
@@ -86,15 +95,6 @@ public class CM_PathPainter : CM_LevelObject {
 		                                                   m_fPhaseSpeedScaleA,
 		                                                   m_fPhaseSpeedScaleB,
 		                                                   false);
-	}
-	
-	// [inherit from CM_LevelObject]
-	override public void Start() {
-		base.Start();
-
-		// Si adatta al gridSize corrente
-		m_fTimeBetweenParticles *= m_rGameLevel.WorldDescriptor.GetCurrentGridSizeRatio();
-		m_fMaxShiftScale *= m_rGameLevel.WorldDescriptor.GetCurrentGridSizeRatio();
 
 		m_fLastParticleTimestamp = float.MinValue;
 

@@ -81,9 +81,9 @@ public class CM_PauseMenu : MonoBehaviour
 		
 		m_fullscreenRect = new Rect(CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_SCREENCENTER).x, CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_SCREENCENTER).y, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight);
 		
-		m_vPauseComponents.Add(new CM_GUIButton((int)NameComponents.NAME_RESUME, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_HUD_INGAMEMENU, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_HUD_PAUSE, CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_INGAMEMENU, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_RESUME));
+		m_vPauseComponents.Add(new CM_GUIButton((int)NameComponents.NAME_RESUME, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_PAUSE_RESUME, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_HUD_PAUSE, CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_INGAMEMENU, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_RESUME));
 		m_vPauseComponents.Add(new CM_GUICurrentLevelLabel((int)NameComponents.NAME_CURRENTLEVELLABEL));
-		m_vPauseComponents.Add(new CM_GUIButton((int)NameComponents.NAME_MAINMENU, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_PAUSE_MAINMENU, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_PAUSE_BUTTON_MAINMENU, CM_GUILayouts.GUITriggerNames.TRIGGER_PAUSE_MAINMENU, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_MAINMENU));
+		m_vPauseComponents.Add(new CM_GUIButton((int)NameComponents.NAME_MAINMENU, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_SCENE_BACK, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_PAUSE_BUTTON_MAINMENU, CM_GUILayouts.GUITriggerNames.TRIGGER_PAUSE_MAINMENU, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_MAINMENU));
 		m_vPauseComponents.Add(new CM_GUIButton((int)NameComponents.NAME_ENABLEAUDIO, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_MAINMENU_AUDIO, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_PAUSE_BUTTON_AUDIO, CM_GUILayouts.GUITriggerNames.TRIGGER_MAINMENU_AUDIO, CM_Utils.TextureId.TEXTUREID_MAIN_ENABLEAUDIO));
 		m_vPauseComponents.Add(new CM_GUIButton((int)NameComponents.NAME_DISABLEAUDIO, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_MAINMENU_AUDIO, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_PAUSE_BUTTON_AUDIO, CM_GUILayouts.GUITriggerNames.TRIGGER_MAINMENU_AUDIO, CM_Utils.TextureId.TEXTUREID_MAIN_DISABLEAUDIO));
 		m_vPauseComponents.Add(new CM_GUIButton((int)NameComponents.NAME_HELP, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_PAUSE_HELP, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_PAUSE_BUTTON_HELP, CM_GUILayouts.GUITriggerNames.TRIGGER_PAUSE_HELP, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_HELP));
@@ -258,7 +258,7 @@ public class CM_PauseMenu : MonoBehaviour
 					enabled = false;
 					break;
 					
-				case	MessageID.MSGID_PAUSE_MAINMENU:
+				case	MessageID.MSGID_SCENE_BACK:
 					if (sceneManagerObject != null)
 					{
 						messageHandler = sceneManagerObject.GetComponent<CM_SceneManager>().MessageHandler;
@@ -271,7 +271,7 @@ public class CM_PauseMenu : MonoBehaviour
 					m_bShowHelp = true;
 					break;
 					
-				case	MessageID.MSGID_HUD_INGAMEMENU:
+				case	MessageID.MSGID_PAUSE_RESUME:
 					enabled = false;
 					break;
 				}

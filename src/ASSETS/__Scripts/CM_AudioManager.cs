@@ -193,7 +193,7 @@ public class CM_AudioManager
 		AudioEnabled = audioStatus;
 		
 		//caricamento clips unity in base ai nomi di file
-		for (CM_Utils.SFXId eId = CM_Utils.SFXId.SFX_LEVEL_BEGIN; eId < CM_Utils.SFXId.SFX_COUNT; ++eId)
+		for (CM_Utils.SFXId eId = CM_Utils.SFXId.SFX_LEVEL_BEGIN; eId < CM_Utils.SFXId.SOUNDID_COUNT; ++eId)
 		{
 			string clipFilename = CM_Utils.m_sdictSoundNames[eId];
 			
@@ -244,12 +244,12 @@ public class CM_AudioManager
 	
 	public void PlaySoundAtPoint(CM_Utils.SFXId eSFXId, Vector3 vPosition)
 	{
-		PlaySoundAtPoint(eSFXId, vPosition, 1.0f * m_fSoundFxVolume);
+		PlaySoundAtPoint(eSFXId, vPosition, 1.0f);
 	}
 	
 	public void PlaySoundAtPointFromRandomGroup(AudioGroups eAudioGroup, Vector3 vPosition)
 	{
 		//prendi un elemento a caso del gruppo e fallo suonare
-		Instance.PlaySoundAtPoint(m_dictRandomAudioGroups[eAudioGroup][UnityEngine.Random.Range(0, m_dictRandomAudioGroups[eAudioGroup].Length)], vPosition, 1.0f * m_fSoundFxVolume);
+		Instance.PlaySoundAtPoint(m_dictRandomAudioGroups[eAudioGroup][UnityEngine.Random.Range(0, m_dictRandomAudioGroups[eAudioGroup].Length)], vPosition, 1.0f);
 	}
 }

@@ -366,6 +366,18 @@ public partial class CM_CameraManager : CM_LevelObject
 		return CalcAABBTargetCenter(ref arrTagets, out arrMin, out arrMax);
 	}
 	
+	private Vector3 CalcAABBTargetCenter(ref ArrayList arrTagets, out Vector3 arrMin, out Vector3 arrMax)
+	{
+		arrMin = arrMax = Vector3.zero;
+		ArrayList vPositions = new ArrayList();
+		foreach(CM_WeightedTarget element in arrTagets)
+			vPositions.Add(element.Position);
+		
+		if (vPositions.Count > 0)
+			CM_Utils.ComputeAABB(ref vPositions, ref arrMin, ref arrMax);
+		return 0.5f * (arrMin + arrMax);
+	}
+	
 	/// <summary>
 	/// Calculate the point over wich the camera has to stick on.
 	/// </summary>

@@ -65,6 +65,7 @@ public class CM_SceneManager : MonoBehaviour {
     new KeyValueDestination(MessageID.MSGID_SCENE_BACK,               CM_SceneManager.Scenes.SCENE_LEVEL,           CM_SceneManager.Scenes.SCENE_MAINMENU),
     new KeyValueDestination(MessageID.MSGID_SCENE_NEXTLEVEL,          CM_SceneManager.Scenes.SCENE_LEVEL,           CM_SceneManager.Scenes.SCENE_LEVEL),
     new KeyValueDestination(MessageID.MSGID_SCENE_REPEATLEVEL,        CM_SceneManager.Scenes.SCENE_LEVEL,           CM_SceneManager.Scenes.SCENE_LEVEL),
+    new KeyValueDestination(MessageID.MSGID_PAUSE_SKIPLEVEL,          CM_SceneManager.Scenes.SCENE_LEVEL,           CM_SceneManager.Scenes.SCENE_LEVEL),
     new KeyValueDestination(MessageID.MSGID_SCENE_BACK,               CM_SceneManager.Scenes.SCENE_LEVEL,           CM_SceneManager.Scenes.SCENE_MAINMENU),
 
     new KeyValueDestination(MessageID.MSGID_SCENE_COMPLETE,           CM_SceneManager.Scenes.SCENE_SPLASHSCREEN,    CM_SceneManager.Scenes.SCENE_INTRO),

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using PlatformFamily = CM_Utils.PlatformFamily;
 
 public class CM_LevelHUD : MonoBehaviour 
 {
@@ -116,7 +117,7 @@ public class CM_LevelHUD : MonoBehaviour
 		
 		m_pauseButton		= new CM_GUIButton(	(int)NameComponents.NAME_INGAMEMENU,	// Enum
 												CM_GUIButton.Type.TYPE_ONRELEASE,		// Button type
-												(int)MessageID.MSG_HUD_INGAMEMENU,		// Message ID
+												(int)MessageID.MSGID_HUD_INGAMEMENU,		// Message ID
 												CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,		// SFX ID
 												CM_GUILayouts.GUIComponentNames.NAME_HUD_PAUSE,
 												CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_INGAMEMENU,
@@ -125,7 +126,7 @@ public class CM_LevelHUD : MonoBehaviour
 		if (CM_Utils.m_ePlatformFamily == PlatformFamily.PLATFORM_FAMILY_IPHONE) {
 			m_snapshotButton = new CM_GUIButton(	(int)NameComponents.NAME_SNAPSHOT,	// Enum
 													CM_GUIButton.Type.TYPE_ONRELEASE,	// Button type
-													(int)MessageID.MSG_HUD_SNAPSHOT,	// Message ID
+													(int)MessageID.MSGID_HUD_SNAPSHOT,	// Message ID
 													CM_Utils.SFXId.SFX_HUD_SCREENSHOT,		// SFX ID
 													CM_GUILayouts.GUIComponentNames.NAME_HUD_SNAPSHOT,
 													CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_INGAMEMENU,
@@ -150,7 +151,7 @@ public class CM_LevelHUD : MonoBehaviour
 		// Create Play Button => From bottom
 		m_vHUDComponents.Add(new CM_GUIButton(	(int) NameComponents.NAME_PLAY,				// Enum
 												CM_GUIButton.Type.TYPE_ONRELEASE,			// Button type
-												(int) MessageID.MSG_HUD_PLAY,				// Message ID 
+												(int) MessageID.MSGID_HUD_PLAY,				// Message ID 
 											  	CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,
 												CM_GUILayouts.GUIComponentNames.NAME_HUD_PLAY,
 												CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_PLAY,
@@ -174,7 +175,7 @@ public class CM_LevelHUD : MonoBehaviour
 		// Create Stop Button => From bottom
 		m_vHUDComponents.Add(new CM_GUIButton(	(int) NameComponents.NAME_STOP,
                                           		CM_GUIButton.Type.TYPE_ONRELEASE,
-												(int) MessageID.MSG_HUD_STOP,
+												(int) MessageID.MSGID_HUD_STOP,
 												CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,
 												CM_GUILayouts.GUIComponentNames.NAME_HUD_STOP,
 												CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_STOP,
@@ -188,19 +189,19 @@ public class CM_LevelHUD : MonoBehaviour
 		// Camera rotate
 		m_vHUDComponents.Add(new CM_GUIButton(	(int) NameComponents.NAME_CAMERA,
                                           		CM_GUIButton.Type.TYPE_ONRELEASE,
-                                             	(int) MessageID.MSG_HUD_CAMERA,
+                                             	(int) MessageID.MSGID_HUD_CAMERA,
 												CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,
 												CM_GUILayouts.GUIComponentNames.NAME_HUD_CAMERA,
 												CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_CAMERA,
 												CM_Utils.TextureId.TEXTUREID_HUD_CAMERA));
 		
 		m_vHUDComponents.Add(new CM_GUIButton( (int) NameComponents.NAME_FASTFORWARD, CM_GUIButton.Type.TYPE_ONPRESSANDHOLD,
-											 (int)MessageID.MSG_HUD_FASTFORWARD, CM_Utils.SFXId.SFX_NONE, CM_GUILayouts.GUIComponentNames.NAME_HUD_FASTFORWARD,
+											 (int)MessageID.MSGID_HUD_FASTFORWARD, CM_Utils.SFXId.SFX_NONE, CM_GUILayouts.GUIComponentNames.NAME_HUD_FASTFORWARD,
 											 CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_FASTFORWARD, CM_Utils.TextureId.TEXTUREID_HUD_FASTFORWARD));
 		
 		if (CM_Utils.m_ePlatformFamily != PlatformFamily.PLATFORM_FAMILY_IPHONE) {
 			m_vHUDComponents.Add(new CM_GUISmellShift((int)NameComponents.NAME_SMELLSHIFT,
-			                                          (int)MessageID.MSG_HUD_SMELLSHIFT,
+			                                          (int)MessageID.MSGID_HUD_SMELLSHIFT,
 			                                          CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,
 			                                          m_rGameLevel.PathManager));
 		}
@@ -292,7 +293,7 @@ public class CM_LevelHUD : MonoBehaviour
 					m_bSmellShiftPressed = (_rComponent.CurrentValue == CM_GUIComponent.Values.VALUE_ACTIVE);
 				}
 				
-				if (!m_rGameLevel.Pause && _rComponent.CurrentValue == CM_GUIComponent.Values.VALUE_ACTIVE && _rComponent.MessageId != (int)MessageID.MSG_INVALID) 
+				if (!m_rGameLevel.Pause && _rComponent.CurrentValue == CM_GUIComponent.Values.VALUE_ACTIVE && _rComponent.MessageId != (int)MessageID.MSGID_NONE) 
 				{
 					m_rMessageHandler.SendMessage(m_rGameLevel.MessageHandler, new CM_BaseMessage( (MessageID) _rComponent.MessageId, m_rMessageHandler));
 

@@ -6,6 +6,8 @@ using UnityEngine;
 
 public class CM_Utils
 {
+	public const int NONE = -1;
+
 	public enum AspectRatioSize
 	{
 		SIZE_SMALL = 0,
@@ -137,7 +139,12 @@ public class CM_Utils
 		FAMILY_NONE = -1,
 		FAMILY_SPEN = 0,
 		FAMILY_TOUCH,
-		FAMILY_MOUSE_KEYBOARD
+		FAMILY_MOUSE_KEYBOARD,
+		// other files' names: the S-Pen Android build (pen pointer, snapshot to S-Canvas, no smell-shift button)
+		FAMILY_ANDROID = FAMILY_SPEN, PLATFORM_STD = FAMILY_SPEN, PLATFORMFAMILY_ANDROID = FAMILY_SPEN, PF_ANDROID = FAMILY_SPEN,
+		PF_IPHONE = FAMILY_SPEN, PLATFORM_FAMILY_IPHONE = FAMILY_SPEN,
+		PF_IOS = FAMILY_TOUCH,	// the wider finger slop on the smell bar
+		FAMILY_PC = FAMILY_MOUSE_KEYBOARD, FAMILY_DESKTOP = FAMILY_MOUSE_KEYBOARD, CLICK = FAMILY_MOUSE_KEYBOARD
 	};
 	
 	public enum PlatformSpecific
@@ -1473,6 +1480,15 @@ public class CM_Utils
 		pPlane.Raycast(vPlaneRay, out fDistance); 
 			
 		return vRayOrigin + vRayDirection * fDistance;
+	}
+	
+	public static void ComputeAABB(ref ArrayList vPoints, ref Vector3 vMinPoint, ref Vector3 vMaxPoint)
+	{
+		vMinPoint = vMaxPoint = (Vector3)vPoints[0];
+		foreach (Vector3 vPoint in vPoints)
+		{
+			UpdateAABB(vPoint, ref vMinPoint, ref vMaxPoint);
+		}
 	}
 	
 	public static void UpdateAABB(Vector3 vPoint, ref Vector3 vCurrentMinPoint, ref Vector3 vCurrentMaxPoint)

@@ -124,7 +124,7 @@ public class CM_LevelButton
         m_lockedFontShadowRectLabel = new Rect(m_vButtonPos.x - m_button.ButtonSize.x * 0.5f + CM_Utils.ScreenWidth * 0.5f + m_vLockedFontShadowOffset.x,
                                                                     m_vButtonPos.y - m_button.ButtonSize.y * 0.5f + CM_Utils.ScreenHeight * 0.5f + m_vLockedFontShadowOffset.y,
                                                                     m_button.ButtonSize.x, m_button.ButtonSize.y);
-        m_button.CurrentState = m_isUnlocked ? CM_GUIComponent.States.STATE_OPEN : CM_GUIComponent.States.STATE_LOCKED;
+        m_button.CurrentState = m_isUnlocked ? CM_GUIComponent.States.STATE_ON : CM_GUIComponent.States.STATE_DISABLED;
     }
     #endregion
     

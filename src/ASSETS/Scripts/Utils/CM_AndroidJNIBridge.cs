@@ -103,7 +103,7 @@ public class CM_AndroidJNIBridge
 
 	public void goToSCanvas()
 	{
-		if (CM_Utils.m_ePlatformFamily == CM_Utils.SupportedPlatform.GOOGLE_ANDROID)
+		if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
 		{
 			mCurrentActivityObject.Call("goToSCanvas");
 		}

@@ -138,7 +138,7 @@ public class CM_GUISmellBar : CM_GUIComponent
             CM_Utils.SFXId eSFX = CM_Utils.SFXId.SFX_NONE;
             if (bHasFirstStarSmellAmount != bHadFirstStarSmellAmount || bHasSecondStarSmellAmount != bHadSecondStarSmellAmount || bHasThirdStarSmellAmount != bHadThirdStarSmellAmount)//Value for stars has changed
             {
-                eSFX = (this.m_rPathManager.NormalizedSelectedSmellAmount < this.m_fOldNormalizedSelectedSmellAmount) ? CM_Utils.SFXId.SFX_HUD_STARERASE : CM_Utils.SFXId.SFX_HUD_STARDRAW;
+                eSFX = (this.m_rPathManager.NormalizedSelectedSmellAmount < this.m_fOldNormalizedSelectedSmellAmount) ? CM_Utils.SFXId.SFX_HUD_SMELLBAR_STAR_GO_OFF : CM_Utils.SFXId.SFX_HUD_SMELLBAR_STAR_GO_ON;
                 CM_AudioManager.Instance.PlaySoundAtPoint(eSFX, Vector3.zero);
             }
 

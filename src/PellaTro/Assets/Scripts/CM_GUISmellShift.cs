@@ -143,21 +143,20 @@ public class CM_GUISmellShift : CM_GUIComponent
 
     private bool FirstTouchWasInTriggerArea(bool bOldTouchState, Rect triggerRect)
     {
-        bool bFirstTouchWasInTriggerArea = false;
         // FIRST, check if "just started touching"
         if (!bOldTouchState && CM_InputManager.IsTouching)
         {
             if (triggerRect.Contains(new Vector2(CM_InputManager.PointerPosition.x, CM_Utils.ScreenHeight - CM_InputManager.PointerPosition.y)))
             {
-                bFirstTouchWasInTriggerArea = true;
+                m_bFirstTouchWasInTriggerArea = true;
             }
             else
             {
-                bFirstTouchWasInTriggerArea = false;
+                m_bFirstTouchWasInTriggerArea = false;
             }
         }
 
-        return bFirstTouchWasInTriggerArea;
+        return m_bFirstTouchWasInTriggerArea;
     }
 
     private InputState CalculateInputState(CM_GUIComponent.States eCurrentState, ref InputState eOldInputState, bool bOldTouchState, Rect triggerRect)
@@ -222,6 +221,7 @@ public class CM_GUISmellShift : CM_GUIComponent
     private CM_GUITexture m_rShiftCurrentTexture;
     private CM_GUITexture m_rShiftUnpressedTexture, m_rShiftPressedTexture, m_rShiftDisabledTexture;
     private bool m_bOldTouchState;
+    private bool m_bFirstTouchWasInTriggerArea;	// the first touch's answer holds while the touch lasts
     private float m_fFirstTouchTimeStamp = System.Single.MinValue;
     private CM_GUIComponent.Values m_eOldValue = CM_GUIComponent.Values.VALUE_NONE;
 

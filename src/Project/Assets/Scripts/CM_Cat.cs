@@ -29,12 +29,12 @@ public class CM_Cat : CM_LevelObject
         m_rStompEmitter = CM_Utils.FindInChildren(gameObject, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_CAT_STOMP_EMITTER]).GetComponent<ParticleSystem>();
         
         m_rWeightedTarget = new CM_WeightedTarget(m_rGameLevel.CameraManager, this, m_rGameLevel.FeedbackGenerator);
-        m_rWeightedTarget.AddState((uint)States.STATE_REST, 0.0f, 0.0f, 0.0f);
-        m_rWeightedTarget.AddState((uint)States.STATE_ALERT, 0.3f, 0.0f, 0.0f);
-        m_rWeightedTarget.AddState((uint)States.STATE_ATTACK, 0.0f, 2.0f, 1.0f);
-        m_rWeightedTarget.AddState((uint)States.STATE_BARKINGDOG, 0.5f, 2.0f, 1.0f);
-        m_rWeightedTarget.AddState((uint)States.STATE_BRAWL, 0.0f, 1.0f, 1.0f);
-        m_rWeightedTarget.AddState((uint)States.STATE_END, 0.0f, 0.0f, 0.0f);
+        m_rWeightedTarget.AddState((int)States.STATE_REST, 0.0f, 0.0f, 0.0f);
+        m_rWeightedTarget.AddState((int)States.STATE_ALERT, 0.3f, 0.0f, 0.0f);
+        m_rWeightedTarget.AddState((int)States.STATE_ATTACK, 0.0f, 2.0f, 1.0f);
+        m_rWeightedTarget.AddState((int)States.STATE_BARKINGDOG, 0.5f, 2.0f, 1.0f);
+        m_rWeightedTarget.AddState((int)States.STATE_BRAWL, 0.0f, 1.0f, 1.0f);
+        m_rWeightedTarget.AddState((int)States.STATE_END, 0.0f, 0.0f, 0.0f);
     }
     
     public override void Start ()
@@ -209,7 +209,7 @@ public class CM_Cat : CM_LevelObject
             m_rCatObject.animation.CrossFade(CM_Utils.m_sdictMotionSetNames[m_eLastMotionSet], CM_Utils.m_fAnimationBlendingTime);
             
             float fJumpAnimationLength       = m_rCatObject.animation[CM_Utils.m_sdictMotionSetNames[CM_Utils.MotionSetId.MSID_CAT_JUMP]].length;
-            float fStompJumpAnimationLength  = m_rCatObject.animation[CM_Utils.m_sdictMotionSetNames[CM_Utils.MotionSetId.MSID_CAT_JUMP]].length;
+            float fStompJumpAnimationLength  = m_rCatObject.animation[CM_Utils.m_sdictMotionSetNames[CM_Utils.MotionSetId.MSID_CAT_STOMP]].length;
             
             m_fJumpEndTime = Time.fixedTime + (fJumpAnimationLength - 0.4f);
             m_fAttackEndTime = m_fJumpEndTime + (fStompJumpAnimationLength - 0.4f - m_TestJump_DiffTimeLength);

@@ -453,7 +453,7 @@ public class CM_LevelSelectionPage : CM_Page
 		}
 		
 		// Disegno i descrittori
-		string sPoints = fTotalPoints.ToString("C0");
+		string sPoints = fTotalPoints.ToString("C0", System.Globalization.CultureInfo.InvariantCulture);
 		sPoints = sPoints.Substring(1);
 		sPoints = sPoints.Replace(",",".");
 		GUI.Label(m_rectTotalScoreFontShadow,sPoints,m_totalScoreFontShadow);

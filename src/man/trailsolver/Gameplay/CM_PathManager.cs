@@ -1252,12 +1252,12 @@ public class CM_PathManager : CM_LevelObject
 						vDrawingWorldPosition.z = m_rFirstSmellPoint.Point.z;
 									
 						// controlla se il punto è valido
-						if (m_rGameLevel.WorldDescriptor.CellToVectorIndex(m_rGameLevel.WorldDescriptor.GetCellFromWorldPosition(vDrawingWorldPosition)) > 0)
+						if (m_rGameLevel.WorldDescriptor.CellToVectorIndex(m_rGameLevel.WorldDescriptor.GetCellFromWorldPosition(vDrawingWorldPosition)) >= 0)
 						{
 							vTouchPoint = vPointers[i].m_vPosition;
 							vDrawingPoint = vDrawingWorldPosition;
 							// Uso della traccia grossa o fine indistintamente da come viene usato il tasto
-							bWantUseBold = vPointers[i].m_eSource == CM_PointerInfo.Source.SOURCE_MOUSE || m_rGameLevel.LevelHUD.SmellShiftPressed;
+							bWantUseBold = vPointers[i].m_eSource == CM_PointerInfo.PointerSource.SOURCE_STYLUS || m_rGameLevel.LevelHUD.SmellShiftPressed;
 
 							bResult = true;
 						}

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 public class CM_WeightedTarget
 {
+    public enum State { STATE_SMALL_MEDIUM, STATE_MEDIUM_LARGE }
+
     private struct StateWeightInfo
     {
        public StateWeightInfo(float _fStateWeight, float _fWeightBoost, float _fBoostLenght)

@@ -242,7 +242,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
                     m_fCutTimeLength = m_fMouseWinAnimLength;
                 }
             }
-            else if (m_rGameLevel.EndReason == CM_Level.EndType.END_GAME_OVER)
+            else if (m_rGameLevel.EndReason == CM_Level.EndType.END_RAT_WON)
             {
                 rRatWinFinalCut.SetActiveRecursively(true);
                 CM_AudioManager.Instance.PlaySoundAtPoint(CM_Utils.SFXId.SFX_LEVEL_END_GAME_OVER, transform.position);
@@ -294,7 +294,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
 			
 			// Generic GUI components management
 			m_vGameScoreButtons = new ArrayList(3);
-			m_vGameScoreButtons.Add(new CM_GUIButton((int)NameComponents.NAME_SELECTLEVEL, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_SCENE_LEVELSELECTION, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_SCORE_MAINMENU, CM_GUILayouts.GUITriggerNames.TRIGGER_PAUSE_MAINMENU, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_MAINMENU));
+			m_vGameScoreButtons.Add(new CM_GUIButton((int)NameComponents.NAME_SELECTLEVEL, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_SCENE_BACK, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_SCORE_MAINMENU, CM_GUILayouts.GUITriggerNames.TRIGGER_PAUSE_MAINMENU, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_MAINMENU));
 			m_vGameScoreButtons.Add(new CM_GUIButton((int)NameComponents.NAME_REPLAY, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_SCENE_REPEATLEVEL, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_SCORE_RESET, CM_GUILayouts.GUITriggerNames.TRIGGER_PAUSE_MAINMENU, CM_Utils.TextureId.TEXTUREID_RESULTS_RESET));
 			m_vGameScoreButtons.Add(new CM_GUIButton((int)NameComponents.NAME_NEXTLEVEL, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_SCENE_NEXTLEVEL, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_SCORE_NEXT, CM_GUILayouts.GUITriggerNames.TRIGGER_PAUSE_MAINMENU, CM_Utils.TextureId.TEXTUREID_PAUSE_BUTTON_SKIPLEVEL));
 			
@@ -780,7 +780,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
 			// Score GUI components drawings
 			m_rScoreBackgroundTexture.UpdateAndDraw(m_vScoreBackgroundPos, false, false);
 			float fCurrentScore = m_bSkip ? m_rScoreValueInterpolator.EndValue : m_rScoreValueInterpolator.CurrentValue;
-			m_strCurrentScore = fCurrentScore.ToString("C0");
+			m_strCurrentScore = fCurrentScore.ToString("C0", System.Globalization.CultureInfo.InvariantCulture);
 			m_strCurrentScore = m_strCurrentScore.Substring(1);
 			m_strCurrentScore = m_strCurrentScore.Replace(",", ".");
 			GUI.Label(m_rectCurrentScoreShadow, m_strCurrentScore, m_currentScoreFontShadow);

@@ -1,0 +1,106 @@
+// The host's frame loop and typed commands, shared by the start (Program) and the tests.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public class HostGame
+{
+	static readonly string[] s_vWorldObjects = { "Mouse", "Cheese", "Rat", "Cat", "Dog", "Door", "Button", "Fan", "Grass" };
+	readonly Dictionary<int, Vector2> m_dictFingers = new Dictionary<int, Vector2>();
+	readonly HashSet<int> m_setNewFingers = new HashSet<int>();
+
+	public HostGame(string sPrefsPath, bool bDevelopment, string sLevelsDir = null)
+	{
+		Player.Reset();
+		Player.PrefsPath = sPrefsPath;
+		Player.DevelopmentBuild = bDevelopment;
+		Player.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		Player.SceneBuilder = new HostScenes(sLevelsDir ?? Path.Combine(AppContext.BaseDirectory, "levels")).Build;
+		Player.LoadScene("scene_zero");
+	}
+
+	public bool Quit { get { return Player.QuitRequested; } }
+
+	/// One frame with the fingers held now (GUI pixels, y down, turned into screen pixels, y up).
+	public void Frame()
+	{
+		List<Touch> vTouches = new List<Touch>();
+		foreach (KeyValuePair<int, Vector2> finger in m_dictFingers)
+		{
+			Touch touch = new Touch();
+			touch.fingerId = finger.Key;
+			touch.position = new Vector2(finger.Value.x, Screen.height - finger.Value.y);
+			touch.phase = m_setNewFingers.Contains(finger.Key) ? TouchPhase.Began : TouchPhase.Moved;
+			vTouches.Add(touch);
+		}
+		m_setNewFingers.Clear();
+		Player.SetTouches(vTouches);
+		Player.Frame();
+	}
+
+	public void Frames(int iCount)
+	{
+		for (int i = 0; i < iCount && !Quit; i++) Frame();
+	}
+
+	public void Press(float x, float y, int iFinger = 0) { m_dictFingers[iFinger] = new Vector2(x, y); m_setNewFingers.Add(iFinger); Frame(); }
+	public void Move(float x, float y, int iFinger = 0) { m_dictFingers[iFinger] = new Vector2(x, y); Frame(); }
+	public void Release(int iFinger = 0) { m_dictFingers.Remove(iFinger); Frame(); }
+	public void Tap(float x, float y) { Press(x, y); Frame(); Release(); Frame(); }
+
+	public void Key(KeyCode eKey)
+	{
+		Player.PressKey(eKey);
+		Frame();
+		Player.ReleaseKey(eKey);
+		Frame();
+	}
+
+	/// Runs one typed command; what it prints goes to rOut.
+	public void Run(string sLine, TextWriter rOut)
+	{
+		string[] vArgs = sLine.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (vArgs.Length == 0 || vArgs[0].StartsWith("#")) return;
+		Func<int, float> arg = i => float.Parse(vArgs[i], CultureInfo.InvariantCulture);
+		int iFinger = vArgs.Length > 3 ? (int)arg(3) : 0;
+		switch (vArgs[0])
+		{
+		case "frames": Frames(vArgs.Length > 1 ? (int)arg(1) : 1); break;
+		case "tap": Tap(arg(1), arg(2)); break;
+		case "press": Press(arg(1), arg(2), iFinger); break;
+		case "move": Move(arg(1), arg(2), iFinger); break;
+		case "release": Release(vArgs.Length > 1 ? (int)arg(1) : 0); break;
+		case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), vArgs[1], true)); break;
+		case "pause": Player.SendToAll("OnApplicationPause", true); Player.SendToAll("OnApplicationFocus", false); break;
+		case "resume": Player.SendToAll("OnApplicationPause", false); Player.SendToAll("OnApplicationFocus", true); break;
+		case "screen": PrintScreen(rOut); break;
+		case "quit": Application.Quit(); break;
+		default: rOut.WriteLine("unknown command: " + vArgs[0]); break;
+		}
+		if (Quit) rOut.WriteLine("quit");
+	}
+
+	/// The GUI draws of the last frame, back to front, and where the named world objects are on screen.
+	public void PrintScreen(TextWriter rOut)
+	{
+		rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "scene {0} time {1:0.00} timeScale {2}", Player.CurrentScene, Time.time, Time.timeScale));
+		foreach (GuiDraw draw in GuiRecorder.Draws.OrderByDescending(d => d.Depth))
+		{
+			string sWhat = draw.Text != null ? "label \"" + draw.Text + "\"" : "tex " + draw.Texture;
+			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} at {1:0} {2:0} size {3:0} {4:0} alpha {5:0.00}",
+				sWhat, draw.Rect.x, draw.Rect.y, draw.Rect.width, draw.Rect.height, draw.Alpha));
+		}
+		Camera rCamera = Camera.main;
+		foreach (string sName in s_vWorldObjects)
+		{
+			GameObject rObject = GameObject.Find(sName);
+			if (rObject == null || rCamera == null) continue;
+			Vector3 vScreen = rCamera.WorldToScreenPoint(rObject.transform.position);
+			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  object {0} at {1:0} {2:0}", sName, vScreen.x, Screen.height - vScreen.y));
+		}
+	}
+}

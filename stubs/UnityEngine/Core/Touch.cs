@@ -1,0 +1,10 @@
+// Stand-in for Unity's Touch (UnityEngine): one finger on the screen, in screen pixels with y up; filled by the host.
+namespace UnityEngine
+{
+	public struct Touch
+	{
+		public int fingerId, tapCount;
+		public Vector2 position, deltaPosition;
+		public TouchPhase phase;
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's Keyframe (UnityEngine): only the members the game's scripts call.
+namespace UnityEngine
+{
+	public struct Keyframe
+	{
+		public float time, value, inTangent, outTangent;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's Ray (UnityEngine): only the members the game's scripts call.
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+	}
+}

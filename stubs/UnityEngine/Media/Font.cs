@@ -1,0 +1,5 @@
+// Stand-in for Unity's Font: a named asset only.
+namespace UnityEngine
+{
+	public class Font : Object { }
+}

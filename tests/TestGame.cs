@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// Starts the game through the host, as the README's start command does, with a fresh PlayerPrefs file.
+public class TestGame : HostGame
+{
+	public readonly string PrefsPath;
+
+	public TestGame(string sPrefsPath = null, bool bDevelopment = false) : base(sPrefsPath ?? NewPrefsPath(), bDevelopment)
+	{
+		PrefsPath = Player.PrefsPath;
+	}
+
+	public static string NewPrefsPath() { return Path.Combine(Path.GetTempPath(), "prefs_" + Guid.NewGuid().ToString("N") + ".txt"); }
+
+	public void Command(string sCommands) { foreach (string sLine in sCommands.Split('\n')) Run(sLine, TextWriter.Null); }
+
+	public string Screen() { StringWriter rOut = new StringWriter(); PrintScreen(rOut); return rOut.ToString(); }
+
+	public bool Draws(string sTexture) { return GuiRecorder.Draws.Any(d => d.Texture == sTexture); }
+
+	/// Frames until the scene is built (at most 20 s of frames).
+	public void FramesUntilScene(string sScene)
+	{
+		for (int i = 0; i < 1000 && Player.CurrentScene != sScene; i++) Frame();
+		Assert.Equal(sScene, Player.CurrentScene);
+	}
+}
