@@ -54,14 +54,13 @@ public partial class HostScenes
 		m_vGrid = new List<string>();
 		m_dictOptions = new Dictionary<string, string[]>();
 		m_setWalls = new HashSet<string>();
-		List<string[]> vWalls = new List<string[]>();
 		foreach (string sLine in sText.Split('\n'))
 		{
 			string[] vWords = sLine.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (vWords.Length == 1)
 				m_vGrid.Add(vWords[0]);
 			else if (vWords.Length > 2 && vWords[0] == "wall")
-				vWalls.Add(vWords);
+				AddWall(int.Parse(vWords[1]), int.Parse(vWords[2]), vWords.Length > 3 ? vWords[3] : "left");
 			else if (vWords.Length > 2)
 				m_dictOptions[vWords[1] + " " + vWords[2]] = vWords;
 		}
@@ -76,8 +75,6 @@ public partial class HostScenes
 				if (r == 0 || bBlocked) AddWall(c, r, "top");
 				if (r == iRows - 1 || bBlocked) AddWall(c, r, "bottom");
 			}
-		foreach (string[] vWall in vWalls)
-			AddWall(int.Parse(vWall[1]), int.Parse(vWall[2]), vWall.Length > 3 ? vWall[3] : "left");
 	}
 
 	char Cell(int c, int r) { return c < m_vGrid[r].Length ? m_vGrid[r][c] : '.'; }
@@ -89,6 +86,8 @@ public partial class HostScenes
 	}
 
 	Vector3 Corner(int c, int r) { return m_vTopLeft + new Vector3(2f * c, -2f * r, 0f); }
+
+	Vector3 Centre(int c, int r) { return Corner(c, r) + new Vector3(1f, -1f, 0f); }
 
 	void BuildLevelNode()
 	{
@@ -144,7 +143,7 @@ public partial class HostScenes
 			for (int c = 0; c < iColumns; c++)
 			{
 				GameObject rTile = Obj("tile_" + c + "_" + r, rLabyrinth);
-				rTile.transform.position = Corner(c, r) + new Vector3(1f, -1f, 0f);
+				rTile.transform.position = Centre(c, r);
 				rTile.AddComponent<CM_WorldTile>().m_vTileCoord = new Vector2(c, r);
 				if (m_setWalls.Contains("left " + c + " " + r)) Wall(rTile, "left-wall", Corner(c, r), true);
 				if (m_setWalls.Contains("top " + c + " " + r)) Wall(rTile, "top-wall", Corner(c, r), false);
@@ -175,7 +174,7 @@ public partial class HostScenes
 				GameObject rActor = Actor(Cell(c, r), rObjects, vOptions);
 				if (rActor == null)
 					continue;
-				rActor.transform.position = Corner(c, r) + new Vector3(1f, -1f, 0f);
+				rActor.transform.position = Centre(c, r);
 				int iFacing = Array.FindIndex(s_vDirections, s => Array.IndexOf(vOptions, s) >= 0);
 				rActor.transform.rotation = Quaternion.Euler(0f, 0f, Math.Max(iFacing, 0) * 45f);
 			}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -12,9 +13,18 @@ public class TestGame : HostGame
 {
 	public readonly string PrefsPath;
 
-	public TestGame(string sPrefsPath = null, bool bDevelopment = false) : base(sPrefsPath ?? NewPrefsPath(), bDevelopment)
+	public TestGame(string sPrefsPath = null, bool bDevelopment = false) : base(FreshProcess(sPrefsPath ?? NewPrefsPath()), bDevelopment)
 	{
 		PrefsPath = Player.PrefsPath;
+	}
+
+	/// A new start of the program: the game's singletons (a static field of the class's own type) are gone.
+	static string FreshProcess(string sPrefsPath)
+	{
+		foreach (Type rType in typeof(CM_Utils).Assembly.GetTypes())
+			foreach (FieldInfo rField in rType.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+				if (rField.FieldType == rType && !rField.IsInitOnly && !rField.IsLiteral) rField.SetValue(null, null);
+		return sPrefsPath;
 	}
 
 	public static string NewPrefsPath() { return Path.Combine(Path.GetTempPath(), "prefs_" + Guid.NewGuid().ToString("N") + ".txt"); }
