@@ -35,6 +35,20 @@ public class TestGame : HostGame
 
 	public bool Draws(string sTexture) { return GuiRecorder.Draws.Any(d => d.Texture == sTexture); }
 
+	/// From the main menu into level iLevel (0-based) of world 0, as a tap on its level-selection button does.
+	public static TestGame InLevel(int iLevel, string sPrefsPath = null, bool bDevelopment = false)
+	{
+		TestGame rGame = new TestGame(sPrefsPath, bDevelopment);
+		rGame.FramesUntilScene("scene_mainmenu");
+		rGame.Frames(2);
+		CM_AppDataManager.Instance().SetCurrentWorldAndLevel(0, iLevel);
+		CM_MessageHandler rSender = new CM_MessageHandler();
+		rSender.SendMessage(GameObject.Find("SceneManager").GetComponent<CM_SceneManager>().MessageHandler, new CM_BaseMessage(MessageID.MSGID_SCENE_LEVEL_SELECTED, rSender));
+		rGame.FramesUntilScene(CM_SceneData.m_WorldsData[0][iLevel].m_eLevelName.ToString());
+		rSender.RemoveFromDispatcher();
+		return rGame;
+	}
+
 	/// Frames until the scene is built (at most 20 s of frames).
 	public void FramesUntilScene(string sScene)
 	{

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Resources (UnityEngine): files under Player.ResourcesPath; missing textures get a blank placeholder.
+// Stand-in for Unity's Resources (UnityEngine): files under Player.ResourcesPath (sounds and clips there are blank
+// placeholders named after the file); missing textures get a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,6 +54,10 @@ namespace UnityEngine
 						t.height = b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23];
 					}
 					return t;
+				case ".wav": case ".ogg": case ".mp3":	// a blank sound of 1 s (missing art)
+					return new AudioClip(Path.GetFileName(path), 1f);
+				case ".anim":
+					return Placeholders.Clip(Path.GetFileName(path));
 			}
 			return null;
 		}

@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal Transform() {}
 
 		public Vector3 localPosition { get { return m_vPos; } set { m_vPos = value; } }
-		public Quaternion localRotation { get { return m_qRot; } set { m_qRot = value; } }
+		public Quaternion localRotation { get { return m_qRot; } set { m_qRot = Unit(value); } }
 		public Vector3 localScale { get { return m_vScale; } set { m_vScale = value; } }
 		public Vector3 localEulerAngles { get { return m_qRot.eulerAngles; } set { m_qRot = Quaternion.Euler(value); } }
 
@@ -24,10 +24,17 @@ namespace UnityEngine
 			set { m_vPos = m_rParent == null ? value : m_rParent.InverseTransformPoint(value); }
 		}
 
+		// Unity keeps rotations unit length when they are assigned
+		static Quaternion Unit(Quaternion q)
+		{
+			float m = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return m > 0f ? new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m) : Quaternion.identity;
+		}
+
 		public Quaternion rotation
 		{
 			get { return m_rParent == null ? m_qRot : m_rParent.rotation * m_qRot; }
-			set { m_qRot = m_rParent == null ? value : Quaternion.Inverse(m_rParent.rotation) * value; }
+			set { m_qRot = Unit(m_rParent == null ? value : Quaternion.Inverse(m_rParent.rotation) * value); }
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
+		public float time, value, inTangent;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; }
 	}
 }
