@@ -61,6 +61,7 @@ namespace UnityEngine.StandIn
 			s_vDestroyQueue.Clear();
 			s_vLoads.Clear();
 			s_vBuilding = null;
+			Random.Reseed();
 			Resources.s_dictLoaded.Clear();
 			PlayerPrefs.Unload();
 			Time.Reset();

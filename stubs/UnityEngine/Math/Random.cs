@@ -3,7 +3,8 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random s_rng = new System.Random(0);
+		static System.Random s_rng = new System.Random(0);
+		internal static void Reseed() { s_rng = new System.Random(0); }	// a new start of the player
 		// max excluded (min if the range is empty)
 		public static int Range(int min, int max) { return max > min ? min + s_rng.Next(max - min) : min; }
 		// both ends included
