@@ -9,7 +9,10 @@ using UnityEngine.StandIn;
 
 public class HostGame
 {
-	static readonly string[] s_vWorldObjects = { "Mouse", "Cheese", "Rat", "Cat", "Dog", "Door", "Button", "Fan", "Grass" };
+	static readonly string[] s_vWorldObjects = { "Mouse", "Cheese", "Rat", "Cat", "Dog", "Door", "Button", "Fan", "Grass",
+		"feedback_obj", "sprite_weak", "sprite_strong",	// an icon, a smell particle (normal, strong)
+		"scene_mouse_win", "scene_mouse_lose", "scene_rat_win", "Star_1", "Star_2", "Star_3",	// final cuts, score stars
+		"obj_featureCut_door", "obj_featureCut_rat", "obj_featureCut_cat", "obj_featureCut_dog", "obj_featureCut_fan" };	// feature cuts
 	readonly Dictionary<int, Vector2> m_dictFingers = new Dictionary<int, Vector2>();
 	readonly HashSet<int> m_setNewFingers = new HashSet<int>();
 
@@ -75,6 +78,8 @@ public class HostGame
 		case "move": Move(arg(1), arg(2), iFinger); break;
 		case "release": Release(vArgs.Length > 1 ? (int)arg(1) : 0); break;
 		case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), vArgs[1], true)); break;
+		case "keydown": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), vArgs[1], true)); Frame(); break;
+		case "keyup": Player.ReleaseKey((KeyCode)Enum.Parse(typeof(KeyCode), vArgs[1], true)); Frame(); break;
 		case "pause": Player.SendToAll("OnApplicationPause", true); Player.SendToAll("OnApplicationFocus", false); break;
 		case "resume": Player.SendToAll("OnApplicationPause", false); Player.SendToAll("OnApplicationFocus", true); break;
 		case "screen": PrintScreen(rOut); break;
@@ -95,12 +100,35 @@ public class HostGame
 				sWhat, draw.Rect.x, draw.Rect.y, draw.Rect.width, draw.Rect.height, draw.Alpha));
 		}
 		Camera rCamera = Camera.main;
+		foreach (Vector3[] vLine in Player.DebugLines)
+		{
+			if (rCamera == null) break;
+			Vector3 vFrom = rCamera.WorldToScreenPoint(vLine[0]), vTo = rCamera.WorldToScreenPoint(vLine[1]);
+			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  debug line {0:0} {1:0} to {2:0} {3:0}", vFrom.x, Screen.height - vFrom.y, vTo.x, Screen.height - vTo.y));
+		}
 		foreach (string sName in s_vWorldObjects)
 		{
 			GameObject rObject = GameObject.Find(sName);
 			if (rObject == null || rCamera == null) continue;
 			Vector3 vScreen = rCamera.WorldToScreenPoint(rObject.transform.position);
-			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  object {0} at {1:0} {2:0}", sName, vScreen.x, Screen.height - vScreen.y));
+			// what it shows: its own animation clip (score stars), or the feedback icon's texture
+			string sShows = rObject.animation != null && rObject.animation.clip != null ? " clip " + rObject.animation.clip.name
+				: sName == "feedback_obj" && rObject.renderer.material.mainTexture != null ? " tex " + rObject.renderer.material.mainTexture.name : Motion(rObject);
+			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  object {0} at {1:0} {2:0}{3}", sName, vScreen.x, Screen.height - vScreen.y, sShows));
 		}
+	}
+
+	/// What an actor's model (its animated child) shows: the motion it plays, or "hidden".
+	static string Motion(GameObject rObject)
+	{
+		foreach (Transform rChild in rObject.transform)
+		{
+			Animation rAnimation = rChild.gameObject.animation;
+			if (rAnimation == null) continue;
+			if (!rChild.gameObject.active) return " hidden";
+			foreach (string sMotion in CM_Utils.m_sdictMotionSetNames.Values)
+				if (rAnimation.IsPlaying(sMotion)) return " plays " + sMotion;
+		}
+		return "";
 	}
 }

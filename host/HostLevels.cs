@@ -46,6 +46,9 @@ public partial class HostScenes
 		rCut.AddComponent<Animation>().clip = new AnimationClip("featurecut_" + sWhat, 5f);
 		rCut.animation.Play();
 		rCut.AddComponent<CM_FeatureCut>();
+		GameObject rCamera = new GameObject("Main Camera", typeof(Camera));
+		rCamera.tag = "MainCamera";
+		rCamera.transform.position = new Vector3(0f, 0f, -10f);
 		return true;
 	}
 

@@ -16,6 +16,7 @@ public partial class HostScenes
 			GameObject rManager = new GameObject(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_SCENEMANAGER]);
 			rManager.AddComponent<CM_SceneManager>().m_eStartScene = CM_SceneManager.Scenes.SCENE_SPLASHSCREEN;
 			rManager.AddComponent<CM_LoadingScreen>();
+			rManager.AddComponent<CM_FPSDraw>();	// the FPS overlay of development builds (disables itself otherwise)
 			return true;
 		case "scene_splashscreens":
 			new GameObject("SplashScreens").AddComponent<CM_SplashScreensHandler>();

@@ -15,12 +15,14 @@ public class CM_LevelTutorial_W1L1 : CM_BaseLevelTutorial
 		STATE_COUNT
 	}
 
-	// 6x8 grid, top-left corner at (-6, 8): cheese in cell (0,4), mouse in cell (5,4), trail along row 4 (also W1L3's layout)
+	// 6x8 grid, top-left corner at (-6, 8): cheese in cell (0,4), mouse in cell (5,4), trail along row 4 (W1L3 uses the same tiles);
+	// the last group is the mouse's cell alone, as in W1L2: the trail is right once it reaches the mouse
 	public static readonly Vector3[][] m_sv_SamplePathTiles = new Vector3[][]
 	{
 		new Vector3[] { new Vector3(0.0f, 4.0f, 0.0f), new Vector3(1.0f, 4.0f, 0.0f) },
 		new Vector3[] { new Vector3(2.0f, 4.0f, 0.0f), new Vector3(3.0f, 4.0f, 0.0f) },
-		new Vector3[] { new Vector3(4.0f, 4.0f, 0.0f), new Vector3(5.0f, 4.0f, 0.0f) }
+		new Vector3[] { new Vector3(4.0f, 4.0f, 0.0f) },
+		new Vector3[] { new Vector3(5.0f, 4.0f, 0.0f) }
 	};
 
 	public static readonly Vector3[] m_sv_SamplePathPoints = new Vector3[]

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Debug (UnityEngine): logs go to stderr; nothing is drawn and nothing breaks.
+// Stand-in for Unity's Debug (UnityEngine): logs go to stderr; DrawLine keeps the frame's lines for the host's `screen`; nothing breaks.
 using System;
 using UnityEngine.StandIn;
 
@@ -11,7 +11,7 @@ namespace UnityEngine
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) {}
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { Player.DebugLines.Add(new[] { start, end }); }
 		public static void Break() {}
 	}
 }

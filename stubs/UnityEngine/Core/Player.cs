@@ -15,6 +15,7 @@ namespace UnityEngine.StandIn
 		public static string CurrentScene { get; private set; }
 		public static int SceneLoads { get; private set; }
 		public static bool QuitRequested { get; internal set; }
+		public static readonly List<Vector3[]> DebugLines = new List<Vector3[]>();	// this frame's Debug.DrawLine lines
 
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
@@ -76,6 +77,7 @@ namespace UnityEngine.StandIn
 		public static void Frame()
 		{
 			Time.frameCount++;
+			DebugLines.Clear();
 			Time.s_dReal += 0.02;
 			Time.s_dDelta = 0.02 * Time.timeScale;
 			Time.s_dTime += Time.s_dDelta;

@@ -1,0 +1,237 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// The level actors' jobs from the host's start: cat, dog, button and door, fan, grass, rat (layouts in host/levels).
+public class ActorTests
+{
+	const int FOLLOW = 2, WANDER = 3, SEARCH = 4, BRAWL = 5;	// CM_Rodent's states
+	const int GATTO = 6, BOTTONE_PORTA = 3, RATTO_WANDERING = 12, RATTO_GATTO = 15, ODORE_FORTE = 19, CANE = 21, ASPIRAPOLVERE = 24;
+
+	static CM_Level Level { get { return GameObject.Find("Level").GetComponent<CM_Level>(); } }
+
+	static T At<T>(int c, int r) where T : CM_LevelObject
+	{
+		Vector3 v = GameObject.Find("tile_" + c + "_" + r).transform.position;
+		return Player.SceneObjects.Select(o => o.GetComponent<T>()).First(t => t != null && (t.transform.position - v).magnitude < 0.1f);
+	}
+
+	static T One<T>() where T : CM_LevelObject { return Player.SceneObjects.Select(o => o.GetComponent<T>()).First(t => t != null); }
+
+	static CM_Rodent Rodent(string sName) { return GameObject.Find(sName).GetComponent<CM_Rodent>(); }
+
+	static Vector3 Cell(Component rObject) { return Level.WorldDescriptor.GetCellFromWorldPosition(rObject.transform.position); }
+
+	static float Cells(Component a, Component b) { Vector3 d = Cell(a) - Cell(b); return Mathf.Max(Mathf.Abs(d.x), Mathf.Abs(d.y)); }
+
+	static bool Shown(Component rObject, string sChild) { return CM_Utils.FindInChildren(rObject.gameObject, sChild).active; }
+
+	/// Level iLevel (0-based) in its edit phase, a trail drawn by touch through the cells (column, row pairs) from the cheese.
+	static TestGame Drawn(int iLevel, params int[] vCells)
+	{
+		TestGame rGame = TestGame.InLevel(iLevel);
+		Until(rGame, () => Level.CurrentState == (int)CM_Level.States.STATE_IDLE);
+		rGame.Frames(100);
+		Drag(rGame, vCells);
+		return rGame;
+	}
+
+	static void Drag(TestGame rGame, int[] vCells)
+	{
+		for (int i = 0; i + 2 < vCells.Length; i += 2)
+		{
+			Vector2 vFrom = Gui(vCells[i], vCells[i + 1]), vTo = Gui(vCells[i + 2], vCells[i + 3]);
+			int iSteps = 7 * Math.Max(Math.Abs(vCells[i + 2] - vCells[i]), Math.Abs(vCells[i + 3] - vCells[i + 1]));
+			if (i == 0) rGame.Press(vFrom.x, vFrom.y);
+			for (int s = 1; s <= iSteps; s++) rGame.Move(vFrom.x + (vTo.x - vFrom.x) * s / iSteps, vFrom.y + (vTo.y - vFrom.y) * s / iSteps);
+		}
+		rGame.Release();
+		rGame.Frames(5);
+	}
+
+	static Vector2 Gui(int c, int r)
+	{
+		Vector3 v = Camera.main.WorldToScreenPoint(GameObject.Find("tile_" + c + "_" + r).transform.position);
+		return new Vector2(v.x, Screen.height - v.y);
+	}
+
+	static void Play(TestGame rGame) { rGame.Command("tap 101 1196"); }
+
+	static void Until(TestGame rGame, Func<bool> bDone, int iFrames = 1500)
+	{
+		for (int i = 0; i < iFrames && !bDone(); i++) rGame.Frame();
+		Assert.True(bDone());
+	}
+
+	static bool PointsInRow(int iRow)
+	{
+		for (CM_SmellPoint p = Level.PathManager.StartPoint; p != null; p = p.Next)
+			if (Level.WorldDescriptor.GetCellFromWorldPosition(p.Point).y == iRow) return true;
+		return false;
+	}
+
+	[Fact]
+	public void CatWakesAtThreeCellsPouncesInSlowMotionCatchesTheMouseAndTheLevelRetries()
+	{
+		TestGame rGame = Drawn(GATTO, 0, 7, 3, 7, 3, 0, 0, 0);
+		CM_Cat rCat = One<CM_Cat>();
+		CM_Rodent rMouse = Rodent("Mouse");
+		int iPoints = Level.PathManager.PointsCount;
+		Assert.Equal((int)CM_Cat.States.STATE_IDLE, rCat.CurrentState);
+		Play(rGame);
+		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_REST);
+		Until(rGame, () => rCat.CurrentState != (int)CM_Cat.States.STATE_REST);
+		Assert.Equal((int)CM_Cat.States.STATE_ALERT, rCat.CurrentState);
+		Assert.Equal(3f, Cells(rCat, rMouse));
+		Until(rGame, () => Cells(rCat, rMouse) <= 1f);
+		float fInRange = Time.time;
+		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_ATTACK);
+		Assert.InRange(Time.time - fInRange, 1f, 1.1f);
+		Vector3 vMouse = rMouse.transform.position;
+		rGame.Frames(10);
+		Assert.InRange((rMouse.transform.position - vMouse).magnitude, 0.001f, 0.05f);	// slow motion: a tenth of its walk
+		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_VS_CAT);
+		Until(rGame, () => GameObject.Find("FinalCut") != null);
+		int iLoads = Player.SceneLoads;
+		Until(rGame, () => Player.SceneLoads > iLoads && GameObject.Find("Level") != null && Level.CurrentState == (int)CM_Level.States.STATE_IDLE, 3000);
+		Assert.Equal(iPoints, Level.PathManager.PointsCount);
+	}
+
+	[Fact]
+	public void CatPrefersTheRatToTheMouseBrawlsWithItAndVanishes()
+	{
+		TestGame rGame = Drawn(RATTO_GATTO, 2, 7, 2, 0, 1, 0);
+		CM_Cat rCat = One<CM_Cat>();
+		CM_Rodent rRat = Rodent("Rat");
+		Play(rGame);
+		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_ATTACK);
+		Assert.Same(rRat, rCat.TargetEnemy);
+		Assert.True(Cells(rCat, Rodent("Mouse")) <= 3f);
+		Until(rGame, () => rRat.CurrentState == BRAWL);
+		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_END);
+		Assert.False(Shown(rCat, "cat") || rCat.collider.enabled);
+		Until(rGame, () => rRat.CurrentState == WANDER);
+		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
+	}
+
+	[Fact]
+	public void DogBarksAtTheCatInItsLineWhichCowersPinnedAndLetsTheMousePass()
+	{
+		TestGame rGame = Drawn(CANE, 5, 7, 5, 0, 0, 0);
+		CM_Cat rCat = One<CM_Cat>();
+		Vector3 vCat = rCat.transform.position;
+		Play(rGame);
+		rGame.Frames(20);
+		Assert.Equal((int)CM_Dog.States.STATE_BARK, One<CM_Dog>().CurrentState);
+		Assert.Equal((int)CM_Cat.States.STATE_BARKINGDOG, rCat.CurrentState);
+		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);	// past the cat, a cell away
+		Assert.Equal(vCat, rCat.transform.position);
+	}
+
+	[Fact]
+	public void MouseOnTheButtonOpensItsChannelsDoorAndPassesIt()
+	{
+		TestGame rGame = Drawn(BOTTONE_PORTA, 3, 6, 2, 6, 2, 3, 4, 3, 4, 1, 1, 1);
+		CM_Door rDoor = One<CM_Door>();
+		Play(rGame);
+		rGame.Frames(5);
+		Assert.True(rDoor.CurrentState == (int)CM_Door.States.STATE_CLOSE && rDoor.collider.enabled);
+		Until(rGame, () => rDoor.CurrentState == (int)CM_Door.States.STATE_OPEN);
+		Assert.False(rDoor.collider.enabled);
+		Assert.Equal(Cell(One<CM_Button>()), Cell(Rodent("Mouse")));
+		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
+	}
+
+	[Fact]
+	public void AClosedDoorStopsTheMouse()
+	{
+		TestGame rGame = Drawn(BOTTONE_PORTA, 3, 6, 2, 6, 2, 1, 1, 1);
+		Play(rGame);
+		Until(rGame, () => Rodent("Mouse").CurrentState == SEARCH);
+		rGame.Frames(100);
+		Assert.Equal(3f, Cell(Rodent("Mouse")).y);
+		Assert.True(One<CM_Door>().collider.enabled);
+		Assert.Equal(CM_Level.EndType.END_NONE, Level.EndReason);
+	}
+
+	[Fact]
+	public void DrawingOverAButtonBlinksOnlyItsChannelsLeds()
+	{
+		TestGame rGame = Drawn(ASPIRAPOLVERE, 2, 7, 2, 1, 3, 1);	// ends on the blue button
+		bool bBlue = false, bOthers = false;
+		for (int i = 0; i < 50; i++, rGame.Frame())
+		{
+			bBlue |= Shown(At<CM_Fan>(0, 3), "fan_led3_on");
+			bOthers |= Shown(At<CM_Fan>(0, 5), "fan_led2_on") || Shown(At<CM_Fan>(0, 6), "fan_led1_on") || Shown(One<CM_Door>(), "door_led1_on");
+		}
+		Assert.True(bBlue);
+		Assert.False(bOthers);
+	}
+
+	[Fact]
+	public void FanTurnedOnByItsButtonBlowsAwayTheTrailInItsReach()
+	{
+		TestGame rGame = Drawn(ASPIRAPOLVERE, 2, 7, 2, 1, 3, 1, 3, 0);
+		CM_Fan rFan = At<CM_Fan>(0, 3);
+		Assert.True(PointsInRow(3));
+		Play(rGame);
+		rGame.Frames(5);
+		Assert.Equal((int)CM_Fan.States.STATE_OFF, rFan.CurrentState);
+		Until(rGame, () => rFan.CurrentState == (int)CM_Fan.States.STATE_ON);
+		rGame.Frames(5);
+		Assert.False(PointsInRow(3));
+		Assert.Equal(SEARCH, Rodent("Mouse").CurrentState);
+		Assert.Equal((int)CM_Fan.States.STATE_ON, At<CM_Fan>(0, 5).CurrentState);	// other channels go on as they were
+		Assert.Equal((int)CM_Door.States.STATE_CLOSE, One<CM_Door>().CurrentState);
+	}
+
+	[Fact]
+	public void FanReachStopsAtAWallOrADoor()
+	{
+		TestGame rGame = Drawn(ASPIRAPOLVERE, 2, 7, 2, 0, 3, 0);
+		Play(rGame);
+		rGame.Frames(10);
+		foreach (int[] vFan in new[] { new[] { 5, 1 }, new[] { 6, 0 } })	// row, cells reached beyond its own
+		{
+			System.Collections.ArrayList vTiles = Level.WorldDescriptor.CopyWorldTiles;
+			At<CM_Fan>(0, vFan[0]).ApplyModificator(vTiles);
+			int[] vHit = Enumerable.Range(0, vTiles.Count).Where(i => ((CM_WorldTile.ExportData)vTiles[i]).m_expTileProperty < 0f).ToArray();
+			Assert.Equal(Enumerable.Range(0, vFan[1] + 1).Select(c => Level.WorldDescriptor.CellToVectorIndex(new Vector3(c, vFan[0], 0f))), vHit);
+		}
+		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void GrassErasesANormalTrailOnItsCellsButNotAStrongOne(bool bStrong)
+	{
+		int[] vCells = { 4, 7, 1, 7, 1, 1 };
+		TestGame rGame = Drawn(ODORE_FORTE, vCells);
+		if (bStrong)
+		{
+			rGame.Command("tap 699 1196\nframes 2");
+			Drag(rGame, vCells);
+		}
+		Play(rGame);
+		rGame.Frames(20);
+		Assert.Equal(bStrong, PointsInRow(3));
+		Assert.Equal(bStrong ? FOLLOW : SEARCH, Rodent("Mouse").CurrentState);
+	}
+
+	[Fact]
+	public void RatWandersMeetsTheTrailAndFollowsItToTheCheese()
+	{
+		TestGame rGame = Drawn(RATTO_WANDERING, 4, 7, 5, 7, 5, 0, 0, 0);
+		CM_Rodent rRat = Rodent("Rat");
+		Vector3 vStart = rRat.transform.position;
+		Play(rGame);
+		rGame.Frames(20);
+		Assert.Equal(WANDER, rRat.CurrentState);
+		Assert.NotEqual(vStart, rRat.transform.position);
+		Until(rGame, () => rRat.CurrentState == FOLLOW);
+		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_RAT_WON);
+	}
+}

@@ -1,0 +1,200 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// Development build keys and overlay (host --development), the Android device stand-in, editor and art hooks.
+public class DevToolsTests
+{
+	const int PERCORSO_MURI = 2, BOTTONE_PORTA = 3, GATTO = 6;
+
+	static Vector2 At(string sName)
+	{
+		Vector3 v = Camera.main.WorldToScreenPoint(GameObject.Find(sName).transform.position);
+		return new Vector2(v.x, UnityEngine.Screen.height - v.y);
+	}
+
+	/// Into the level's edit phase, as the player sees it once the intro is over.
+	static TestGame InEdit(int iLevel, bool bDevelopment, string sPrefs = null)
+	{
+		TestGame rGame = TestGame.InLevel(iLevel, sPrefs, bDevelopment);
+		rGame.Frames(350);
+		return rGame;
+	}
+
+	static void Draw(TestGame rGame, params Vector2[] vPoints)
+	{
+		rGame.Press(vPoints[0].x, vPoints[0].y);
+		for (int i = 1; i < vPoints.Length; i++)
+			for (int j = 1; j <= 20; j++)
+			{
+				float t = j / 20.0f;
+				rGame.Move(vPoints[i - 1].x + (vPoints[i].x - vPoints[i - 1].x) * t, vPoints[i - 1].y + (vPoints[i].y - vPoints[i - 1].y) * t);
+			}
+		rGame.Release();
+		rGame.Frames(5);
+	}
+
+	static CM_PathManager Path() { return GameObject.Find("Level").GetComponent<CM_Level>().PathManager; }
+
+	/// Runs the body in a fresh working directory (where the trail files are written), then comes back.
+	static void InTempDir(Action body)
+	{
+		string sOld = Directory.GetCurrentDirectory(), sDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dev_" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(sDir);
+		Directory.SetCurrentDirectory(sDir);
+		try { body(); }
+		finally { Directory.SetCurrentDirectory(sOld); }
+	}
+
+	static string Stderr(Action body)
+	{
+		TextWriter rOld = Console.Error;
+		StringWriter rErr = new StringWriter();
+		Console.SetError(rErr);
+		try { body(); }
+		finally { Console.SetError(rOld); }
+		return rErr.ToString();
+	}
+
+	[Fact]
+	public void F11SavesTheTrailAndF10LoadsItBackInTheNextRun()
+	{
+		InTempDir(() =>
+		{
+			TestGame rGame = InEdit(PERCORSO_MURI, true);
+			Draw(rGame, At("Cheese"), At("Mouse"));
+			int iPoints = Path().PointsCount;
+			Assert.True(iPoints > 2);
+			rGame.Command("key F11");
+			Assert.Equal("Points_Count#" + iPoints, File.ReadLines("trail_savedata.bin").First());
+			Assert.Equal(iPoints, File.ReadLines("tutorial_trail_savedata.bin").Count(l => l.Contains("new Vector3(")));
+
+			rGame = InEdit(PERCORSO_MURI, true);
+			Assert.Equal(1, Path().PointsCount);
+			rGame.Command("key F10");
+			Assert.Equal(iPoints, Path().PointsCount);
+		});
+	}
+
+	[Fact]
+	public void F12WipesTheSaveAndReloadsIt()
+	{
+		string sPrefs = TestGame.NewPrefsPath();
+		File.WriteAllText(sPrefs, "world_0_tut_traccia_played\tint\t1\nworld_0_tut_traccia_consumedsmell\tfloat\t10\n");
+		TestGame rGame = new TestGame(sPrefs, true);
+		rGame.FramesUntilScene("scene_mainmenu");
+		Assert.Equal(3, CM_AppDataManager.Instance().GetTotalEarnedStars());
+		rGame.Command("key F12");
+		Assert.Equal("", File.ReadAllText(sPrefs));
+		Assert.Equal(0, CM_AppDataManager.Instance().GetTotalEarnedStars());
+	}
+
+	[Theory]
+	[InlineData(true, CM_Door.States.STATE_OPEN, CM_Level.EndType.END_MOUSE_WON)]
+	[InlineData(false, CM_Door.States.STATE_CLOSE, CM_Level.EndType.END_NONE)]
+	public void F2FakesTheButtonPressThatOpensTheClosedDoorInTheRun(bool bDevelopment, CM_Door.States eDoor, CM_Level.EndType eEnd)
+	{
+		TestGame rGame = InEdit(BOTTONE_PORTA, bDevelopment);
+		Vector2 vCheese = At("Cheese"), vDoor = At("Door"), vMouse = At("Mouse");
+		float fCell = vDoor.x - vMouse.x;
+		Draw(rGame, vCheese, new Vector2(vDoor.x, vCheese.y - fCell), vDoor, new Vector2(vDoor.x, vMouse.y + fCell), vMouse);
+		CM_Level rLevel = GameObject.Find("Level").GetComponent<CM_Level>();
+		rGame.Command("tap 101 1196\nframes 50\nkey F2\nframes 10");
+		Assert.Equal((int)eDoor, GameObject.Find("Door").GetComponent<CM_Door>().CurrentState);
+		rGame.Frames(500);
+		Assert.Equal(eEnd, rLevel.EndReason);
+	}
+
+	[Fact]
+	public void F1AndF3PrintAndHoldingF5DrawsTheCatsAreas()
+	{
+		TestGame rGame = InEdit(GATTO, true);
+		string sErr = Stderr(() => rGame.Command("key F1\nkey F3"));
+		Assert.Contains("ACTIVE SMELLPOINTS", sErr);
+		Assert.Contains("Particles in pool: ", sErr);
+		rGame.Command("keydown F5");
+		Assert.Equal(8, Player.DebugLines.Count);
+		rGame.Command("keyup F5");
+		Assert.Empty(Player.DebugLines);
+	}
+
+	[Fact]
+	public void FpsOverlayShowsAndHoldingHShowsTheKeyHelp()
+	{
+		TestGame rGame = new TestGame(null, true);
+		rGame.Frames(60);
+		Assert.Contains(GuiRecorder.Draws, d => d.Text == "FPS: 50.00");
+		Assert.Contains(GuiRecorder.Draws, d => d.Text == "H - tenere premuto per visualizzare l'help");
+		rGame.Command("keydown H");
+		Assert.Contains(GuiRecorder.Draws, d => d.Text == "F11 - salva la traccia su file");
+	}
+
+	[Fact]
+	public void ReleaseBuildIgnoresTheDevKeys()
+	{
+		InTempDir(() =>
+		{
+			string sPrefs = TestGame.NewPrefsPath();
+			File.WriteAllText(sPrefs, "world_0_tut_traccia_played\tint\t1\n");
+			File.WriteAllText("trail_savedata.bin", "Points_Count#2\na#3\na#-5\na#-2\na#1\na#0\na#0\na#-2\na#1\n");
+			TestGame rGame = InEdit(PERCORSO_MURI, false, sPrefs);
+			string sErr = Stderr(() => rGame.Command("key F10\nkey F12\nkey F1\nkeydown H"));
+			Assert.Equal(1, Path().PointsCount);
+			Assert.Contains("_played", File.ReadAllText(sPrefs));
+			Assert.DoesNotContain("ACTIVE SMELLPOINTS", sErr);
+			Assert.DoesNotContain(GuiRecorder.Draws, d => d.Text != null && (d.Text.StartsWith("FPS") || d.Text.StartsWith("F1")));
+			Draw(rGame, At("Cheese"), At("Mouse"));
+			rGame.Command("key F11");
+			Assert.StartsWith("Points_Count#2", File.ReadAllText("trail_savedata.bin"));
+		});
+	}
+
+	[Fact]
+	public void AndroidStandInGivesTheFallbackScreenAndANormalRinger()
+	{
+		TestGame rGame = new TestGame();
+		rGame.Frames(1);
+		Assert.Equal(CM_Utils.PlatformSpecific.VERSION_TOUCH_LARGE, CM_Utils.CurrentPlatformVersion);
+		Assert.Equal(0, CM_AndroidJNIBridge.Instance.PointerCount);
+		Assert.True(CM_AndroidJNIBridge.Instance.isRingerModeNormal);
+		Assert.False(CM_AudioManager.Instance.NoRinger);
+		rGame.FramesUntilScene("scene_mainmenu");
+		rGame.Frames(30);
+		Assert.True(rGame.Draws("tex_main_audioButton_on_unpressed"));
+	}
+
+	[Fact]
+	public void SnapshotOnTheTouchFamilyHoldsTheHudAndMarksTheScreenshotUsed()
+	{
+		TestGame rGame = InEdit(PERCORSO_MURI, false);
+		Assert.True(rGame.Draws("hud_play_unpressed"));
+		CM_MessageHandler rSender = new CM_MessageHandler();
+		rSender.SendMessage(GameObject.Find("Level").GetComponent<CM_Level>().MessageHandler, new CM_BaseMessage(MessageID.MSGID_HUD_SNAPSHOT, rSender));
+		rGame.Frames(3);
+		Assert.True(GameObject.Find("Level").GetComponent<CM_Level>().ShouldWaitScreenshot);
+		Assert.False(rGame.Draws("hud_play_unpressed"));
+		rGame.Frames(10);
+		Assert.True(rGame.Draws("hud_play_unpressed"));
+		Assert.True(CM_AppDataManager.Instance().ScreeenshotUsed);
+		rSender.RemoveFromDispatcher();
+	}
+
+	[Fact]
+	public void EditorGridAndSoundEventHooksWaitForTheEditorAndTheArt()
+	{
+		TestGame rGame = InEdit(PERCORSO_MURI, false);
+		Gizmos.color = Color.white;
+		CME_Grid rGrid = GameObject.Find("Level").AddComponent<CME_Grid>();
+		CM_AudioPlayerStub rSounds = GameObject.Find("Mouse").AddComponent<CM_AudioPlayerStub>();
+		rGame.Frames(10);
+		Assert.Equal(Color.white, Gizmos.color);
+		Assert.False(rSounds.enabled);
+		rSounds.PlaySound(CM_Utils.SFXId.SFX_LEVEL_BEGIN);
+		rSounds.PlaySoundFromRandomGroup(CM_AudioManager.AudioGroups.GROUP_MOUSE_SQUIT);
+		typeof(CME_Grid).GetMethod("OnDrawGizmos", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rGrid, null);	// as the editor does
+		Assert.Equal(rGrid.color, Gizmos.color);
+	}
+}
