@@ -90,6 +90,25 @@ public class CM_BaseLevelTutorial
 	{
 	}
 
+	// Plays a lesson's hint animation while bShow holds (with its sound when it starts) and draws it at v2Pos
+	protected static void ShowHintAnimation(CM_GUITexture rTexture, bool bShow, CM_Utils.SFXId eSound, Vector2 v2Pos, bool bFlipX)
+	{
+		if (bShow && !rTexture.IsPlaying)
+		{
+			rTexture.Play();
+			CM_AudioManager.Instance.PlaySoundAtPoint(eSound, Vector3.zero);
+		}
+		else if (!bShow && rTexture.IsPlaying)
+		{
+			rTexture.Stop();
+		}
+
+		if (rTexture.IsPlaying)
+		{
+			rTexture.UpdateAndDraw(v2Pos, bFlipX, false);
+		}
+	}
+
 	public CM_GUIComponent.States GetGUIComponentState(CM_LevelHUD.NameComponents eComponentName)
 	{
 		CM_GUIComponent.States eState = CM_GUIComponent.States.STATE_NONE;

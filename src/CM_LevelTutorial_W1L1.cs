@@ -241,49 +241,10 @@ public class CM_LevelTutorial_W1L1 : CM_BaseLevelTutorial
 
 		Vector2 v2ResultPos = CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HINT_ACTIONRESULT);
 
-		if (m_bShowRightTexture && !m_rRightTexture.IsPlaying)
-		{
-			m_rRightTexture.Play();
-			CM_AudioManager.Instance.PlaySoundAtPoint(CM_Utils.SFXId.SFX_HUD_TUTORIAL_RESULT_RIGHT, Vector3.zero);
-		}
-		else if (!m_bShowRightTexture && m_rRightTexture.IsPlaying)
-		{
-			m_rRightTexture.Stop();
-		}
-
-		if (m_rRightTexture.IsPlaying)
-		{
-			m_rRightTexture.UpdateAndDraw(v2ResultPos, false, false);
-		}
-
-		if (m_bShowWrongTexture && !m_rWrongTexture.IsPlaying)
-		{
-			m_rWrongTexture.Play();
-			CM_AudioManager.Instance.PlaySoundAtPoint(CM_Utils.SFXId.SFX_HUD_TUTORIAL_RESULT_WRONG, Vector3.zero);
-		}
-		else if (!m_bShowWrongTexture && m_rWrongTexture.IsPlaying)
-		{
-			m_rWrongTexture.Stop();
-		}
-
-		if (m_rWrongTexture.IsPlaying)
-		{
-			m_rWrongTexture.UpdateAndDraw(v2ResultPos, false, false);
-		}
-
-		if (m_bShowPressButton && !m_rPressTexture.IsPlaying && Time.time >= m_fShowPressButtonDelay)
-		{
-			m_rPressTexture.Play();
-		}
-		else if (!m_bShowPressButton && m_rPressTexture.IsPlaying)
-		{
-			m_rPressTexture.Stop();
-		}
-
-		if (m_rPressTexture.IsPlaying)
-		{
-			m_rPressTexture.UpdateAndDraw(CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HUD_PLAY)
-				+ CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HINT_ANIM_PRESS_OFFSET), false, false);
-		}
+		ShowHintAnimation(m_rRightTexture, m_bShowRightTexture, CM_Utils.SFXId.SFX_HUD_TUTORIAL_RESULT_RIGHT, v2ResultPos, false);
+		ShowHintAnimation(m_rWrongTexture, m_bShowWrongTexture, CM_Utils.SFXId.SFX_HUD_TUTORIAL_RESULT_WRONG, v2ResultPos, false);
+		ShowHintAnimation(m_rPressTexture, m_bShowPressButton && Time.time >= m_fShowPressButtonDelay, CM_Utils.SFXId.SFX_NONE,
+			CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HUD_PLAY)
+			+ CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HINT_ANIM_PRESS_OFFSET), false);
 	}
 }

@@ -167,20 +167,8 @@ public class CM_LevelTutorial_W1L3 : CM_BaseLevelTutorial
 
 		m_rHintMenu.OnGUI();
 
-		if (m_bShowRightTexture && !m_rRightTexture.IsPlaying)
-		{
-			m_rRightTexture.Play();
-			CM_AudioManager.Instance.PlaySoundAtPoint(CM_Utils.SFXId.SFX_HUD_TUTORIAL_RESULT_RIGHT, Vector3.zero);
-		}
-		else if (!m_bShowRightTexture && m_rRightTexture.IsPlaying)
-		{
-			m_rRightTexture.Stop();
-		}
-
-		if (m_rRightTexture.IsPlaying)
-		{
-			m_rRightTexture.UpdateAndDraw(CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HINT_ACTIONRESULT), false, false);
-		}
+		ShowHintAnimation(m_rRightTexture, m_bShowRightTexture, CM_Utils.SFXId.SFX_HUD_TUTORIAL_RESULT_RIGHT,
+			CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HINT_ACTIONRESULT), false);
 
 		// Press hint: on the smell-shift button (mirrored, it sits on the right) until it is held, then on Play
 		Vector2 v2PressPos = Vector2.zero;
@@ -199,18 +187,6 @@ public class CM_LevelTutorial_W1L3 : CM_BaseLevelTutorial
 			v2PressPos = CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HUD_PLAY) + v2Offset;
 		}
 
-		if (bShowPress && !m_rPressTexture.IsPlaying)
-		{
-			m_rPressTexture.Play();
-		}
-		else if (!bShowPress && m_rPressTexture.IsPlaying)
-		{
-			m_rPressTexture.Stop();
-		}
-
-		if (m_rPressTexture.IsPlaying)
-		{
-			m_rPressTexture.UpdateAndDraw(v2PressPos, bFlipX, false);
-		}
+		ShowHintAnimation(m_rPressTexture, bShowPress, CM_Utils.SFXId.SFX_NONE, v2PressPos, bFlipX);
 	}
 }
