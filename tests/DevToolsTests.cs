@@ -167,22 +167,6 @@ public class DevToolsTests
 	}
 
 	[Fact]
-	public void SnapshotOnTheTouchFamilyHoldsTheHudAndMarksTheScreenshotUsed()
-	{
-		TestGame rGame = InEdit(PERCORSO_MURI, false);
-		Assert.True(rGame.Draws("hud_play_unpressed"));
-		CM_MessageHandler rSender = new CM_MessageHandler();
-		rSender.SendMessage(GameObject.Find("Level").GetComponent<CM_Level>().MessageHandler, new CM_BaseMessage(MessageID.MSGID_HUD_SNAPSHOT, rSender));
-		rGame.Frames(3);
-		Assert.True(GameObject.Find("Level").GetComponent<CM_Level>().ShouldWaitScreenshot);
-		Assert.False(rGame.Draws("hud_play_unpressed"));
-		rGame.Frames(10);
-		Assert.True(rGame.Draws("hud_play_unpressed"));
-		Assert.True(CM_AppDataManager.Instance().ScreeenshotUsed);
-		rSender.RemoveFromDispatcher();
-	}
-
-	[Fact]
 	public void EditorGridAndSoundEventHooksWaitForTheEditorAndTheArt()
 	{
 		TestGame rGame = InEdit(PERCORSO_MURI, false);

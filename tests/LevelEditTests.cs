@@ -160,7 +160,9 @@ public class LevelEditTests
 		Assert.True(Level.Pause);
 		rGame.Command("key Escape");
 		Assert.False(Level.Pause);
-		rGame.Command("tap " + PAUSE);
+		rGame.Command("key Escape");	// the menu, enabled in the level's Update, waits for the next frame to read the key
+		Assert.Equal(0f, Time.timeScale);
+		rGame.Command("key Escape\nframes 2\ntap " + PAUSE);
 		Assert.Equal(0f, Time.timeScale);
 		rGame.Command("tap " + AUDIO);
 		Assert.Equal(0f, AudioListener.volume);

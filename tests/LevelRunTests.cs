@@ -155,6 +155,20 @@ public class LevelRunTests
 	}
 
 	[Fact]
+	public void ProgressIsKeptWhenThePlayerQuitsFromTheMenu()
+	{
+		TestGame g = Edit(0);
+		g.Command(PAUSE + "\nframes 10\ntap 153 998");
+		g.FramesUntilScene("scene_mainmenu");
+		g.Command("frames 30\nkey Escape\nframes 30\nkey Escape\nframes 30\ntap 311 847");
+		Assert.True(g.Quit);
+		g = new TestGame(g.PrefsPath);
+		g.FramesUntilScene("scene_mainmenu");
+		g.Command("frames 30\ntap 400 1040\nframes 30");
+		Assert.True(g.Draws("tex_levels_button_basic_unpressed") && !g.Draws("tex_levels_newButton"));
+	}
+
+	[Fact]
 	public void WinShowsOnLevelSelectionAndIsReadBackOnTheNextStart()
 	{
 		TestGame g = Won();

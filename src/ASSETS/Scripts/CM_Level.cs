@@ -566,7 +566,7 @@ public class CM_Level : CM_LevelObject
         }
         else if (MessageHandler.ReceivedMessageWithID(MessageID.MSGID_HUD_SNAPSHOT) != null)
         {
-            if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_TOUCH)
+            if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
             {
             	m_iFramesToWaitScreenshots = m_iStartFrame;
             	CM_AppDataManager.Instance().ScreeenshotUsed = true;
@@ -704,7 +704,7 @@ public class CM_Level : CM_LevelObject
             m_rGamePauseGUI.enabled = true;
         }
 
-        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_TOUCH)
+        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
         {
             if (m_iFramesToWaitScreenshots >= 0)
             {

@@ -9,11 +9,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { return Player.Request(name, true); }
 		public static void CaptureScreenshot(string filename) {}
 
-		// Unity writes PlayerPrefs on quit
-		public static void Quit()
-		{
-			Player.QuitRequested = true;
-			PlayerPrefs.Save();
-		}
+		// Unity destroys the scene and writes PlayerPrefs on quit
+		public static void Quit() { Player.Quit(); }
 	}
 }

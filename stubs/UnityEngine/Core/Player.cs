@@ -14,7 +14,7 @@ namespace UnityEngine.StandIn
 		public static string RequestedScene { get; private set; }
 		public static string CurrentScene { get; private set; }
 		public static int SceneLoads { get; private set; }
-		public static bool QuitRequested { get; internal set; }
+		public static bool QuitRequested { get; private set; }
 		public static readonly List<Vector3[]> DebugLines = new List<Vector3[]>();	// this frame's Debug.DrawLine lines
 
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
@@ -23,6 +23,7 @@ namespace UnityEngine.StandIn
 		static readonly List<AsyncOperation> s_vLoads = new List<AsyncOperation>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_dictMethods = new Dictionary<(Type, string, int), MethodInfo>();
 		static List<MonoBehaviour> s_vBuilding;
+		static bool s_bInFrame;
 
 		public static IEnumerable<GameObject> SceneObjects { get { return Objects.FindAll(g => !g.m_bTemplate); } }
 
@@ -62,6 +63,7 @@ namespace UnityEngine.StandIn
 			s_vDestroyQueue.Clear();
 			s_vLoads.Clear();
 			s_vBuilding = null;
+			s_bInFrame = false;
 			Random.Reseed();
 			Resources.s_dictLoaded.Clear();
 			PlayerPrefs.Unload();
@@ -77,6 +79,7 @@ namespace UnityEngine.StandIn
 		public static void Frame()
 		{
 			Time.frameCount++;
+			s_bInFrame = true;
 			DebugLines.Clear();
 			Time.s_dReal += 0.02;
 			Time.s_dDelta = 0.02 * Time.timeScale;
@@ -113,6 +116,26 @@ namespace UnityEngine.StandIn
 				op.isDone = true;
 			}
 			Input.s_vDown.Clear();
+			s_bInFrame = false;
+			if (QuitRequested)
+				TearDown();
+		}
+
+		// what quitting does, at the end of the frame that asked for it: every object is destroyed, then PlayerPrefs written
+		internal static void Quit()
+		{
+			QuitRequested = true;
+			if (!s_bInFrame)
+				TearDown();
+		}
+
+		static void TearDown()
+		{
+			FlushDestroyed();
+			foreach (GameObject g in Objects.ToArray())
+				if (!g.m_bDestroyed && g.transform.m_rParent == null)
+					Kill(g);
+			PlayerPrefs.Save();
 		}
 
 		public static void SendToAll(string method, object arg)
@@ -206,10 +229,11 @@ namespace UnityEngine.StandIn
 			FlushDestroyed();
 		}
 
+		// a pass calls the behaviours enabled when it began: one enabled during the pass waits for the next frame
 		static void CallAll(string method)
 		{
-			foreach (MonoBehaviour b in Behaviours.ToArray())
-				if (b.m_bStarted && Live(b))
+			foreach (MonoBehaviour b in Behaviours.FindAll(x => x.m_bStarted && Live(x)))
+				if (Live(b))
 					Send(b, method);
 			FlushDestroyed();
 		}
