@@ -9,9 +9,9 @@ using UnityEngine.StandIn;
 
 public class HostGame
 {
-	static readonly string[] s_vWorldObjects = { "Mouse", "Cheese", "Rat", "Cat", "Dog", "Door", "Button", "Fan", "Grass",
+	static readonly string[] s_vWorldObjects = { "Mouse", "Cheese", "Rat", "Cat", "Dog", "Door", "Button", "Fan", "Grass", "Obstacle_1x1",
 		"feedback_obj", "sprite_weak", "sprite_strong",	// an icon, a smell particle (normal, strong)
-		"scene_mouse_win", "scene_mouse_lose", "scene_rat_win", "Star_1", "Star_2", "Star_3",	// final cuts, score stars
+		"scene_mouse_win", "scene_mouse_lose", "scene_rat_win", "Star_1", "Star_2", "Star_3", "ImprovedResult_r", "ImprovedResult_s",	// final cuts, score
 		"obj_featureCut_door", "obj_featureCut_rat", "obj_featureCut_cat", "obj_featureCut_dog", "obj_featureCut_fan" };	// feature cuts
 	readonly Dictionary<int, Vector2> m_dictFingers = new Dictionary<int, Vector2>();
 	readonly HashSet<int> m_setNewFingers = new HashSet<int>();
@@ -107,15 +107,25 @@ public class HostGame
 			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  debug line {0:0} {1:0} to {2:0} {3:0}", vFrom.x, Screen.height - vFrom.y, vTo.x, Screen.height - vTo.y));
 		}
 		foreach (string sName in s_vWorldObjects)
-		{
-			GameObject rObject = GameObject.Find(sName);
-			if (rObject == null || rCamera == null) continue;
-			Vector3 vScreen = rCamera.WorldToScreenPoint(rObject.transform.position);
-			// what it shows: its own animation clip (score stars), or the feedback icon's texture
-			string sShows = rObject.animation != null && rObject.animation.clip != null ? " clip " + rObject.animation.clip.name
-				: sName == "feedback_obj" && rObject.renderer.material.mainTexture != null ? " tex " + rObject.renderer.material.mainTexture.name : Motion(rObject);
-			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  object {0} at {1:0} {2:0}{3}", sName, vScreen.x, Screen.height - vScreen.y, sShows));
-		}
+			foreach (GameObject rObject in Player.SceneObjects.Where(g => g.name == sName && g.activeInHierarchy))
+			{
+				if (rCamera == null) break;
+				Vector3 vScreen = rCamera.WorldToScreenPoint(rObject.transform.position);
+				// what it shows: its own animation clip (score stars, "improved" banner), the feedback icon's texture, or its model's motion and lit LEDs
+				string sShows = rObject.animation != null && rObject.animation.clip != null ? " clip " + rObject.animation.clip.name + (rObject.animation.isPlaying ? " playing" : "")
+					: sName == "feedback_obj" && rObject.renderer.material.mainTexture != null ? " tex " + rObject.renderer.material.mainTexture.name : Motion(rObject) + Leds(rObject);
+				rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  object {0} at {1:0} {2:0}{3}", sName, vScreen.x, Screen.height - vScreen.y, sShows));
+			}
+	}
+
+	/// The LEDs a door or fan shows (its channel's <led>N_on or _off), and whether a button is pressed.
+	static string Leds(GameObject rObject)
+	{
+		string sLeds = "";
+		foreach (Transform rChild in rObject.transform)
+			if (rChild.gameObject.active && (rChild.name.Contains("_led") || rChild.name.StartsWith("button_")))
+				sLeds += " " + rChild.name;
+		return sLeds;
 	}
 
 	/// What an actor's model (its animated child) shows: the motion it plays, or "hidden".

@@ -1,6 +1,7 @@
 // Level scenes: built from a small text layout (levels/<level name>.txt, else a default one); also the feature cut scenes.
 // Layout: first the grid, one line a row (top row first), one character a cell (cells are 2x2, the grid centred on the origin):
 //   .  floor   #  blocked cell (walled all round)   M mouse   C cheese   R rat   K cat   H dog   D door   B button   F fan   G grass
+//   O  a 1x1 obstacle (Obstacle_1x1: tagged Obstacle, on the obstacle layer; it stops fans, trails, rodents and a dog's sight)
 // then option lines "<what> <column> <row> <words>" (column and row from 0, row 0 at the top; <what> is only a reminder):
 //   wall 2 3 left            an inner wall on that side of the cell (left, top, right, bottom)
 //   door 2 3 red open        channel red|blue|green (none when left out), start state open|close (default close)
@@ -197,6 +198,10 @@ public partial class HostScenes
 			return Obj("Cheese", rParent, typeof(Renderer));
 		case 'G':
 			return Obj("Grass", rParent, typeof(Renderer), typeof(CM_Grass));
+		case 'O':
+			rActor = Box(Obj(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_OBSTACLE_1X1], rParent, typeof(Renderer)), 8, 1.8f);
+			rActor.tag = CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_OBSTACLE];
+			return rActor;
 		case 'H':
 			rActor = Obj("Dog", rParent, typeof(CM_Dog));
 			Body(rActor, "dog");

@@ -8,7 +8,7 @@ using Xunit;
 public class ActorTests
 {
 	const int FOLLOW = 2, WANDER = 3, SEARCH = 4, BRAWL = 5;	// CM_Rodent's states
-	const int GATTO = 6, BOTTONE_PORTA = 3, RATTO_WANDERING = 12, RATTO_GATTO = 15, ODORE_FORTE = 19, CANE = 21, ASPIRAPOLVERE = 24;
+	const int GATTO = 6, BOTTONE_PORTA = 3, RATTO_WANDERING = 12, RATTO_GATTO = 15, ODORE_FORTE = 19, CANE = 21, ASPIRAPOLVERE = 24, CANE_OSTACOLO = 34;
 
 	static CM_Level Level { get { return GameObject.Find("Level").GetComponent<CM_Level>(); } }
 
@@ -116,18 +116,20 @@ public class ActorTests
 		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
 	}
 
-	[Fact]
-	public void DogBarksAtTheCatInItsLineWhichCowersPinnedAndLetsTheMousePass()
+	[Theory]
+	[InlineData(CANE, true)]
+	[InlineData(CANE_OSTACOLO, false)]	// host/levels/world_0_gatto_cane_lontani: an obstacle between hides the cat
+	public void DogBarksAtTheCatInItsLineWhichCowersPinnedAndLetsTheMousePass(int iLevel, bool bSeen)
 	{
-		TestGame rGame = Drawn(CANE, 5, 7, 5, 0, 0, 0);
+		TestGame rGame = Drawn(iLevel, 5, 7, 5, 0, 0, 0);
 		CM_Cat rCat = One<CM_Cat>();
 		Vector3 vCat = rCat.transform.position;
 		Play(rGame);
 		rGame.Frames(20);
-		Assert.Equal((int)CM_Dog.States.STATE_BARK, One<CM_Dog>().CurrentState);
-		Assert.Equal((int)CM_Cat.States.STATE_BARKINGDOG, rCat.CurrentState);
-		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);	// past the cat, a cell away
-		Assert.Equal(vCat, rCat.transform.position);
+		Assert.Equal(bSeen, One<CM_Dog>().CurrentState == (int)CM_Dog.States.STATE_BARK);
+		Assert.Equal(bSeen, rCat.CurrentState == (int)CM_Cat.States.STATE_BARKINGDOG);
+		Until(rGame, () => Level.EndReason == (bSeen ? CM_Level.EndType.END_MOUSE_WON : CM_Level.EndType.END_MOUSE_VS_CAT));	// past the cat, a cell away
+		Assert.Equal(bSeen, vCat == rCat.transform.position);
 	}
 
 	[Fact]
@@ -188,12 +190,12 @@ public class ActorTests
 	}
 
 	[Fact]
-	public void FanReachStopsAtAWallOrADoor()
+	public void FanReachStopsAtAWallADoorOrAnObstacle()
 	{
 		TestGame rGame = Drawn(ASPIRAPOLVERE, 2, 7, 2, 0, 3, 0);
 		Play(rGame);
 		rGame.Frames(10);
-		foreach (int[] vFan in new[] { new[] { 5, 1 }, new[] { 6, 0 } })	// row, cells reached beyond its own
+		foreach (int[] vFan in new[] { new[] { 4, 0 }, new[] { 5, 1 }, new[] { 6, 0 } })	// row, cells reached beyond its own
 		{
 			System.Collections.ArrayList vTiles = Level.WorldDescriptor.CopyWorldTiles;
 			At<CM_Fan>(0, vFan[0]).ApplyModificator(vTiles);
