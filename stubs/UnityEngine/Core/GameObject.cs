@@ -27,8 +27,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_rTransform; } }
 
-		public bool activeSelf { get { return m_bActive; } }
-
 		public bool activeInHierarchy
 		{
 			get { return m_bActive && !m_bTemplate && !m_bDestroyed && (m_rTransform.m_rParent == null || m_rTransform.m_rParent.gameObject.activeInHierarchy); }

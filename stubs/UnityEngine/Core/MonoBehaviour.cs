@@ -18,7 +18,5 @@ namespace UnityEngine
 				m_vRoutines.Add(c);
 			return c;
 		}
-
-		public void StopAllCoroutines() { m_vRoutines.Clear(); }
 	}
 }

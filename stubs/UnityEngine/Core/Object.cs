@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !Dead(o); }
 
 		public static void Destroy(Object o) { if (o) Player.s_vDestroyQueue.Add(o); }
-		public static void DestroyImmediate(Object o) { if (o) Player.Kill(o); }
 
 		public static void DontDestroyOnLoad(Object o)
 		{

@@ -36,12 +36,6 @@ namespace UnityEngine.StandIn
 
 		public static void SetTouches(IList<Touch> touches) { Input.s_vTouches = new List<Touch>(touches ?? new Touch[0]); }
 
-		public static void SetMouse(Vector3 position, bool button0)
-		{
-			Input.s_vMouse = position;
-			Input.s_bButton = button0;
-		}
-
 		public static void PressKey(KeyCode key)
 		{
 			Input.s_vHeld.Add(key);

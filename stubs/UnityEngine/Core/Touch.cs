@@ -3,8 +3,8 @@ namespace UnityEngine
 {
 	public struct Touch
 	{
-		public int fingerId, tapCount;
-		public Vector2 position, deltaPosition;
+		public int fingerId;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 }

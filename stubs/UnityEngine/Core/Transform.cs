@@ -16,7 +16,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_vPos; } set { m_vPos = value; } }
 		public Quaternion localRotation { get { return m_qRot; } set { m_qRot = Unit(value); } }
 		public Vector3 localScale { get { return m_vScale; } set { m_vScale = value; } }
-		public Vector3 localEulerAngles { get { return m_qRot.eulerAngles; } set { m_qRot = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{

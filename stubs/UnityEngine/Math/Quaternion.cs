@@ -38,25 +38,6 @@ namespace UnityEngine
 			return d >= 360f ? d - 360f : d;
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
-		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude < 1e-10f) return identity;
-			Vector3 r = Vector3.Cross(up, f).normalized;
-			if (r.sqrMagnitude < 1e-10f) r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f).normalized;
-			return FromAxes(r, Vector3.Cross(f, r), f);
-		}
-		static Quaternion FromAxes(Vector3 r, Vector3 u, Vector3 f)
-		{
-			double t = r.x + u.y + f.z, s;
-			if (t > 0) { s = Math.Sqrt(t + 1.0) * 2; return new Quaternion((float)((u.z - f.y) / s), (float)((f.x - r.z) / s), (float)((r.y - u.x) / s), (float)(s / 4)); }
-			if (r.x > u.y && r.x > f.z) { s = Math.Sqrt(1.0 + r.x - u.y - f.z) * 2; return new Quaternion((float)(s / 4), (float)((u.x + r.y) / s), (float)((f.x + r.z) / s), (float)((u.z - f.y) / s)); }
-			if (u.y > f.z) { s = Math.Sqrt(1.0 + u.y - r.x - f.z) * 2; return new Quaternion((float)((u.x + r.y) / s), (float)(s / 4), (float)((f.y + u.z) / s), (float)((f.x - r.z) / s)); }
-			s = Math.Sqrt(1.0 + f.z - r.x - u.y) * 2;
-			return new Quaternion((float)((f.x + r.z) / s), (float)((f.y + u.z) / s), (float)(s / 4), (float)((r.y - u.x) / s));
-		}
-
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 		public static float Angle(Quaternion a, Quaternion b)
 		{

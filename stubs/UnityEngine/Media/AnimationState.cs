@@ -51,8 +51,6 @@ namespace UnityEngine
 			set { m_fBase = value; m_fStart = Time.time; }
 		}
 
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
-
 		public float speed
 		{
 			get { return m_fSpeed; }

@@ -40,8 +40,6 @@ namespace UnityEngine
 			});
 		}
 
-		public static void DrawTexture(Rect position, Texture image) { Record(position, image, new Rect(0f, 0f, 1f, 1f), null); }
-
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend = true)
 		{
 			Record(position, image, texCoords, null);

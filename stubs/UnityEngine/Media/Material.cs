@@ -23,6 +23,5 @@ namespace UnityEngine
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_dOffsets[propertyName] = offset; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_dScales[propertyName] = scale; }
 		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_dOffsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return m_dScales.TryGetValue(propertyName, out v) ? v : new Vector2(1f, 1f); }
 	}
 }
