@@ -113,8 +113,7 @@ public class CM_BaseLevelTutorial
 	{
 		CM_GUIComponent.States eState = CM_GUIComponent.States.STATE_NONE;
 
-		if (m_mHUDComponentsStatus != null && m_iCurrentState >= 0 && m_iCurrentState < m_mHUDComponentsStatus.GetLength(0)
-			&& (int)eComponentName < m_mHUDComponentsStatus.GetLength(1))
+		if (m_mHUDComponentsStatus != null && m_iCurrentState >= 0)
 		{
 			eState = m_mHUDComponentsStatus[m_iCurrentState, (int)eComponentName];
 		}

@@ -30,10 +30,6 @@ public class CM_DoubleSinInterpolator
 	public void Update(float fX, bool bOption)
 	{
 		float fAmplitudes = Mathf.Abs(m_fAmplitudeA) + Mathf.Abs(m_fAmplitudeB);
-		if (fAmplitudes <= 0.0f || m_fPeriodA == 0.0f || m_fPeriodB == 0.0f) {
-			m_fCurrentValue = 0.0f;
-			return;
-		}
 		float fSum = m_fAmplitudeA * Mathf.Sin(2.0f * Mathf.PI * fX / m_fPeriodA + m_fPhaseA)
 		           + m_fAmplitudeB * Mathf.Sin(2.0f * Mathf.PI * fX / m_fPeriodB + m_fPhaseB);
 		m_fCurrentValue = m_fMaxShift * fSum / fAmplitudes;
