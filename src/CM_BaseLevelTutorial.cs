@@ -82,7 +82,13 @@ public class CM_BaseLevelTutorial
 		{
 			m_iCurrentState = m_iNextState;
 			m_iNextState = -1;
+			InitializeState();
 		}
+	}
+
+	// Sets up the state just entered: a lesson logs it and starts its hints there
+	protected virtual void InitializeState()
+	{
 	}
 
 	// Called by the level when it saves the trail at the end cut: nothing more to keep outside a lesson

@@ -196,40 +196,35 @@ public class CM_LevelTutorial_W1L1 : CM_BaseLevelTutorial
 		m_rHintMenu.Update();
 	}
 
-	public override void ChangeState()
+	protected override void InitializeState()
 	{
-		if (NextState != -1)
+		if (Debug.isDebugBuild)
 		{
-			base.ChangeState();
+			Debug.Log("CM_LevelTutorial_W1L1.ChangeState: " + (States)CurrentState);
+		}
 
-			if (Debug.isDebugBuild)
-			{
-				Debug.Log("CM_LevelTutorial_W1L1.ChangeState: " + (States)CurrentState);
-			}
-
-			switch (CurrentState)
-			{
-			case (int)States.STATE_INTRO:
-				HideFeedbacks();
-				m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_OFF;
-				break;
-			case (int)States.STATE_DRAW_IMAGE:
-				m_rHintMenu.SetImagesToShow(new int[] { 0, 1 });
-				m_rHintMenu.Enable = true;
-				break;
-			case (int)States.STATE_DRAW:
-				m_fEnterWrongTimeStamp = -1.0f;
-				m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_IDLE;
-				break;
-			case (int)States.STATE_PRESS_PLAY:
-				m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_OFF;
-				break;
-			case (int)States.STATE_PLAY:
-				HideFeedbacks();
-				break;
-			default:
-				break;
-			}
+		switch (CurrentState)
+		{
+		case (int)States.STATE_INTRO:
+			HideFeedbacks();
+			m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_OFF;
+			break;
+		case (int)States.STATE_DRAW_IMAGE:
+			m_rHintMenu.SetImagesToShow(new int[] { 0, 1 });
+			m_rHintMenu.Enable = true;
+			break;
+		case (int)States.STATE_DRAW:
+			m_fEnterWrongTimeStamp = -1.0f;
+			m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_IDLE;
+			break;
+		case (int)States.STATE_PRESS_PLAY:
+			m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_OFF;
+			break;
+		case (int)States.STATE_PLAY:
+			HideFeedbacks();
+			break;
+		default:
+			break;
 		}
 	}
 

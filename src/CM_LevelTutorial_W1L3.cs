@@ -127,37 +127,32 @@ public class CM_LevelTutorial_W1L3 : CM_BaseLevelTutorial
 		m_rHintMenu.Update();
 	}
 
-	public override void ChangeState()
+	protected override void InitializeState()
 	{
-		if (NextState != -1)
+		if (Debug.isDebugBuild)
 		{
-			base.ChangeState();
+			Debug.Log("CM_LevelTutorial_W1L3.ChangeState: " + (States)CurrentState);
+		}
 
-			if (Debug.isDebugBuild)
-			{
-				Debug.Log("CM_LevelTutorial_W1L3.ChangeState: " + (States)CurrentState);
-			}
-
-			switch (CurrentState)
-			{
-			case (int)States.STATE_TRACE_IMAGE:
-				m_rHintMenu.SetImagesToShow(new int[] { 4 });
-				m_rHintMenu.Enable = true;
-				break;
-			case (int)States.STATE_TRACE:
-				// The pointer shows the trail to retrace
-				m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_IDLE;
-				break;
-			case (int)States.STATE_DRAW:
-			case (int)States.STATE_PRESS_PLAY:
-				m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_OFF;
-				break;
-			case (int)States.STATE_PLAY:
-				m_bShowRightTexture = false;
-				break;
-			default:
-				break;
-			}
+		switch (CurrentState)
+		{
+		case (int)States.STATE_TRACE_IMAGE:
+			m_rHintMenu.SetImagesToShow(new int[] { 4 });
+			m_rHintMenu.Enable = true;
+			break;
+		case (int)States.STATE_TRACE:
+			// The pointer shows the trail to retrace
+			m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_IDLE;
+			break;
+		case (int)States.STATE_DRAW:
+		case (int)States.STATE_PRESS_PLAY:
+			m_rSamplePath.NextState = CM_SamplePathTutorial.States.STATE_OFF;
+			break;
+		case (int)States.STATE_PLAY:
+			m_bShowRightTexture = false;
+			break;
+		default:
+			break;
 		}
 	}
 
