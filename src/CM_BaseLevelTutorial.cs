@@ -82,7 +82,13 @@ public class CM_BaseLevelTutorial
 		{
 			m_iCurrentState = m_iNextState;
 			m_iNextState = -1;
+			InitializeState();
 		}
+	}
+
+	// Sets up the state just entered: a lesson logs it and starts its hints there
+	protected virtual void InitializeState()
+	{
 	}
 
 	// Called by the level when it saves the trail at the end cut: nothing more to keep outside a lesson
@@ -113,8 +119,7 @@ public class CM_BaseLevelTutorial
 	{
 		CM_GUIComponent.States eState = CM_GUIComponent.States.STATE_NONE;
 
-		if (m_mHUDComponentsStatus != null && m_iCurrentState >= 0 && m_iCurrentState < m_mHUDComponentsStatus.GetLength(0)
-			&& (int)eComponentName < m_mHUDComponentsStatus.GetLength(1))
+		if (m_mHUDComponentsStatus != null && m_iCurrentState >= 0)
 		{
 			eState = m_mHUDComponentsStatus[m_iCurrentState, (int)eComponentName];
 		}
