@@ -7,7 +7,9 @@ using Xunit;
 /// The level actors' jobs from the host's start: cat, dog, button and door, fan, grass, rat (layouts in host/levels).
 public class ActorTests
 {
-	const int FOLLOW = 2, WANDER = 3, SEARCH = 4, BRAWL = 5;	// CM_Rodent's states
+	static readonly int FOLLOW = State("STATE_FOLLOW"), WANDER = State("STATE_WANDER"), SEARCH = State("STATE_SEARCH"), BRAWL = State("STATE_BRAWL");
+
+	static int State(string sName) { return (int)Enum.Parse(typeof(CM_Rodent).GetNestedType("States", System.Reflection.BindingFlags.NonPublic), sName); }
 	const int GATTO = 6, BOTTONE_PORTA = 3, RATTO_WANDERING = 12, RATTO_GATTO = 15, ODORE_FORTE = 19, CANE = 21, ASPIRAPOLVERE = 24, CANE_OSTACOLO = 34;
 
 	static CM_Level Level { get { return GameObject.Find("Level").GetComponent<CM_Level>(); } }
@@ -32,7 +34,7 @@ public class ActorTests
 	static TestGame Drawn(int iLevel, params int[] vCells)
 	{
 		TestGame rGame = TestGame.InLevel(iLevel);
-		Until(rGame, () => Level.CurrentState == (int)CM_Level.States.STATE_IDLE);
+		rGame.Until(() => Level.CurrentState == (int)CM_Level.States.STATE_IDLE);
 		rGame.Frames(100);
 		Drag(rGame, vCells);
 		return rGame;
@@ -40,30 +42,10 @@ public class ActorTests
 
 	static void Drag(TestGame rGame, int[] vCells)
 	{
-		for (int i = 0; i + 2 < vCells.Length; i += 2)
-		{
-			Vector2 vFrom = Gui(vCells[i], vCells[i + 1]), vTo = Gui(vCells[i + 2], vCells[i + 3]);
-			int iSteps = 7 * Math.Max(Math.Abs(vCells[i + 2] - vCells[i]), Math.Abs(vCells[i + 3] - vCells[i + 1]));
-			if (i == 0) rGame.Press(vFrom.x, vFrom.y);
-			for (int s = 1; s <= iSteps; s++) rGame.Move(vFrom.x + (vTo.x - vFrom.x) * s / iSteps, vFrom.y + (vTo.y - vFrom.y) * s / iSteps);
-		}
-		rGame.Release();
-		rGame.Frames(5);
-	}
-
-	static Vector2 Gui(int c, int r)
-	{
-		Vector3 v = Camera.main.WorldToScreenPoint(GameObject.Find("tile_" + c + "_" + r).transform.position);
-		return new Vector2(v.x, Screen.height - v.y);
+		rGame.Drag(Enumerable.Range(0, vCells.Length / 2).Select(i => TestGame.At("tile_" + vCells[2 * i] + "_" + vCells[2 * i + 1])).ToArray());
 	}
 
 	static void Play(TestGame rGame) { rGame.Command("tap 101 1196"); }
-
-	static void Until(TestGame rGame, Func<bool> bDone, int iFrames = 1500)
-	{
-		for (int i = 0; i < iFrames && !bDone(); i++) rGame.Frame();
-		Assert.True(bDone());
-	}
 
 	static bool PointsInRow(int iRow)
 	{
@@ -81,21 +63,21 @@ public class ActorTests
 		int iPoints = Level.PathManager.PointsCount;
 		Assert.Equal((int)CM_Cat.States.STATE_IDLE, rCat.CurrentState);
 		Play(rGame);
-		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_REST);
-		Until(rGame, () => rCat.CurrentState != (int)CM_Cat.States.STATE_REST);
+		rGame.Until(() => rCat.CurrentState == (int)CM_Cat.States.STATE_REST);
+		rGame.Until(() => rCat.CurrentState != (int)CM_Cat.States.STATE_REST);
 		Assert.Equal((int)CM_Cat.States.STATE_ALERT, rCat.CurrentState);
 		Assert.Equal(3f, Cells(rCat, rMouse));
-		Until(rGame, () => Cells(rCat, rMouse) <= 1f);
+		rGame.Until(() => Cells(rCat, rMouse) <= 1f);
 		float fInRange = Time.time;
-		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_ATTACK);
+		rGame.Until(() => rCat.CurrentState == (int)CM_Cat.States.STATE_ATTACK);
 		Assert.InRange(Time.time - fInRange, 1f, 1.1f);
 		Vector3 vMouse = rMouse.transform.position;
 		rGame.Frames(10);
 		Assert.InRange((rMouse.transform.position - vMouse).magnitude, 0.001f, 0.05f);	// slow motion: a tenth of its walk
-		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_VS_CAT);
-		Until(rGame, () => GameObject.Find("FinalCut") != null);
+		rGame.Until(() => Level.EndReason == CM_Level.EndType.END_MOUSE_VS_CAT);
+		rGame.Until(() => GameObject.Find("FinalCut") != null);
 		int iLoads = Player.SceneLoads;
-		Until(rGame, () => Player.SceneLoads > iLoads && GameObject.Find("Level") != null && Level.CurrentState == (int)CM_Level.States.STATE_IDLE, 3000);
+		rGame.Until(() => Player.SceneLoads > iLoads && GameObject.Find("Level") != null && Level.CurrentState == (int)CM_Level.States.STATE_IDLE, 3000);
 		Assert.Equal(iPoints, Level.PathManager.PointsCount);
 	}
 
@@ -106,14 +88,14 @@ public class ActorTests
 		CM_Cat rCat = One<CM_Cat>();
 		CM_Rodent rRat = Rodent("Rat");
 		Play(rGame);
-		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_ATTACK);
+		rGame.Until(() => rCat.CurrentState == (int)CM_Cat.States.STATE_ATTACK);
 		Assert.Same(rRat, rCat.TargetEnemy);
 		Assert.True(Cells(rCat, Rodent("Mouse")) <= 3f);
-		Until(rGame, () => rRat.CurrentState == BRAWL);
-		Until(rGame, () => rCat.CurrentState == (int)CM_Cat.States.STATE_END);
+		rGame.Until(() => rRat.CurrentState == BRAWL);
+		rGame.Until(() => rCat.CurrentState == (int)CM_Cat.States.STATE_END);
 		Assert.False(Shown(rCat, "cat") || rCat.collider.enabled);
-		Until(rGame, () => rRat.CurrentState == WANDER);
-		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
+		rGame.Until(() => rRat.CurrentState == WANDER);
+		rGame.Until(() => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
 	}
 
 	[Theory]
@@ -128,7 +110,7 @@ public class ActorTests
 		rGame.Frames(20);
 		Assert.Equal(bSeen, One<CM_Dog>().CurrentState == (int)CM_Dog.States.STATE_BARK);
 		Assert.Equal(bSeen, rCat.CurrentState == (int)CM_Cat.States.STATE_BARKINGDOG);
-		Until(rGame, () => Level.EndReason == (bSeen ? CM_Level.EndType.END_MOUSE_WON : CM_Level.EndType.END_MOUSE_VS_CAT));	// past the cat, a cell away
+		rGame.Until(() => Level.EndReason == (bSeen ? CM_Level.EndType.END_MOUSE_WON : CM_Level.EndType.END_MOUSE_VS_CAT));	// past the cat, a cell away
 		Assert.Equal(bSeen, vCat == rCat.transform.position);
 	}
 
@@ -140,10 +122,10 @@ public class ActorTests
 		Play(rGame);
 		rGame.Frames(5);
 		Assert.True(rDoor.CurrentState == (int)CM_Door.States.STATE_CLOSE && rDoor.collider.enabled);
-		Until(rGame, () => rDoor.CurrentState == (int)CM_Door.States.STATE_OPEN);
+		rGame.Until(() => rDoor.CurrentState == (int)CM_Door.States.STATE_OPEN);
 		Assert.False(rDoor.collider.enabled);
 		Assert.Equal(Cell(One<CM_Button>()), Cell(Rodent("Mouse")));
-		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
+		rGame.Until(() => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
 	}
 
 	[Fact]
@@ -151,7 +133,7 @@ public class ActorTests
 	{
 		TestGame rGame = Drawn(BOTTONE_PORTA, 3, 6, 2, 6, 2, 1, 1, 1);
 		Play(rGame);
-		Until(rGame, () => Rodent("Mouse").CurrentState == SEARCH);
+		rGame.Until(() => Rodent("Mouse").CurrentState == SEARCH);
 		rGame.Frames(100);
 		Assert.Equal(3f, Cell(Rodent("Mouse")).y);
 		Assert.True(One<CM_Door>().collider.enabled);
@@ -181,7 +163,7 @@ public class ActorTests
 		Play(rGame);
 		rGame.Frames(5);
 		Assert.Equal((int)CM_Fan.States.STATE_OFF, rFan.CurrentState);
-		Until(rGame, () => rFan.CurrentState == (int)CM_Fan.States.STATE_ON);
+		rGame.Until(() => rFan.CurrentState == (int)CM_Fan.States.STATE_ON);
 		rGame.Frames(5);
 		Assert.False(PointsInRow(3));
 		Assert.Equal(SEARCH, Rodent("Mouse").CurrentState);
@@ -202,7 +184,7 @@ public class ActorTests
 			int[] vHit = Enumerable.Range(0, vTiles.Count).Where(i => ((CM_WorldTile.ExportData)vTiles[i]).m_expTileProperty < 0f).ToArray();
 			Assert.Equal(Enumerable.Range(0, vFan[1] + 1).Select(c => Level.WorldDescriptor.CellToVectorIndex(new Vector3(c, vFan[0], 0f))), vHit);
 		}
-		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
+		rGame.Until(() => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
 	}
 
 	[Theory]
@@ -233,7 +215,7 @@ public class ActorTests
 		rGame.Frames(20);
 		Assert.Equal(WANDER, rRat.CurrentState);
 		Assert.NotEqual(vStart, rRat.transform.position);
-		Until(rGame, () => rRat.CurrentState == FOLLOW);
-		Until(rGame, () => Level.EndReason == CM_Level.EndType.END_RAT_WON);
+		rGame.Until(() => rRat.CurrentState == FOLLOW);
+		rGame.Until(() => Level.EndReason == CM_Level.EndType.END_RAT_WON);
 	}
 }

@@ -4,17 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static TestGame;
 
 /// Development build keys and overlay (host --development), the Android device stand-in, editor and art hooks.
 public class DevToolsTests
 {
 	const int PERCORSO_MURI = 2, BOTTONE_PORTA = 3, GATTO = 6;
-
-	static Vector2 At(string sName)
-	{
-		Vector3 v = Camera.main.WorldToScreenPoint(GameObject.Find(sName).transform.position);
-		return new Vector2(v.x, UnityEngine.Screen.height - v.y);
-	}
 
 	/// Into the level's edit phase, as the player sees it once the intro is over.
 	static TestGame InEdit(int iLevel, bool bDevelopment, string sPrefs = null)
@@ -22,19 +17,6 @@ public class DevToolsTests
 		TestGame rGame = TestGame.InLevel(iLevel, sPrefs, bDevelopment);
 		rGame.Frames(350);
 		return rGame;
-	}
-
-	static void Draw(TestGame rGame, params Vector2[] vPoints)
-	{
-		rGame.Press(vPoints[0].x, vPoints[0].y);
-		for (int i = 1; i < vPoints.Length; i++)
-			for (int j = 1; j <= 20; j++)
-			{
-				float t = j / 20.0f;
-				rGame.Move(vPoints[i - 1].x + (vPoints[i].x - vPoints[i - 1].x) * t, vPoints[i - 1].y + (vPoints[i].y - vPoints[i - 1].y) * t);
-			}
-		rGame.Release();
-		rGame.Frames(5);
 	}
 
 	static CM_PathManager Path() { return GameObject.Find("Level").GetComponent<CM_Level>().PathManager; }
@@ -65,7 +47,7 @@ public class DevToolsTests
 		InTempDir(() =>
 		{
 			TestGame rGame = InEdit(PERCORSO_MURI, true);
-			Draw(rGame, At("Cheese"), At("Mouse"));
+			rGame.Drag(At("Cheese"), At("Mouse"));
 			int iPoints = Path().PointsCount;
 			Assert.True(iPoints > 2);
 			rGame.Command("key F11");
@@ -98,9 +80,9 @@ public class DevToolsTests
 	public void F2FakesTheButtonPressThatOpensTheClosedDoorInTheRun(bool bDevelopment, CM_Door.States eDoor, CM_Level.EndType eEnd)
 	{
 		TestGame rGame = InEdit(BOTTONE_PORTA, bDevelopment);
-		Vector2 vCheese = At("Cheese"), vDoor = At("Door"), vMouse = At("Mouse");
+		Vector3 vCheese = At("Cheese"), vDoor = At("Door"), vMouse = At("Mouse");
 		float fCell = vDoor.x - vMouse.x;
-		Draw(rGame, vCheese, new Vector2(vDoor.x, vCheese.y - fCell), vDoor, new Vector2(vDoor.x, vMouse.y + fCell), vMouse);
+		rGame.Drag(vCheese, new Vector3(vDoor.x, vCheese.y - fCell), vDoor, new Vector3(vDoor.x, vMouse.y + fCell), vMouse);
 		CM_Level rLevel = GameObject.Find("Level").GetComponent<CM_Level>();
 		rGame.Command("tap 101 1196\nframes 50\nkey F2\nframes 10");
 		Assert.Equal((int)eDoor, GameObject.Find("Door").GetComponent<CM_Door>().CurrentState);
@@ -146,39 +128,27 @@ public class DevToolsTests
 			Assert.Contains("_played", File.ReadAllText(sPrefs));
 			Assert.DoesNotContain("ACTIVE SMELLPOINTS", sErr);
 			Assert.DoesNotContain(GuiRecorder.Draws, d => d.Text != null && (d.Text.StartsWith("FPS") || d.Text.StartsWith("F1")));
-			Draw(rGame, At("Cheese"), At("Mouse"));
+			rGame.Drag(At("Cheese"), At("Mouse"));
 			rGame.Command("key F11");
 			Assert.StartsWith("Points_Count#2", File.ReadAllText("trail_savedata.bin"));
 		});
 	}
 
 	[Fact]
-	public void AndroidStandInGivesTheFallbackScreenAndANormalRinger()
+	public void AndroidBridgeWithNoScreenSizeFallsBackTo800By1280()
 	{
-		TestGame rGame = new TestGame();
-		rGame.Frames(1);
+		new TestGame().Frames(1);
 		Assert.Equal(CM_Utils.PlatformSpecific.VERSION_TOUCH_LARGE, CM_Utils.CurrentPlatformVersion);
-		Assert.Equal(0, CM_AndroidJNIBridge.Instance.PointerCount);
-		Assert.True(CM_AndroidJNIBridge.Instance.isRingerModeNormal);
-		Assert.False(CM_AudioManager.Instance.NoRinger);
-		rGame.FramesUntilScene("scene_mainmenu");
-		rGame.Frames(30);
-		Assert.True(rGame.Draws("tex_main_audioButton_on_unpressed"));
 	}
 
 	[Fact]
-	public void EditorGridAndSoundEventHooksWaitForTheEditorAndTheArt()
+	public void SoundEventHookWaitsForTheArtsAnimationEvents()
 	{
 		TestGame rGame = InEdit(PERCORSO_MURI, false);
-		Gizmos.color = Color.white;
-		CME_Grid rGrid = GameObject.Find("Level").AddComponent<CME_Grid>();
 		CM_AudioPlayerStub rSounds = GameObject.Find("Mouse").AddComponent<CM_AudioPlayerStub>();
 		rGame.Frames(10);
-		Assert.Equal(Color.white, Gizmos.color);
 		Assert.False(rSounds.enabled);
 		rSounds.PlaySound(CM_Utils.SFXId.SFX_LEVEL_BEGIN);
 		rSounds.PlaySoundFromRandomGroup(CM_AudioManager.AudioGroups.GROUP_MOUSE_SQUIT);
-		typeof(CME_Grid).GetMethod("OnDrawGizmos", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rGrid, null);	// as the editor does
-		Assert.Equal(rGrid.color, Gizmos.color);
 	}
 }

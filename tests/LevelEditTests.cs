@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static TestGame;
 
 /// A level's edit phase from the host's start: loading, intro, drawing, strong smell, smell bar, HUD, pause menu, cameras.
 public class LevelEditTests
@@ -20,32 +21,16 @@ public class LevelEditTests
 	static TestGame Edit(int iLevel = 2, string sPrefs = null)
 	{
 		TestGame rGame = TestGame.InLevel(iLevel, sPrefs);
-		for (int i = 0; i < 500 && Level.CurrentState != (int)CM_Level.States.STATE_IDLE; i++) rGame.Frame();
+		rGame.Until(() => Level.CurrentState == (int)CM_Level.States.STATE_IDLE, 500);
 		rGame.Frames(100);
 		return rGame;
 	}
 
-	// where a world point (or a named object) is on screen, GUI pixels
-	static Vector3 At(Vector3 vWorld)
-	{
-		Vector3 v = Level.CameraManager.MainCamera.WorldToScreenPoint(vWorld);
-		return new Vector3(v.x, Screen.height - v.y, 0f);
-	}
-	static Vector3 At(string sName) { return At(World(sName)); }
 	static Vector3 World(string sName) { return GameObject.Find(sName).transform.position; }
 
-	/// One finger pressed at the first screen point, moved through the others, lifted.
-	static void Drag(TestGame rGame, params Vector3[] vPoints)
-	{
-		rGame.Press(vPoints[0].x, vPoints[0].y);
-		for (int p = 1; p < vPoints.Length; p++)
-			for (int i = 1; i <= 20; i++) { Vector3 v = vPoints[p - 1] + (vPoints[p] - vPoints[p - 1]) * (i / 20f); rGame.Move(v.x, v.y); }
-		rGame.Release();
-		rGame.Frames(5);
-	}
-	static void DrawToMouse(TestGame rGame) { Drag(rGame, At("Cheese"), At("Mouse")); }
+	static void DrawToMouse(TestGame rGame) { rGame.Drag(At("Cheese"), At("Mouse")); }
 	// from the cheese round the room (58 cells of smell, a wall avoided)
-	static void DrawLong(TestGame rGame) { Drag(rGame, new[] { CHEESE, new Vector3(3, 7), new Vector3(-5, 7), new Vector3(-5, -7), new Vector3(5, -7), new Vector3(5, 7) }.Select(At).ToArray()); }
+	static void DrawLong(TestGame rGame) { rGame.Drag(new[] { CHEESE, new Vector3(3, 7), new Vector3(-5, 7), new Vector3(-5, -7), new Vector3(5, -7), new Vector3(5, 7) }.Select(At).ToArray()); }
 
 	static IEnumerable<Transform> Active(string sNode) { return GameObject.Find(sNode).transform.Cast<Transform>().Where(t => t.gameObject.active); }
 	static bool InView(Vector3 v) { return v.x > 0f && v.x < 1f && v.y > 0f && v.y < 1f; }
@@ -117,6 +102,15 @@ public class LevelEditTests
 		DrawToMouse(rGame);
 		Assert.Equal(CM_SmellPoint.SmellGradeHigh, Path.ConnectionPoint.Prev.SmellGrade);
 		Assert.True(Path.ActualSmellAmount < fSmell - 5f);
+
+		// held over half a second by one finger while another retraces: strong, and unpressed once let go
+		rGame = Edit(20);
+		DrawToMouse(rGame);
+		rGame.Command("press " + SHIFT + "\nframes 30");
+		rGame.Drag(1, At("Cheese"), At("Mouse"));
+		Assert.Equal(CM_SmellPoint.SmellGradeHigh, Path.ConnectionPoint.Prev.SmellGrade);
+		rGame.Command("release\nframes 2");
+		Assert.True(rGame.Draws("hud_smellShift_unpressed"));
 	}
 
 	[Fact]
@@ -126,7 +120,7 @@ public class LevelEditTests
 		DrawLong(rGame);
 		int iPoints = Path.PointsCount;
 		Assert.Equal(1, GuiRecorder.Draws.Count(d => d.Texture == "hud_smellbar_star_disabled"));
-		Drag(rGame, BAR, BAR + new Vector3(30f, 0f, 0f));
+		rGame.Drag(BAR, BAR + new Vector3(30f, 0f, 0f));
 		Assert.InRange(Path.PointsCount, 2, iPoints - 10);
 		Assert.False(rGame.Draws("hud_smellbar_star_disabled"));
 	}
@@ -228,7 +222,7 @@ public class LevelEditTests
 	public void FeedbackIconsSitAboveTheirOwnerFacingTheCamera()
 	{
 		TestGame rGame = Edit();
-		Drag(rGame, At("Cheese"), (At("Cheese") + At("Mouse")) * 0.5f);
+		rGame.Drag(At("Cheese"), (At("Cheese") + At("Mouse")) * 0.5f);
 		rGame.Command("tap " + PLAY + "\nframes 30");
 		Transform rIcon = Active("FeedBacks").Single(), rPlane = Plane(rIcon);
 		Vector3 vMouse = World("Mouse");
@@ -257,7 +251,7 @@ public class LevelEditTests
 	{
 		TestGame rGame = Edit();
 		DrawLong(rGame);
-		Drag(rGame, At(new Vector3(5f, 7f, 0f)), At(new Vector3(-5f, 7f, 0f)), At(new Vector3(-5f, -7f, 0f)));
+		rGame.Drag(At(new Vector3(5f, 7f, 0f)), At(new Vector3(-5f, 7f, 0f)), At(new Vector3(-5f, -7f, 0f)));
 		Assert.Equal(0f, Path.ActualSmellAmount);
 		Assert.Equal((int)Path.TotalSmellAmount + 1, Path.PointsCount);
 	}
@@ -266,7 +260,7 @@ public class LevelEditTests
 	public void ASegmentThroughAWallIsUnreachableAndShowsTheWarningOnTheWall()
 	{
 		TestGame rGame = Edit();
-		Drag(rGame, At(CHEESE), At(new Vector3(5.5f, -5f, 0f)));
+		rGame.Drag(At(CHEESE), At(new Vector3(5.5f, -5f, 0f)));
 		Assert.False(Path.IsPathValid);
 		Transform rWarning = Active("FeedBacks").Single();
 		Assert.InRange(rWarning.position.x, 3.8f, 4f);	// the wall's face at x 3.9
@@ -278,10 +272,10 @@ public class LevelEditTests
 	{
 		TestGame rGame = Edit();
 		DrawLong(rGame);
-		Drag(rGame, BAR, BAR + new Vector3(20f, 0f, 0f));
+		rGame.Drag(BAR, BAR + new Vector3(20f, 0f, 0f));
 		CM_SmellPoint rEnd = Path.ConnectionPoint;
 		Assert.True(Path.ActualSmellAmount < Path.SelectedSmellAmount);
-		Drag(rGame, At(rEnd.Point), At(rEnd.Point + new Vector3(0f, -1.5f, 0f)));
+		rGame.Drag(At(rEnd.Point), At(rEnd.Point + new Vector3(0f, -1.5f, 0f)));
 		Assert.Null(Path.ConnectionPoint.Next);
 		Assert.Equal(Path.TotalSmellAmount - (Path.PointsCount - 1), Path.ActualSmellAmount);
 	}

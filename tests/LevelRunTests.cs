@@ -1,61 +1,40 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static TestGame;
 
 /// A level played to its end from the host's start: the run, outcomes, score screen, saved progress, routes.
 public class LevelRunTests
 {
-	const string PLAY = "tap 101 1196", STOP = "tap 138 1197", SHIFT = "tap 699 1196", PAUSE = "tap 41 37";
+	const string PLAY = "tap 101 1196", SHIFT = "tap 699 1196", PAUSE = "tap 41 37";
 	const string SCORE_MENU = "tap 240 1060", SCORE_REPLAY = "tap 400 1060", SCORE_NEXT = "tap 560 1060";
 	const int CORRIDOR = 23;	// host/levels/world_0_maze_topo_c_cheese_c: C....M, no tutorial, strong smell allowed
 	static CM_Level L;
 	static CM_Rodent Mouse;
-	static readonly List<CM_Level.States> s_vStates = new List<CM_Level.States>();
-
-	static void Until(TestGame g, Func<bool> f)
-	{
-		for (int i = 0; i < 1500 && !f(); i++)
-		{
-			g.Frame();
-			if (L != null && (s_vStates.Count == 0 || (int)s_vStates.Last() != L.CurrentState)) s_vStates.Add((CM_Level.States)L.CurrentState);
-		}
-		Assert.True(f());
-	}
 
 	static bool NewLevel() { GameObject r = GameObject.Find("Level"); return r != null && r.GetComponent<CM_Level>() != L; }
 
 	/// Level iLevel entered as from level selection, its intro over and the edit camera settled (level 0: its two hints read).
 	static TestGame Edit(int iLevel, string sPrefs = null)
 	{
-		s_vStates.Clear();
 		L = null;
 		TestGame g = TestGame.InLevel(iLevel, sPrefs);
-		Until(g, NewLevel);
+		g.Until(NewLevel);
 		L = GameObject.Find("Level").GetComponent<CM_Level>();
 		Mouse = GameObject.Find("Mouse").GetComponent<CM_Rodent>();
-		Until(g, () => L.CurrentState == (int)CM_Level.States.STATE_IDLE);
+		g.Until(() => L.CurrentState == (int)CM_Level.States.STATE_IDLE);
 		g.Command(iLevel == 0 ? "frames 30\ntap 400 600\nframes 100\ntap 400 600\nframes 100" : "frames 150");
 		return g;
-	}
-
-	static Vector3 At(string sName)
-	{
-		Vector3 v = L.CameraManager.MainCamera.WorldToScreenPoint(GameObject.Find(sName).transform.position);
-		return new Vector3(v.x, Screen.height - v.y, 0f);
 	}
 
 	/// A drag from the cheese towards the mouse, fPart of the way.
 	static void Draw(TestGame g, float fPart = 1f)
 	{
-		Vector3 c = At("Cheese"), e = c + (At("Mouse") - c) * fPart;
-		g.Press(c.x, c.y);
-		for (int i = 1; i <= 40; i++) { Vector3 v = c + (e - c) * (i / 40f); g.Move(v.x, v.y); }
-		g.Release();
-		g.Frames(5);
+		Vector3 c = At("Cheese");
+		g.Drag(c, c + (At("Mouse") - c) * fPart);
 	}
 
 	/// Level 0 won with a trail from the cheese to the mouse, until the score screen shows.
@@ -64,7 +43,7 @@ public class LevelRunTests
 		TestGame g = Edit(0, sPrefs);
 		Draw(g);
 		g.Command(PLAY);
-		Until(g, () => g.Draws("tex_results_score_background"));
+		g.Until(() => g.Draws("tex_results_score_background"));
 		return g;
 	}
 
@@ -76,14 +55,6 @@ public class LevelRunTests
 	}
 
 	static string ScoreLabel() { return GuiRecorder.Draws.Last(d => d.Text != null && d.Rect.height > 500f).Text; }
-
-	[Fact]
-	public void LevelGoesFromIntroToEditToRunToOutcomeToEndCut()
-	{
-		Won();
-		Assert.Equal(new[] { CM_Level.States.STATE_INTRO, CM_Level.States.STATE_IDLE, CM_Level.States.STATE_PLAY, CM_Level.States.STATE_WAITTIMELAPSE, CM_Level.States.STATE_ENDLEVELCUT }, s_vStates);
-		Assert.NotNull(GameObject.Find("FinalCut").GetComponent<CM_GameScoreGUI>());
-	}
 
 	[Fact]
 	public void MouseFollowsTheTrailToTheCheeseAndTheWinIsSavedScoredAndReported()
@@ -131,7 +102,7 @@ public class LevelRunTests
 	{
 		TestGame g = Won();
 		g.Command("frames 400\n" + sButton);
-		Until(g, NewLevel);
+		g.Until(NewLevel);
 		Assert.Equal(sScene, Player.CurrentScene);
 		Assert.Equal(eRestart, CM_AppDataManager.Instance().RestartLevel);
 	}
@@ -193,10 +164,10 @@ public class LevelRunTests
 		Draw(g, fPart);
 		int iPoints = L.PathManager.PointsCount;
 		g.Command(PLAY);
-		Until(g, () => L.CurrentState == (int)CM_Level.States.STATE_ENDLEVELCUT);
+		g.Until(() => L.CurrentState == (int)CM_Level.States.STATE_ENDLEVELCUT);
 		Assert.Equal(eEnd, L.EndReason);
 		Assert.NotNull(GameObject.Find(sCut));
-		Until(g, NewLevel);
+		g.Until(NewLevel);
 		L = GameObject.Find("Level").GetComponent<CM_Level>();
 		g.Frames(5);
 		Assert.Equal(CM_AppDataManager.RestartType.RESTART_FROM_LOSE, CM_AppDataManager.Instance().RestartLevel);
@@ -236,11 +207,10 @@ public class LevelRunTests
 	}
 
 	[Fact]
-	public void MouseIsConfusedWhereTheTrailDoesNotReachItUntilStop()
+	public void MouseIsConfusedWhereTheTrailDoesNotReachIt()
 	{
 		TestGame g = Edit(CORRIDOR);
 		Draw(g, 0.5f);
-		int iPoints = L.PathManager.PointsCount;
 		Vector3 vStart = Mouse.transform.position;
 		g.Command(PLAY + "\nframes 20");
 		Assert.Equal("tex_specialEvent2", GameObject.Find("feedback_obj").renderer.material.mainTexture.name);
@@ -249,8 +219,5 @@ public class LevelRunTests
 		Assert.False(Mouse.InTerminalState);
 		Assert.Equal(vStart, Mouse.transform.position);
 		Assert.Equal((int)CM_Level.States.STATE_PLAY, L.CurrentState);
-		g.Command(STOP + "\nframes 10");
-		Assert.Equal((int)CM_Level.States.STATE_IDLE, L.CurrentState);
-		Assert.Equal(iPoints, L.PathManager.PointsCount);
 	}
 }

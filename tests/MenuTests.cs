@@ -112,11 +112,11 @@ public class ProgressRuleTests
 	[Theory]
 	[InlineData(21.0f, 2)]	// 50 - 21 = 29 left: under the third star's 30
 	[InlineData(20.0f, 3)]
-	[InlineData(36.0f, 0)]	// 14 left: under the second star's 15, over the first's 0
+	[InlineData(36.0f, 1)]	// 14 left: under the second star's 15, over the first's 0
 	public void StarsComeFromTheSmellLeft(float fConsumed, int iStars)
 	{
 		CM_AppDataManager rData = Load("world_0_tut_traccia_consumedsmell\tfloat\t" + fConsumed + "\n");
-		Assert.Equal(iStars == 0 ? 1 : iStars, rData.GetLevelEarnedStars(0, 0, true));
+		Assert.Equal(iStars, rData.GetLevelEarnedStars(0, 0, true));
 	}
 
 	[Fact]

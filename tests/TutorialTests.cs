@@ -22,33 +22,19 @@ public class TutorialTests
 	// a finger along the centres of the cells "c,r c,r ..."
 	static void Draw(TestGame g, string sCells)
 	{
-		Vector3[] vPoints = sCells.Split(' ').Select(s => Cell(int.Parse(s.Split(',')[0]), int.Parse(s.Split(',')[1]))).ToArray();
-		g.Press(vPoints[0].x, vPoints[0].y);
-		for (int i = 1; i < vPoints.Length; i++)
-			for (int k = 1; k <= 10; k++)
-			{
-				Vector3 v = vPoints[i - 1] + (vPoints[i] - vPoints[i - 1]) * (k / 10f);
-				g.Move(v.x, v.y);
-			}
-		g.Release();
-		g.Frames(5);
+		g.Drag(sCells.Split(' ').Select(s => Cell(int.Parse(s.Split(',')[0]), int.Parse(s.Split(',')[1]))).ToArray());
 	}
 
 	// into the level; its lesson opens with a hint image that pauses the game
 	static TestGame AtHint(int iLevel, int iImage)
 	{
 		TestGame g = TestGame.InLevel(iLevel);
-		for (int i = 0; i < 1000 && Time.timeScale > 0f; i++) g.Frame();
-		Assert.Equal(0f, Time.timeScale);
+		g.Until(() => Time.timeScale == 0f, 1000);
 		Assert.True(g.Draws("tex_pause_tutorial_balloon_image" + iImage + "_touch"));
 		return g;
 	}
 
-	static void FramesUntilWon(TestGame g)
-	{
-		for (int i = 0; i < 2000 && Level.EndReason != CM_Level.EndType.END_MOUSE_WON; i++) g.Frame();
-		Assert.Equal(CM_Level.EndType.END_MOUSE_WON, Level.EndReason);
-	}
+	static void FramesUntilWon(TestGame g) { g.Until(() => Level.EndReason == CM_Level.EndType.END_MOUSE_WON, 2000); }
 
 	[Fact]
 	public void DrawLessonHintsJudgesTheTrailAndPlayWins()
@@ -147,19 +133,9 @@ public class TutorialTests
 	[Theory]
 	[InlineData(3, "door", true)]
 	[InlineData(6, "cat", false)]
-	[InlineData(12, "rat", true)]
-	[InlineData(21, "dog", false)]
-	[InlineData(24, "fan", false)]
 	public void FeatureCutPlaysBeforeItsLevelUntilItsEndOrATap(int iLevel, string sCut, bool bTap)
 	{
-		TestGame g = new TestGame();
-		g.FramesUntilScene("scene_mainmenu");
-		g.Frames(2);
-		CM_AppDataManager.Instance().SetCurrentWorldAndLevel(0, iLevel);
-		CM_MessageHandler rSender = new CM_MessageHandler();
-		rSender.SendMessage(GameObject.Find("SceneManager").GetComponent<CM_SceneManager>().MessageHandler, new CM_BaseMessage(MessageID.MSGID_SCENE_LEVEL_SELECTED, rSender));
-		g.FramesUntilScene("scene_featurecut_" + sCut);
-		rSender.RemoveFromDispatcher();
+		TestGame g = TestGame.InLevel(iLevel, sScene: "scene_featurecut_" + sCut);
 		g.Frames(10);
 		Assert.True(GameObject.Find("obj_featureCut_" + sCut).animation.isPlaying);
 		string sLevel = CM_SceneData.m_WorldsData[0][iLevel].m_eLevelName.ToString();

@@ -109,9 +109,9 @@ public class CM_InputManager
 			{
 				for (int i = 0; i < TouchesCount; i++)
 				{
-				vPointers[i].m_iFingerIndex = CM_AndroidJNIBridge.Instance.getPointerId(i);                           
-				vPointers[i].m_vPosition = new Vector2(CM_AndroidJNIBridge.Instance.getX(i), CM_AndroidJNIBridge.Instance.getY(i));
-				vPointers[i].m_eSource = CM_AndroidJNIBridge.Instance.isStylusTouch ? CM_PointerInfo.PointerSource.SOURCE_STYLUS : CM_PointerInfo.PointerSource.SOURCE_FINGER;
+					vPointers[i].m_iFingerIndex = CM_AndroidJNIBridge.Instance.getPointerId(i);                           
+					vPointers[i].m_vPosition = new Vector2(CM_AndroidJNIBridge.Instance.getX(i), CM_AndroidJNIBridge.Instance.getY(i));
+					vPointers[i].m_eSource = CM_AndroidJNIBridge.Instance.isStylusTouch ? CM_PointerInfo.PointerSource.SOURCE_STYLUS : CM_PointerInfo.PointerSource.SOURCE_FINGER;
 				}
 			}
 			else if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_TOUCH)
