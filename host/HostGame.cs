@@ -100,16 +100,16 @@ public class HostGame
 				sWhat, draw.Rect.x, draw.Rect.y, draw.Rect.width, draw.Rect.height, draw.Alpha));
 		}
 		Camera rCamera = Camera.main;
+		if (rCamera == null) return;
 		foreach (Vector3[] vLine in Player.DebugLines)
 		{
-			if (rCamera == null) break;
 			Vector3 vFrom = rCamera.WorldToScreenPoint(vLine[0]), vTo = rCamera.WorldToScreenPoint(vLine[1]);
 			rOut.WriteLine(string.Format(CultureInfo.InvariantCulture, "  debug line {0:0} {1:0} to {2:0} {3:0}", vFrom.x, Screen.height - vFrom.y, vTo.x, Screen.height - vTo.y));
 		}
+		List<GameObject> vActive = Player.SceneObjects.Where(g => g.activeInHierarchy).ToList();
 		foreach (string sName in s_vWorldObjects)
-			foreach (GameObject rObject in Player.SceneObjects.Where(g => g.name == sName && g.activeInHierarchy))
+			foreach (GameObject rObject in vActive.Where(g => g.name == sName))
 			{
-				if (rCamera == null) break;
 				Vector3 vScreen = rCamera.WorldToScreenPoint(rObject.transform.position);
 				// what it shows: its own animation clip (score stars, "improved" banner), the feedback icon's texture, or its model's motion and lit LEDs
 				string sShows = rObject.animation != null && rObject.animation.clip != null ? " clip " + rObject.animation.clip.name + (rObject.animation.isPlaying ? " playing" : "")

@@ -13,11 +13,7 @@ public class TutorialTests
 	static bool DrawsAnim(string sPrefix) { return GuiRecorder.Draws.Any(d => d.Texture != null && d.Texture.StartsWith(sPrefix)); }
 
 	// GUI pixels of the centre of cell (column, row) of the 6x8 tutorial layouts (top-left corner at (-6, 8), 2x2 cells)
-	static Vector3 Cell(int c, int r)
-	{
-		Vector3 v = Level.CameraManager.MainCamera.WorldToScreenPoint(new Vector3(-5f + 2f * c, 7f - 2f * r, 0f));
-		return new Vector3(v.x, Screen.height - v.y, 0f);
-	}
+	static Vector3 Cell(int c, int r) { return TestGame.At(new Vector3(-5f + 2f * c, 7f - 2f * r, 0f)); }
 
 	// a finger along the centres of the cells "c,r c,r ..."
 	static void Draw(TestGame g, string sCells)
