@@ -236,7 +236,7 @@ public class CM_TextureManager
 	{
 		string 						retVal 	= string.Empty;
 		MultiPlatformTextures 		tmp;
-		CM_Utils.TextureId 			eTmp 	= CM_Utils.TextureId.TEXTUREID_NONE;
+		CM_Utils.TextureId 			eTmp 	= eTextureId;
 		
 		if ( m_sdictMultiPlatformTextures.TryGetValue(eTextureId, out tmp) )
 		{

@@ -125,7 +125,8 @@ public class ActorTests
 		rGame.Until(() => rDoor.CurrentState == (int)CM_Door.States.STATE_OPEN);
 		Assert.False(rDoor.collider.enabled);
 		Assert.Equal(Cell(One<CM_Button>()), Cell(Rodent("Mouse")));
-		rGame.Until(() => Level.EndReason == CM_Level.EndType.END_MOUSE_WON);
+		// the layout's second door has no channel: it keeps its start state and lights no LED
+		Assert.DoesNotContain("Exception", TestGame.Stderr(() => rGame.Until(() => Level.EndReason == CM_Level.EndType.END_MOUSE_WON)));
 	}
 
 	[Fact]

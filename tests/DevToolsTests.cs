@@ -31,16 +31,6 @@ public class DevToolsTests
 		finally { Directory.SetCurrentDirectory(sOld); }
 	}
 
-	static string Stderr(Action body)
-	{
-		TextWriter rOld = Console.Error;
-		StringWriter rErr = new StringWriter();
-		Console.SetError(rErr);
-		try { body(); }
-		finally { Console.SetError(rOld); }
-		return rErr.ToString();
-	}
-
 	[Fact]
 	public void F11SavesTheTrailAndF10LoadsItBackInTheNextRun()
 	{

@@ -82,6 +82,10 @@ public class LevelEditTests
 		Assert.Empty(Active("SmellParticle"));
 		DrawToMouse(rGame);
 		Assert.True(Path.PointsCount > 10 && Path.IsPathValid);
+		float fLength = 0f;
+		CM_SmellPoint rLast = Path.StartPoint;
+		for (; rLast.Next != null; rLast = rLast.Next) fLength += Vector3.Distance(rLast.Point, rLast.Next.Point);
+		Assert.Equal(fLength, CM_Utils.GetDistanceFromOrigin(rLast), 3);
 		Assert.Equal(Path.TotalSmellAmount - (Path.PointsCount - 1), Path.ActualSmellAmount);
 		Assert.True(GuiRecorder.Draws.Single(d => d.Texture == "hud_smellbar_foreground_weak_touch").Rect.width < 64f * 0.9f);
 		rGame.Frames(50);
@@ -110,6 +114,9 @@ public class LevelEditTests
 		rGame.Drag(1, At("Cheese"), At("Mouse"));
 		Assert.Equal(CM_SmellPoint.SmellGradeHigh, Path.ConnectionPoint.Prev.SmellGrade);
 		rGame.Command("release\nframes 2");
+		Assert.True(rGame.Draws("hud_smellShift_unpressed"));
+		// held, then slid off the button: unpressed while the finger is still down
+		rGame.Command("press " + SHIFT + "\nframes 30\nmove 600 1000\nmove 400 700\nframes 2");
 		Assert.True(rGame.Draws("hud_smellShift_unpressed"));
 	}
 

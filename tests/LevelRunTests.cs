@@ -59,11 +59,8 @@ public class LevelRunTests
 	[Fact]
 	public void MouseFollowsTheTrailToTheCheeseAndTheWinIsSavedScoredAndReported()
 	{
-		StringWriter rLog = new StringWriter();
-		TextWriter rErr = Console.Error;
-		Console.SetError(rLog);
-		TestGame g;
-		try { g = Won(); } finally { Console.SetError(rErr); }
+		TestGame g = null;
+		string sLog = Stderr(() => g = Won());
 		Assert.Equal(CM_Level.EndType.END_MOUSE_WON, L.EndReason);
 		Assert.Equal(CM_Rodent.FinalStateReason.REASON_CHEESE, Mouse.FinalReason);
 		Assert.Equal(1f, Saved(g, "played"));
@@ -72,8 +69,8 @@ public class LevelRunTests
 		Assert.Equal(3, rData.GetLevelEarnedStars(0, 0, true));
 		Assert.Equal(500f, rData.GetTotalPoints());
 		Assert.True(rData.IsNextLevelUnlocked());
-		Assert.Contains("game center: 500", rLog.ToString());
-		Assert.Contains("Report failed", rLog.ToString());	// nobody signed in to the stand-in
+		Assert.Contains("game center: 500", sLog);
+		Assert.Contains("Report failed", sLog);	// nobody signed in to the stand-in
 	}
 
 	[Theory]

@@ -31,6 +31,17 @@ public class TestGame : HostGame
 
 	public void Command(string sCommands) { foreach (string sLine in sCommands.Split('\n')) Run(sLine, TextWriter.Null); }
 
+	/// What body writes to stderr (the stand-in writes there what a behaviour throws).
+	public static string Stderr(Action body)
+	{
+		TextWriter rOld = Console.Error;
+		StringWriter rErr = new StringWriter();
+		Console.SetError(rErr);
+		try { body(); }
+		finally { Console.SetError(rOld); }
+		return rErr.ToString();
+	}
+
 	public bool Draws(string sTexture) { return GuiRecorder.Draws.Any(d => d.Texture == sTexture); }
 
 	/// From the main menu into level iLevel (0-based) of world 0, as a tap on its level-selection button does;

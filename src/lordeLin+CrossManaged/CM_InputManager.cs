@@ -151,11 +151,18 @@ public class CM_InputManager
 
 		if(TouchesCount > 0)                                                   											//se ci sono dei tutch attivi...
         {
-			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_ANDROID && CM_AndroidJNIBridge.Instance.getPointerId(0)==iPointerIndex)
+			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_ANDROID)
 			{
-				vPointer.m_iFingerIndex = iPointerIndex;                           
-				vPointer.m_vPosition = new Vector2(CM_AndroidJNIBridge.Instance.getX(0), CM_AndroidJNIBridge.Instance.getY(0));
-				vPointer.m_eSource = CM_AndroidJNIBridge.Instance.isStylusTouch ? CM_PointerInfo.PointerSource.SOURCE_STYLUS : CM_PointerInfo.PointerSource.SOURCE_FINGER;
+				for (int i = 0; i < TouchesCount; i++)
+				{
+					if (CM_AndroidJNIBridge.Instance.getPointerId(i)==iPointerIndex)
+					{
+						vPointer.m_iFingerIndex = iPointerIndex;                           
+						vPointer.m_vPosition = new Vector2(CM_AndroidJNIBridge.Instance.getX(i), CM_AndroidJNIBridge.Instance.getY(i));
+						vPointer.m_eSource = CM_AndroidJNIBridge.Instance.isStylusTouch ? CM_PointerInfo.PointerSource.SOURCE_STYLUS : CM_PointerInfo.PointerSource.SOURCE_FINGER;
+						break;
+					}
+				}
 			}
 			else if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_TOUCH)
 			{

@@ -118,7 +118,7 @@ public class CM_WorldDescriptor : CM_LevelObject {
 			if(m_vWorldTiles.Count != CellsCount) {
 				UnityEngine.Debug.LogError("CM_WorldDescriptor.Start(): il numero di tile nel vettore non coincide con il numero di tile atteso");
 			}
-			for (int i = 0; i < CellsCount; i++) {
+			for (int i = 0; i < m_vWorldTiles.Count; i++) {
 				if(m_vWorldTiles[i] == null) {
 					UnityEngine.Debug.LogError("CM_WorldDescriptor.Start(): alcuni elementi del vettore di tile sono nulli");
 				}
@@ -161,7 +161,6 @@ public class CM_WorldDescriptor : CM_LevelObject {
 		if(iCellVectorIndex >= 0 && iCellVectorIndex < CellsCount) {
 			vCell.x = iCellVectorIndex % m_iColumnsCount;
 			vCell.y = iCellVectorIndex / m_iColumnsCount;
-			vCell.y = -vCell.y;
 		}
 		return vCell;
 	}

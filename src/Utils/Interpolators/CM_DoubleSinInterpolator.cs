@@ -32,6 +32,6 @@ public class CM_DoubleSinInterpolator
 		float fAmplitudes = Mathf.Abs(m_fAmplitudeA) + Mathf.Abs(m_fAmplitudeB);
 		float fSum = m_fAmplitudeA * Mathf.Sin(2.0f * Mathf.PI * fX / m_fPeriodA + m_fPhaseA)
 		           + m_fAmplitudeB * Mathf.Sin(2.0f * Mathf.PI * fX / m_fPeriodB + m_fPhaseB);
-		m_fCurrentValue = m_fMaxShift * fSum / fAmplitudes;
+		m_fCurrentValue = fAmplitudes > 0.0f ? m_fMaxShift * fSum / fAmplitudes : 0.0f;
 	}
 }

@@ -1851,7 +1851,7 @@ public class CM_Utils
 	public static float GetDistanceFromOrigin(CM_SmellPoint rStartSmellPoint)
 	{
 		float fDistance = 0.0f;
-		for (CM_SmellPoint rSmell = rStartSmellPoint.Prev; rSmell != null; rSmell = rSmell.Prev)
+		for (CM_SmellPoint rSmell = rStartSmellPoint; rSmell != null; rSmell = rSmell.Prev)
 		{
 			if (rSmell.Prev != null)
 			{
@@ -1867,7 +1867,7 @@ public class CM_Utils
 	{
 		CM_Utils.AspectRatioType eType = CM_Utils.AspectRatioType.ASPECT_NONE;
 		
-		if (Mathf.Approximately(ActualAspectRatio, 1.775f))
+		if (Mathf.Approximately(ActualAspectRatio, 16 / 9.0f))
 		{
 			eType = CM_Utils.AspectRatioType.ASPECT_16_9;
 		}

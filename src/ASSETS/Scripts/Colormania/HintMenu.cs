@@ -47,7 +47,7 @@ public class CM_HintMenu
         m_rBalloonImageTexture[2] = new CM_GUITexture(CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_PAUSE_HELP_BALLOON_IMAGE] + "3" + extensionFilename);
         m_rBalloonImageTexture[3] = new CM_GUITexture(CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_PAUSE_HELP_BALLOON_IMAGE] + "4" + extensionFilename);
         m_rBalloonImageTexture[4] = new CM_GUITexture(CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_PAUSE_HELP_BALLOON_IMAGE] + "5" + extensionFilename);
-        m_rBalloonImageTexture[5] = new CM_GUITexture(CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_PAUSE_HELP_BALLOON_IMAGE] + "5" + extensionFilename);
+        m_rBalloonImageTexture[5] = new CM_GUITexture(CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_PAUSE_HELP_BALLOON_IMAGE] + "6" + extensionFilename);
 
         m_bEnable = false;
     }

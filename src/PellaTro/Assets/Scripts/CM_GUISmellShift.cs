@@ -179,9 +179,9 @@ public class CM_GUISmellShift : CM_GUIComponent
                         eCurrentInputState = InputState.INPUT_HOLD;
                     }
                 }
-                else
+                else if (eOldInputState == InputState.INPUT_PRESSED || eOldInputState == InputState.INPUT_HOLD)
                 {
-                    eCurrentInputState = InputState.INPUT_NOTPRESSED;
+                    eCurrentInputState = InputState.INPUT_RELEASED;
                 }
             }
             else

@@ -98,6 +98,7 @@ public class CM_LevelSelectionPage : CM_Page
 	//--------------------------------------------
 	public CM_LevelSelectionPage(CM_MessageHandler managerMessageHandler) : base(MenuPages.MENUPAGE_LEVELSELECTION, 2, managerMessageHandler)
 	{
+		m_iWorld = CM_AppDataManager.Instance().CurrentWorld;
 		// Il numero di livelli registrati in questo mondo
 		m_iNumOfLevelsRecords = CM_AppDataManager.Instance().GetLevelsCount(m_iWorld);
 		// Il numero di pagine disponibili

@@ -180,7 +180,7 @@ public class CM_BaseCamera {
         {
             Vector3 vCameraToPoint = vPoint - _vCameraCenter;
             vCameraToPoint.x = Vector3.Dot(vCameraToPoint, rCamera.transform.right);
-            vCameraToPoint.y = Vector3.Dot(vCameraToPoint, rCamera.transform.up);
+            vCameraToPoint.y = Vector3.Dot(vPoint - _vCameraCenter, rCamera.transform.up);
             vCameraToPoint.z = 0;
             vViewSpaceIntersectionPositions.Add(vCameraToPoint);
         }

@@ -26,7 +26,7 @@ public class CM_GUILayouts
 		Y+ points DOWN,  Y+ = 0 is the TOP edge of the screen
 	*/
 	public readonly static Vector2 m_fScreenSizeRef = new Vector2( 800.0f, 1280.0f );
-	public readonly static float m_fHUDRatio = m_vBottomHUDRefSize.y / m_fScreenSizeRef.y;
+	public static float m_fHUDRatio { get { return m_vBottomHUDRefSize.y / m_fScreenSizeRef.y; } }
 	
 	
    	// Stores <positionreferredtoTOP/LEFT/BOTTOM/RIGHT> for all gui cards
@@ -684,7 +684,7 @@ public class CM_GUILayouts
   	public static Vector2 GetAbsolutePosFromScreenCenter( Vector2 v2ToConvert )
   	{
   		Vector2 v2 = new Vector2( 0.0f, 0.0f );
-  		v2 = new Vector2( ( CM_Utils.ScreenWidth * -0.5f + v2ToConvert.x ), ( CM_Utils.ScreenHeight * -0.5f + v2ToConvert.y ) );
+  		v2 = new Vector2( ( CM_Utils.ScreenWidth * 0.5f + v2ToConvert.x ), ( CM_Utils.ScreenHeight * 0.5f + v2ToConvert.y ) );
   		return v2;
   	}
 }

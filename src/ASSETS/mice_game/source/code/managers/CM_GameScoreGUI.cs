@@ -714,6 +714,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
         if (m_rScoreValueInterpolator != null)
         {
             m_rScoreValueInterpolator.Update(Time.time);
+            m_iScoreValue = (int)m_rScoreValueInterpolator.CurrentValue;
         }
 		if (m_timerValueInterpolator != null)
 		{
