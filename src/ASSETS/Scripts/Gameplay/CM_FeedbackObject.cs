@@ -110,7 +110,8 @@ public class CM_FeedbackObject : CM_LevelObject
 	{
 		base.Start();
 
-		gameObject.SetActiveRecursively(false);
+		if (m_rFeedbackData == null)
+			gameObject.SetActiveRecursively(false);
 	}
 
     public void SetTexture(int iTextureId)

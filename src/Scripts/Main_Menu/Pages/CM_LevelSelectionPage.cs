@@ -249,7 +249,7 @@ public class CM_LevelSelectionPage : CM_Page
 			}
 			
 			// Applico le interpolazioni
-			m_fCurrentPageActualXPos = m_CurrentPagePosInterpolator.CurrentValue;
+			m_fCurrentPageActualXPos = m_bIsTransitioning ? m_CurrentPagePosInterpolator.CurrentValue : 0f;
 			m_fNextPageActualXPos = m_NextPagePosInterpolator.CurrentValue;
 		}
 		else
