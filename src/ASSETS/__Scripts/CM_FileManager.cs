@@ -54,10 +54,11 @@ public class CM_FileManager
 		System.Collections.ArrayList arrRetVal = new System.Collections.ArrayList();
 		
 		string strLine = "-";
+		System.IO.StreamReader inFile = null;
 		
 		try
 		{
-			System.IO.StreamReader inFile = new System.IO.StreamReader(m_filenameMap [eFileID]);
+			inFile = new System.IO.StreamReader(m_filenameMap [eFileID]);
 			
 			strLine = inFile.ReadLine();
 			while (strLine != null)
@@ -70,13 +71,16 @@ public class CM_FileManager
 				arrRetVal.Add(pInfo);
 				strLine = inFile.ReadLine();
 			}
-			
-			inFile.Close();
 		}
 		catch (System.IO.FileNotFoundException e)
 		{
 			if (Debug.isDebugBuild) //display this critical error message only in debug mode
 				Debug.LogError("CM_FileManager.ReadFile: File " + m_filenameMap[eFileID] + " non trovato! - " + e.StackTrace);
+		}
+		finally
+		{
+			if (inFile != null)
+				inFile.Close();
 		}
 		
 		return arrRetVal;

@@ -85,6 +85,8 @@ public class CM_SamplePathTutorial {
 		m_fPenSpeed = fPenSpeed;
 		
 		if(m_vPointsObjects != null) {
+			if(m_vPointsObjects.Count > 0)
+				UnityEngine.Object.Destroy((m_vPointsObjects[0] as GameObject).transform.parent.gameObject);
 			for (int i = 0; i < m_vPointsObjects.Count; i++) {
 				UnityEngine.Object.Destroy(m_vPointsObjects[i] as UnityEngine.Object);
 			}
