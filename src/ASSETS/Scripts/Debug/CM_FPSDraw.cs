@@ -53,13 +53,10 @@ public class CM_FPSDraw : MonoBehaviour
                 // Calculte current framerate and save it
                 fFpsToDraw = fAccum / iFrames;
                 
-                // If desired FPS is found then prepare variables for next run of this routine (won't be called until next update occurs anyway)
-                if (fFpsToDraw >= 30.0f)
-                {
-                    fTimeleft = fUpdateInterval;
-                    fAccum = 0.0f;
-                    iFrames = 0;
-                }
+                // Prepare variables for next run of this routine (won't be called until next update occurs anyway)
+                fTimeleft = fUpdateInterval;
+                fAccum = 0.0f;
+                iFrames = 0;
             }
         }
 
