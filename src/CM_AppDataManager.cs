@@ -139,7 +139,7 @@ public class CM_AppDataManager
 		{
 			bool bScreenshotUsed = false;
 			
-			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_PC)
+			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_MOUSE_KEYBOARD)
 			{
 				if (PlayerPrefs.HasKey(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_FILE_SCREENSHOTUSED]))
 				{
@@ -160,7 +160,7 @@ public class CM_AppDataManager
 		
 		set 
 		{ 
-			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_PC) 
+			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_MOUSE_KEYBOARD) 
 			{
 				PlayerPrefs.SetInt(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_FILE_SCREENSHOTUSED], (value) ? 1 : 0);
 			}
@@ -207,7 +207,7 @@ public class CM_AppDataManager
 		{ 
 			bool bScreenshotUsed = false;
 			
-			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_PC)
+			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_MOUSE_KEYBOARD)
 			{
 				if (m_bScreenshotUsed_loaded)
 				{

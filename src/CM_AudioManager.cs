@@ -55,7 +55,7 @@ public class CM_AudioManager
 		{
 			bool bNoRinger = false;
 			// solo su android
-			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.PF_ANDROID && !Debug.isDebugBuild)
+			if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN && !Debug.isDebugBuild)
 			{
 				bNoRinger = !CM_AndroidJNIBridge.Instance.isRingerModeNormal;
 			}

@@ -132,7 +132,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
     {
         m_rMessageHandler = new CM_MessageHandler();
 
-        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.PLATFORMFAMILY_ANDROID)
+        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
         {
             CM_TextureManager.Instance.LoadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGB_SPEN);
         }

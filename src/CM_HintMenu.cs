@@ -36,7 +36,7 @@ public class CM_HintMenu
         m_v2TutorialImagesPos = CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_PAUSE_HELP_BALLOON_IMAGE);
         m_fullscreenRect = new Rect(CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_SCREENCENTER).x, CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_SCREENCENTER).y, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight);
         string extensionFilename = "";
-        if (CM_Utils.m_ePlatformFamily != CM_Utils.PlatformFamily.FAMILY_DESKTOP)
+        if (CM_Utils.m_ePlatformFamily != CM_Utils.PlatformFamily.FAMILY_MOUSE_KEYBOARD)
         {
             extensionFilename = CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_SUFFIX_TOUCH];
         }

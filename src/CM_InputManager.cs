@@ -28,7 +28,7 @@ public class CM_InputManager
         get
         {
 			int iTouchCount = 0;
-			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_ANDROID)
+			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_SPEN)
 			{
 				iTouchCount = CM_AndroidJNIBridge.Instance.PointerCount;
 			}			
@@ -89,7 +89,7 @@ public class CM_InputManager
 	
     public static void DisableMultiTouch()
     {
-        if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_ANDROID)
+        if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_SPEN)
 		{
 			Input.multiTouchEnabled = false;
 		}				
@@ -105,7 +105,7 @@ public class CM_InputManager
 		if(TouchesCount>0)
 		{
 			vPointers = new CM_PointerInfo[TouchesCount];
-			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_ANDROID)
+			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_SPEN)
 			{
 				for (int i = 0; i < TouchesCount; i++)
 				{
@@ -151,7 +151,7 @@ public class CM_InputManager
 
 		if(TouchesCount > 0)                                                   											//se ci sono dei tutch attivi...
         {
-			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_ANDROID)
+			if(CM_Utils.m_ePlatformFamily==CM_Utils.PlatformFamily.FAMILY_SPEN)
 			{
 				for (int i = 0; i < TouchesCount; i++)
 				{

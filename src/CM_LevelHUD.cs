@@ -89,7 +89,7 @@ public class CM_LevelHUD : MonoBehaviour
 
 	public bool SmellShiftPressed 
 	{
-		get { return (CM_Utils.m_ePlatformFamily != PlatformFamily.PLATFORM_FAMILY_IPHONE) ? m_bSmellShiftPressed : false; }
+		get { return (CM_Utils.m_ePlatformFamily != PlatformFamily.FAMILY_SPEN) ? m_bSmellShiftPressed : false; }
 	}
 
 	// => MonoBehaviour
@@ -123,7 +123,7 @@ public class CM_LevelHUD : MonoBehaviour
 												CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_INGAMEMENU,
 												CM_Utils.TextureId.TEXTUREID_HUD_MENU);				// Triggers
 	
-		if (CM_Utils.m_ePlatformFamily == PlatformFamily.PLATFORM_FAMILY_IPHONE) {
+		if (CM_Utils.m_ePlatformFamily == PlatformFamily.FAMILY_SPEN) {
 			m_snapshotButton = new CM_GUIButton(	(int)NameComponents.NAME_SNAPSHOT,	// Enum
 													CM_GUIButton.Type.TYPE_ONRELEASE,	// Button type
 													(int)MessageID.MSGID_HUD_SNAPSHOT,	// Message ID
@@ -199,7 +199,7 @@ public class CM_LevelHUD : MonoBehaviour
 											 (int)MessageID.MSGID_HUD_FASTFORWARD, CM_Utils.SFXId.SFX_NONE, CM_GUILayouts.GUIComponentNames.NAME_HUD_FASTFORWARD,
 											 CM_GUILayouts.GUITriggerNames.TRIGGER_HUD_FASTFORWARD, CM_Utils.TextureId.TEXTUREID_HUD_FASTFORWARD));
 		
-		if (CM_Utils.m_ePlatformFamily != PlatformFamily.PLATFORM_FAMILY_IPHONE) {
+		if (CM_Utils.m_ePlatformFamily != PlatformFamily.FAMILY_SPEN) {
 			m_vHUDComponents.Add(new CM_GUISmellShift((int)NameComponents.NAME_SMELLSHIFT,
 			                                          (int)MessageID.MSGID_HUD_SMELLSHIFT,
 			                                          CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,
@@ -232,7 +232,7 @@ public class CM_LevelHUD : MonoBehaviour
 		}
 
 		// Only available in iphone version
-		if (CM_Utils.m_ePlatformFamily == PlatformFamily.PLATFORM_FAMILY_IPHONE) {
+		if (CM_Utils.m_ePlatformFamily == PlatformFamily.FAMILY_SPEN) {
 			m_snapshotButton.CurrentState	= GetComponentState(NameComponents.NAME_SNAPSHOT);
 			m_snapshotButton.UpdateValue();
 			
@@ -305,7 +305,7 @@ public class CM_LevelHUD : MonoBehaviour
 			}			
 
 			// Banner feedback for iPhone port when saving a glimpse
-			if (CM_Utils.m_ePlatformFamily == PlatformFamily.PLATFORM_FAMILY_IPHONE) {
+			if (CM_Utils.m_ePlatformFamily == PlatformFamily.FAMILY_SPEN) {
 				if (m_rGameLevel.ShouldWaitScreenshot)
 				{
 					m_rBannerTexture.UpdateAndDrawWithCustomCoords(m_bottomHUDBGOutputRect, new Rect(0.0f, 0.0f, 1.0f, 1.0f), false, true);

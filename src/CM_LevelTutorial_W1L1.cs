@@ -75,7 +75,7 @@ public class CM_LevelTutorial_W1L1 : CM_BaseLevelTutorial
 			{ V, D, V, V, V, V, V, V, V, V }	// STATE_PLAY
 		};
 
-		CM_FeedbackGenerator.FeedbackName eFeedbackType = CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.PF_IPHONE ?
+		CM_FeedbackGenerator.FeedbackName eFeedbackType = CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN ?
 			CM_FeedbackGenerator.FeedbackName.FEED_PEN : CM_FeedbackGenerator.FeedbackName.FEED_FINGER;
 		m_rSamplePath = new CM_SamplePathTutorial(rGameLevel, m_sv_SamplePathTiles, m_sv_SamplePathPoints, true, eFeedbackType, true);
 

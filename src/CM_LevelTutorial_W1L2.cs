@@ -221,7 +221,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 		CM_FeedbackGenerator.FeedbackName eFeedbackType = CM_FeedbackGenerator.FeedbackName.FEED_PEN;
 		switch (CM_Utils.m_ePlatformFamily)
 		{
-		case CM_Utils.PlatformFamily.PF_IPHONE:
+		case CM_Utils.PlatformFamily.FAMILY_SPEN:
 			eFeedbackType = CM_FeedbackGenerator.FeedbackName.FEED_PEN;
 			break;
 		default:

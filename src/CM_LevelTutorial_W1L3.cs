@@ -55,7 +55,7 @@ public class CM_LevelTutorial_W1L3 : CM_BaseLevelTutorial
 			{ V, D, V, V, V, V, V, V, V, V }	// STATE_PLAY
 		};
 
-		CM_FeedbackGenerator.FeedbackName eFeedbackType = CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.PF_IPHONE ?
+		CM_FeedbackGenerator.FeedbackName eFeedbackType = CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN ?
 			CM_FeedbackGenerator.FeedbackName.FEED_PEN : CM_FeedbackGenerator.FeedbackName.FEED_FINGER;
 		m_rSamplePath = new CM_SamplePathTutorial(rGameLevel, CM_LevelTutorial_W1L1.m_sv_SamplePathTiles, CM_LevelTutorial_W1L1.m_sv_SamplePathPoints, false, eFeedbackType, false);
 

@@ -58,7 +58,7 @@ public class CM_PauseMenu : MonoBehaviour
 		m_rHelpBackgroundTexture    = new CM_GUITexture(CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_PAUSE_HELP_BALLOON_BACKGROUND]);
 
 		string touchSuffix = "";
-		if (CM_Utils.m_ePlatformFamily != CM_Utils.PlatformFamily.CLICK)
+		if (CM_Utils.m_ePlatformFamily != CM_Utils.PlatformFamily.FAMILY_MOUSE_KEYBOARD)
 		{
 			touchSuffix = CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_SUFFIX_TOUCH];	
 		}

@@ -113,7 +113,7 @@ public class CM_SceneManager : MonoBehaviour {
 
         CM_InputManager.DisableMultiTouch();
 
-        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.PLATFORM_STD)
+        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
         {
             CM_TextureManager.Instance.LoadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGB_SPEN);
             CM_TextureManager.Instance.LoadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGBA_SPEN);
@@ -176,7 +176,7 @@ public class CM_SceneManager : MonoBehaviour {
         m_rMessageHandler.RemoveFromDispatcher();
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
 
-        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.PLATFORM_STD)
+        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
         {
             CM_TextureManager.Instance.UnloadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGB_SPEN);
             CM_TextureManager.Instance.UnloadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGBA_SPEN);

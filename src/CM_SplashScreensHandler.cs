@@ -12,7 +12,7 @@ public class CM_SplashScreensHandler : MonoBehaviour
      *  */
     public void Awake()
     {
-        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_ANDROID)
+        if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
         {
             CM_TextureManager.Instance.LoadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGB_SPEN);
         }

@@ -139,12 +139,7 @@ public class CM_Utils
 		FAMILY_NONE = -1,
 		FAMILY_SPEN = 0,
 		FAMILY_TOUCH,
-		FAMILY_MOUSE_KEYBOARD,
-		// other files' names: the S-Pen Android build (pen pointer, snapshot to S-Canvas, no smell-shift button)
-		FAMILY_ANDROID = FAMILY_SPEN, PLATFORM_STD = FAMILY_SPEN, PLATFORMFAMILY_ANDROID = FAMILY_SPEN, PF_ANDROID = FAMILY_SPEN,
-		PF_IPHONE = FAMILY_SPEN, PLATFORM_FAMILY_IPHONE = FAMILY_SPEN,
-		PF_IOS = FAMILY_TOUCH,	// the wider finger slop on the smell bar
-		FAMILY_PC = FAMILY_MOUSE_KEYBOARD, FAMILY_DESKTOP = FAMILY_MOUSE_KEYBOARD, CLICK = FAMILY_MOUSE_KEYBOARD
+		FAMILY_MOUSE_KEYBOARD
 	};
 	
 	public enum PlatformSpecific
