@@ -9,7 +9,7 @@ public abstract class CM_GUIComponent
         STATE_ON,
         STATE_DISABLED,
         STATE_OFF,
-        STATE_VISIBLE = STATE_NONE	// the tutorials' name for "no override"
+        STATE_VISIBLE = STATE_NONE	// no tutorial override: the HUD sets the state as usual
     };
 
     public enum Values

@@ -17,13 +17,6 @@ public class CM_Level : CM_LevelObject
         STATE_COUNT
     };
 
-    // the HUD's names for States: its "play" state is the edit phase, where the Play button shows
-    public enum LevelState
-    {
-        LEVEL_STATE_INVALID = States.STATE_NONE, LEVEL_STATE_PLAY = States.STATE_IDLE, LEVEL_STATE_IDLE = States.STATE_PLAY,
-        LEVEL_STATE_RESOLVE = States.STATE_WAITTIMELAPSE, LEVEL_STATE_TRANSITIONEND = States.STATE_ENDLEVELCUT
-    };
-
     public enum EndType
     {
         END_NONE = -1,

@@ -242,18 +242,18 @@ public class CM_LevelHUD : MonoBehaviour
 			}
 		}
 		
-		if (m_rGameLevel.CurrentState != (int)CM_Level.LevelState.LEVEL_STATE_TRANSITIONEND) 
+		if (m_rGameLevel.CurrentState != (int)CM_Level.States.STATE_ENDLEVELCUT) 
 		{
 			// Bottom HUD background
 			m_rBottomHUDbackgroundTexture.UpdateAndDrawWithCustomCoords(m_bottomHUDBGOutputRect, new Rect(0.0f, 0.0f, 1.0f, 1.0f), false, true);
 			
-			if (m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_PLAY) 
+			if (m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_IDLE) 
 			{
 				m_rIdleComponentsbackgroundTexture.UpdateAndDraw(m_vIdleComponentsBackgroundPos, false, true);
 			}
 			
-			if (m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_IDLE ||
-				m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_RESOLVE) { // Right corner components 
+			if (m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_PLAY ||
+				m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_WAITTIMELAPSE) { // Right corner components 
 				
 				m_rTimerBackgroundTexture.UpdateAndDraw(m_vTimerBackgroundPos, false, false);
 				
@@ -276,7 +276,7 @@ public class CM_LevelHUD : MonoBehaviour
 				
 				_rComponent.CurrentState = state;
 				
-				if (_rComponent.Name == (int) NameComponents.NAME_CURRENTLEVELLABEL && m_rGameLevel.CurrentState != (int)CM_Level.LevelState.LEVEL_STATE_INVALID && !m_rGameLevel.Pause && !((CM_GUICurrentLevelLabel) _rComponent).IsInterpolatorAlreadySet) 
+				if (_rComponent.Name == (int) NameComponents.NAME_CURRENTLEVELLABEL && m_rGameLevel.CurrentState != (int)CM_Level.States.STATE_NONE && !m_rGameLevel.Pause && !((CM_GUICurrentLevelLabel) _rComponent).IsInterpolatorAlreadySet) 
 				{
 					((CM_GUICurrentLevelLabel) _rComponent).SetInterpolatorValues(0.8f, 0.0f, Time.time + m_currentLevelActiveTime, Time.time + m_currentLevelActiveTime + m_currentLevelFadeOutTime);
 				}
@@ -341,7 +341,7 @@ public class CM_LevelHUD : MonoBehaviour
 			{				
 			case NameComponents.NAME_INGAMEMENU:
 			case NameComponents.NAME_SNAPSHOT:
-				if ( m_rGameLevel.CurrentState != (int)CM_Level.LevelState.LEVEL_STATE_INVALID && !m_rGameLevel.Pause )
+				if ( m_rGameLevel.CurrentState != (int)CM_Level.States.STATE_NONE && !m_rGameLevel.Pause )
 				{
 					eState = CM_GUIComponent.States.STATE_ON;
 				} 
@@ -352,7 +352,7 @@ public class CM_LevelHUD : MonoBehaviour
 				break;
 				
 			case NameComponents.NAME_CURRENTLEVELLABEL:
-				if ( m_rGameLevel.CurrentState != (int)CM_Level.LevelState.LEVEL_STATE_INVALID && !m_rGameLevel.Pause )
+				if ( m_rGameLevel.CurrentState != (int)CM_Level.States.STATE_NONE && !m_rGameLevel.Pause )
 				{
 					eState = CM_GUIComponent.States.STATE_ON;
 				} 
@@ -363,7 +363,7 @@ public class CM_LevelHUD : MonoBehaviour
 				break;
 				
 			case NameComponents.NAME_PLAY:
-				if ( m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_PLAY )
+				if ( m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_IDLE )
 				{
 					eState = CM_GUIComponent.States.STATE_ON;
 				} 
@@ -374,7 +374,7 @@ public class CM_LevelHUD : MonoBehaviour
 				break;
 
 			case NameComponents.NAME_SMELLSHIFT:
-				if (m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_PLAY) {
+				if (m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_IDLE) {
 					if (m_rGameLevel.CanTrace) {
 						eState = CM_GUIComponent.States.STATE_ON;
 					}
@@ -388,7 +388,7 @@ public class CM_LevelHUD : MonoBehaviour
 				break;
 				
 			case NameComponents.NAME_SMELLBAR:
-				if ( m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_PLAY )
+				if ( m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_IDLE )
 				{
 					eState = CM_GUIComponent.States.STATE_ON;
 				} 
@@ -399,7 +399,7 @@ public class CM_LevelHUD : MonoBehaviour
 				break;
 
 			case NameComponents.NAME_STOP:
-				if ( m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_IDLE || m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_RESOLVE )
+				if ( m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_PLAY || m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_WAITTIMELAPSE )
 				{
 					eState = CM_GUIComponent.States.STATE_ON;
 				} else {
@@ -409,7 +409,7 @@ public class CM_LevelHUD : MonoBehaviour
 				
 			case NameComponents.NAME_CAMERA:
 			case NameComponents.NAME_FASTFORWARD:
-				if ( m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_IDLE || m_rGameLevel.CurrentState == (int)CM_Level.LevelState.LEVEL_STATE_RESOLVE)
+				if ( m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_PLAY || m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_WAITTIMELAPSE)
 				{
 					eState = CM_GUIComponent.States.STATE_ON;
 				} else {
