@@ -354,7 +354,7 @@ public partial class HostScenes
 		rScore.m_rFinalCutOverlayPrefab = Template(rOverlay);
 		GameObject rOutro = Obj("OutroPrefab", null);
 		Animated("Outro", rOutro, "outro", 10f);
-		rScore.m_rOutroPrefabPrefab = Template(rOutro);
+		rScore.m_rOutroPrefab = Template(rOutro);
 		return Template(rCut);
 	}
 }

@@ -548,9 +548,9 @@ public class CM_AppDataManager
 	
 	public int GetWorldAvailableCups(int iWorld)
 	{
-		int iCupsPerLevel = GetLevelsCount(iWorld);
+		int iLevelsCount = GetLevelsCount(iWorld);
 		
-		return iCupsPerLevel * m_iCupsPerLevel;
+		return iLevelsCount * m_iCupsPerLevel;
 	}
 	
 	public int GetLevelEarnedStars(int iWorld, int iLevel, bool bSavedScore)

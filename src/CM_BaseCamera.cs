@@ -33,7 +33,7 @@ public class CM_BaseCamera {
         m_eCameraName = eCameraName;
         m_rGameLevel = rGamelLevel;
 
-        fBottomHUDHeight = (CM_GUILayouts.m_vBottomHUDRefSize.y * (CM_Utils.ScreenHeight / CM_GUILayouts.m_fScreenSizeRef.y)) / CM_Utils.ScreenHeight;
+        fBottomHUDHeight = (CM_GUILayouts.m_vBottomHUDRefSize.y * (CM_Utils.ScreenHeight / CM_GUILayouts.m_vScreenSizeRef.y)) / CM_Utils.ScreenHeight;
         rCamera.rect = new Rect(0.0f, fBottomHUDHeight, 1.0f, 1.0f - fBottomHUDHeight);
         
         m_rCamera.gameObject.active = false;
@@ -164,10 +164,10 @@ public class CM_BaseCamera {
 
         foreach (CM_WeightedTarget rTarget in vConcurringTargets)
         {
-            float dummy = 0.0f;
+            float fHitDistance = 0.0f;
             Ray _rayToCheck = new Ray(rCamera.transform.position, (rTarget.Position - rCamera.transform.position).normalized);
-            _cameraPlane.Raycast(_rayToCheck, out dummy);
-            Vector3 _vHitPoint = rCamera.transform.position + (_rayToCheck.direction * dummy);
+            _cameraPlane.Raycast(_rayToCheck, out fHitDistance);
+            Vector3 _vHitPoint = rCamera.transform.position + (_rayToCheck.direction * fHitDistance);
             vIntersectionPoints.Add(_vHitPoint);
 
         }

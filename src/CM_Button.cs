@@ -53,11 +53,11 @@ public class CM_Button : CM_LevelObject
 		m_rPressedMaterial = CM_Utils.FindMaterialInChildren( m_rPressedButton , m_strMaterialName , out renderer );
 		m_rUnpressedMaterial = CM_Utils.FindMaterialInChildren( m_rUnpressedButton , m_strMaterialName , out renderer );
 		
-		m_rPressedMaterial.SetTextureScale( CM_Utils.m_strMainTextName, m_vFrameSize );
-		m_rUnpressedMaterial.SetTextureScale( CM_Utils.m_strMainTextName, m_vFrameSize );
+		m_rPressedMaterial.SetTextureScale( CM_Utils.m_strMainTexName, m_vFrameSize );
+		m_rUnpressedMaterial.SetTextureScale( CM_Utils.m_strMainTexName, m_vFrameSize );
 		
-		m_rUnpressedMaterial.SetTextureOffset( CM_Utils.m_strMainTextName, CM_Utils.GetTextureOffset( m_vFrameSize, GetFrameIndex( m_eChannel ) ) );
-		m_rPressedMaterial.SetTextureOffset( CM_Utils.m_strMainTextName , CM_Utils.GetTextureOffset( m_vFrameSize, GetFrameIndex( m_eChannel ) + 1 ) );
+		m_rUnpressedMaterial.SetTextureOffset( CM_Utils.m_strMainTexName, CM_Utils.GetTextureOffset( m_vFrameSize, GetFrameIndex( m_eChannel ) ) );
+		m_rPressedMaterial.SetTextureOffset( CM_Utils.m_strMainTexName , CM_Utils.GetTextureOffset( m_vFrameSize, GetFrameIndex( m_eChannel ) + 1 ) );
 		
 		m_rectActivationArea = new Rect( 0.0f , 0.0f , 0.0f , 0.0f );
 		m_rectActivationArea.width = CM_WorldDescriptor.CellSize.x * 0.7f;

@@ -357,25 +357,25 @@ public partial class CM_CameraManager : CM_LevelObject
 		}
 	}
 	
-	private Vector3 CalcAABBTargetCenter(ref ArrayList arrTagets)
+	private Vector3 CalcAABBTargetCenter(ref ArrayList vTargets)
 	{
-		Vector3 arrMin, arrMax;
+		Vector3 vMin, vMax;
 		
-		arrMin = new Vector3(float.MaxValue, float.MaxValue, 0.0f);
-		arrMax = new Vector3(float.MinValue, float.MinValue, 0.0f);
-		return CalcAABBTargetCenter(ref arrTagets, out arrMin, out arrMax);
+		vMin = new Vector3(float.MaxValue, float.MaxValue, 0.0f);
+		vMax = new Vector3(float.MinValue, float.MinValue, 0.0f);
+		return CalcAABBTargetCenter(ref vTargets, out vMin, out vMax);
 	}
 	
-	private Vector3 CalcAABBTargetCenter(ref ArrayList arrTagets, out Vector3 arrMin, out Vector3 arrMax)
+	private Vector3 CalcAABBTargetCenter(ref ArrayList vTargets, out Vector3 vMin, out Vector3 vMax)
 	{
-		arrMin = arrMax = Vector3.zero;
+		vMin = vMax = Vector3.zero;
 		ArrayList vPositions = new ArrayList();
-		foreach(CM_WeightedTarget element in arrTagets)
+		foreach(CM_WeightedTarget element in vTargets)
 			vPositions.Add(element.Position);
 		
 		if (vPositions.Count > 0)
-			CM_Utils.ComputeAABB(ref vPositions, ref arrMin, ref arrMax);
-		return 0.5f * (arrMin + arrMax);
+			CM_Utils.ComputeAABB(ref vPositions, ref vMin, ref vMax);
+		return 0.5f * (vMin + vMax);
 	}
 	
 	/// <summary>
@@ -396,20 +396,20 @@ public partial class CM_CameraManager : CM_LevelObject
 		Vector2 intersect2 = new Vector2(vViewportPosition.x, vViewportPosition.y);
 
         float fLimit = 0.1f * MainCamera.aspect;
-		bool b = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.1f, fLimit), new Vector2(0.1f, (1.0f - fLimit)), out vIntersectionResult);
-		if (!b)
-			b = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.9f, fLimit), new Vector2(0.9f, (1.0f - fLimit)), out vIntersectionResult);
+		bool bIntersectionFound = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.1f, fLimit), new Vector2(0.1f, (1.0f - fLimit)), out vIntersectionResult);
+		if (!bIntersectionFound)
+			bIntersectionFound = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.9f, fLimit), new Vector2(0.9f, (1.0f - fLimit)), out vIntersectionResult);
 		
-		if (!b)
-			b = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.1f, (1.0f - fLimit)), new Vector2(0.9f, (1.0f - fLimit)), out vIntersectionResult);
+		if (!bIntersectionFound)
+			bIntersectionFound = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.1f, (1.0f - fLimit)), new Vector2(0.9f, (1.0f - fLimit)), out vIntersectionResult);
 		
-		if (!b)
-			b = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.1f, fLimit), new Vector2(0.9f, fLimit), out vIntersectionResult);
+		if (!bIntersectionFound)
+			bIntersectionFound = CM_Utils.LinesIntersection(intersect1, intersect2, new Vector2(0.1f, fLimit), new Vector2(0.9f, fLimit), out vIntersectionResult);
 		
-		if (b)
+		if (bIntersectionFound)
 			vFeedbackPosition = MainCamera.ViewportToWorldPoint(new Vector3(vIntersectionResult.x, vIntersectionResult.y, (vViewportPosition.z - 5.0f) ));
 		
-		return b;
+		return bIntersectionFound;
 	}
 
 }

@@ -21,7 +21,7 @@ public class CM_Cat : CM_LevelObject
         AddProperty(CM_LevelObject.Property.PROP_SMELLRESIZER);
         
         m_vStartPosition = transform.position;
-        m_vStartRotation = transform.rotation;
+        m_qStartRotation = transform.rotation;
         
         m_rCatObject = CM_Utils.FindInChildren(gameObject, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_CAT_OBJ]);
         
@@ -62,7 +62,7 @@ public class CM_Cat : CM_LevelObject
         }
         
         transform.position = m_vStartPosition;
-        transform.rotation = m_vStartRotation;
+        transform.rotation = m_qStartRotation;
         
         m_vPointToReach = m_vPointToLook = m_vNullPoint;
         
@@ -639,7 +639,7 @@ public class CM_Cat : CM_LevelObject
             m_vChangeStateRequest.Clear();
             
             bool bGameStartEditPhaseMessage = false;
-            bool bAttackStateRequest = false;
+            bool bBarkingDogStateRequest = false;
             bool bFinalPhaseMessage = false;
             
             foreach (int iRequest in rClonedChangeStateRequest)
@@ -650,7 +650,7 @@ public class CM_Cat : CM_LevelObject
                 }
                 else if(iRequest == (int)States.STATE_BARKINGDOG)
                 {
-                    bAttackStateRequest = true;
+                    bBarkingDogStateRequest = true;
                 }
                 else if(iRequest == (int)States.STATE_END)
                 {
@@ -666,7 +666,7 @@ public class CM_Cat : CM_LevelObject
             {
                 NextState = (int)States.STATE_IDLE;
             }
-            else if(bAttackStateRequest)
+            else if(bBarkingDogStateRequest)
             {
                 NextState = (int)States.STATE_BARKINGDOG;
             }
@@ -741,7 +741,7 @@ public class CM_Cat : CM_LevelObject
     private CM_LevelObject      m_rBadDogObject;
     private Vector3             m_vLastTargetPosition = Vector3.zero;
     private Vector3             m_vStartPosition;
-    private Quaternion          m_vStartRotation;
+    private Quaternion          m_qStartRotation;
     private GameObject          m_rCatObject;
     private float               m_fEndBrawlTime;
     private CM_WeightedTarget   m_rWeightedTarget;

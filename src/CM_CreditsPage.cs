@@ -33,9 +33,9 @@ public class CM_CreditsPage : CM_Page
 	}
 	
 	// Funzione OnGUI
-	public override void PageOnGUI(float iActualXPos)
+	public override void PageOnGUI(float fActualXPos)
 	{
-		GUI.BeginGroup(new Rect(iActualXPos, 0.0f, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight));
+		GUI.BeginGroup(new Rect(fActualXPos, 0.0f, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight));
 		
 		// Texture informazioni
 		m_textureCredits.UpdateAndDraw(m_vCreditsTexturePos, false, false);

@@ -175,8 +175,8 @@ public class CM_Dog : CM_LevelObject {
 	
 	private void CalculateRays(out Vector3 vLeftOrigin, out Vector3 vRightOrigin, out Vector3 vDirection) {
 		// Get Current Dog Position
-		Vector3 vWorldPosition = m_rGameLevel.WorldDescriptor.GetCellFromWorldPosition(this.transform.position);
-		Vector3 vDogPosition = m_rGameLevel.WorldDescriptor.GetCellCenterWorldPosition(vWorldPosition);
+		Vector3 vDogCell = m_rGameLevel.WorldDescriptor.GetCellFromWorldPosition(this.transform.position);
+		Vector3 vDogPosition = m_rGameLevel.WorldDescriptor.GetCellCenterWorldPosition(vDogCell);
 
 		// Get collider half sizes
 		Vector2 vHalfSizes = 	CM_WorldDescriptor.CellSize * 0.5f * 0.8f;

@@ -36,7 +36,7 @@ public class CM_EditCamera : CM_BaseCamera {
         // Inizializziamo la camera modificando il size a fine modifica planimetria in modo da poterla vedere per intero
         if (CM_Utils.ActualAspectRatio > CM_Utils.RefAspectRatio)
         {
-            float fHWRef = CM_GUILayouts.m_fScreenSizeRef.y / CM_GUILayouts.m_fScreenSizeRef.x;
+            float fHWRef = CM_GUILayouts.m_vScreenSizeRef.y / CM_GUILayouts.m_vScreenSizeRef.x;
             float fHWActual = (float)CM_Utils.ScreenHeight /(float)CM_Utils.ScreenWidth;
             m_fEditSize = (float)m_rGameLevel.WorldDescriptor.RowsCount * (fHWActual / fHWRef);
 

@@ -316,14 +316,14 @@ public class CM_Fan : CM_TileModifier
         Vector3 vSingleLevCurrent = vSingleLevCell + vSingleDirection;
         for (int i = 0; i < m_iFanLengthAction; ++i)
         {
-            Vector3 sCellWorldCenterStartPos = m_rGameLevel.WorldDescriptor.GetCellCenterWorldPosition(vSingleLevCell);
-            sCellWorldCenterStartPos.z = -0.25f;
-            Vector3 sCellWorldCenterEndPos = m_rGameLevel.WorldDescriptor.GetCellCenterWorldPosition(vSingleLevCurrent);
-            sCellWorldCenterEndPos.z = -0.25f;
+            Vector3 vCellWorldCenterStartPos = m_rGameLevel.WorldDescriptor.GetCellCenterWorldPosition(vSingleLevCell);
+            vCellWorldCenterStartPos.z = -0.25f;
+            Vector3 vCellWorldCenterEndPos = m_rGameLevel.WorldDescriptor.GetCellCenterWorldPosition(vSingleLevCurrent);
+            vCellWorldCenterEndPos.z = -0.25f;
 
-            if (CM_Utils.CheckFirstHitFromPoints(sCellWorldCenterStartPos, sCellWorldCenterEndPos, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_OBSTACLE], CM_Utils.GetLayerMaskFromLayerName(CM_Utils.HitLayer.LAYER_OBSTACLE))
-            ||  CM_Utils.CheckFirstHitFromPoints(sCellWorldCenterStartPos, sCellWorldCenterEndPos, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_DOOR], CM_Utils.GetLayerMaskFromLayerName(CM_Utils.HitLayer.LAYER_OBSTACLE))
-            ||  CM_Utils.CheckFirstHitFromPoints(sCellWorldCenterStartPos, sCellWorldCenterEndPos, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_WALL_ENABLE], CM_Utils.GetLayerMaskFromLayerName(CM_Utils.HitLayer.LAYER_OBSTACLE)))
+            if (CM_Utils.CheckFirstHitFromPoints(vCellWorldCenterStartPos, vCellWorldCenterEndPos, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_OBSTACLE], CM_Utils.GetLayerMaskFromLayerName(CM_Utils.HitLayer.LAYER_OBSTACLE))
+            ||  CM_Utils.CheckFirstHitFromPoints(vCellWorldCenterStartPos, vCellWorldCenterEndPos, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_DOOR], CM_Utils.GetLayerMaskFromLayerName(CM_Utils.HitLayer.LAYER_OBSTACLE))
+            ||  CM_Utils.CheckFirstHitFromPoints(vCellWorldCenterStartPos, vCellWorldCenterEndPos, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_WALL_ENABLE], CM_Utils.GetLayerMaskFromLayerName(CM_Utils.HitLayer.LAYER_OBSTACLE)))
             {
                 break;
             }
@@ -505,16 +505,16 @@ public class CM_Fan : CM_TileModifier
 
             m_vChangeStateRequest.Clear();
 
-            bool bEdit = false;
+            bool bOnRequested = false;
             foreach (int i in vCopy)
             {
                 if (i == (int)States.STATE_ON)
                 {
-                    bEdit = true;
+                    bOnRequested = true;
                 }
             }
 
-            if (bEdit)
+            if (bOnRequested)
             {
                 NextState = (int)States.STATE_ON;
             }

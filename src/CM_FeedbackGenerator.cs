@@ -53,10 +53,10 @@ public class CM_FeedbackGenerator : MonoBehaviour
 	
     public void Awake()
     {
-        GameObject trash = new GameObject(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_FEEDBACK_CONTAINER]);
+        GameObject rFeedbackContainer = new GameObject(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_FEEDBACK_CONTAINER]);
         for (int i = 0; i < m_iNumOfFeedbacks; ++i)
 		{
-			m_aFeedbacks.Add(CreateFeedback(trash, i));
+			m_aFeedbacks.Add(CreateFeedback(rFeedbackContainer, i));
         }
 
 		LoadResourcesAndCreateHashMap();
@@ -92,28 +92,28 @@ public class CM_FeedbackGenerator : MonoBehaviour
         return pFree;
 	}
 	
-    public CM_FeedbackObject RunFeedback(FeedbackName iAnimationKey)
+    public CM_FeedbackObject RunFeedback(FeedbackName eFeedbackName)
 	{
-		return RunFeedback(iAnimationKey, null, 0);
+		return RunFeedback(eFeedbackName, null, 0);
 	}
 
-	public CM_FeedbackObject RunFeedback(FeedbackName iAnimationKey, int iTextureId)
+	public CM_FeedbackObject RunFeedback(FeedbackName eFeedbackName, int iTextureId)
 	{
-		return RunFeedback(iAnimationKey, null, iTextureId);
+		return RunFeedback(eFeedbackName, null, iTextureId);
 	}
 
-	public CM_FeedbackObject RunFeedback(FeedbackName iAnimationKey, GameObject rParent)
+	public CM_FeedbackObject RunFeedback(FeedbackName eFeedbackName, GameObject rParent)
 	{
-		return RunFeedback(iAnimationKey, rParent, 0);
+		return RunFeedback(eFeedbackName, rParent, 0);
 	}
 
 	// Controllo che ci sia uno di quelli vecchi liberi anziche' usare new
-    public CM_FeedbackObject RunFeedback(FeedbackName iAnimationKey, GameObject rParent, int iTextureId)
+    public CM_FeedbackObject RunFeedback(FeedbackName eFeedbackName, GameObject rParent, int iTextureId)
     {
         CM_FeedbackObject pFree = GetFirstFree();
         if (pFree != null)
 		{
-					pFree.Init(m_dAnimations[iAnimationKey], rParent, iTextureId);
+					pFree.Init(m_dAnimations[eFeedbackName], rParent, iTextureId);
 		}
         
         

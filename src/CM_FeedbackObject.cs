@@ -124,8 +124,8 @@ public class CM_FeedbackObject : CM_LevelObject
 			Vector3 vNewScale = new Vector3(m_rFeedbackObj.transform.localScale.x, m_rFeedbackObj.transform.localScale.y, m_rFeedbackObj.transform.localScale.z*fRatio);
 			
             m_rFeedbackObj.transform.localScale = vNewScale;
-            m_rFeedbackObj.renderer.material.SetTextureScale(CM_Utils.m_strMainTextName, new Vector2(m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.width, m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.height));
-			m_rFeedbackObj.renderer.material.SetTextureOffset(CM_Utils.m_strMainTextName, new Vector2(m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.x, m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.y));
+            m_rFeedbackObj.renderer.material.SetTextureScale(CM_Utils.m_strMainTexName, new Vector2(m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.width, m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.height));
+			m_rFeedbackObj.renderer.material.SetTextureOffset(CM_Utils.m_strMainTexName, new Vector2(m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.x, m_rFeedbackData.m_rTextureDict[iTextureId].m_rectNormalizedFrame.y));
 		}
     }
 

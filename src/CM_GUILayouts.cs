@@ -25,8 +25,8 @@ public class CM_GUILayouts
 		X+ points RIGHT, X+ = 0 is the LEFT edge of the screen
 		Y+ points DOWN,  Y+ = 0 is the TOP edge of the screen
 	*/
-	public readonly static Vector2 m_fScreenSizeRef = new Vector2( 800.0f, 1280.0f );
-	public static float m_fHUDRatio { get { return m_vBottomHUDRefSize.y / m_fScreenSizeRef.y; } }
+	public readonly static Vector2 m_vScreenSizeRef = new Vector2( 800.0f, 1280.0f );
+	public static float m_fHUDRatio { get { return m_vBottomHUDRefSize.y / m_vScreenSizeRef.y; } }
 	
 	
    	// Stores <positionreferredtoTOP/LEFT/BOTTOM/RIGHT> for all gui cards
@@ -500,11 +500,11 @@ public class CM_GUILayouts
 			{
 				if ( CM_Utils.ActualAspectRatio > CM_Utils.RefAspectRatio )
 				{
-					m_fScaleFactor = CM_Utils.ScreenWidth / m_fScreenSizeRef.x;
+					m_fScaleFactor = CM_Utils.ScreenWidth / m_vScreenSizeRef.x;
 				}
 				else
 				{
-					m_fScaleFactor = CM_Utils.ScreenHeight / m_fScreenSizeRef.y;
+					m_fScaleFactor = CM_Utils.ScreenHeight / m_vScreenSizeRef.y;
 				}
 			}
 			
@@ -568,8 +568,8 @@ public class CM_GUILayouts
 				case GUIComponentNames.NAME_MAINMENU_GAMECENTER:
 				{					
 				
-					vPosition.x *= CM_Utils.ScreenWidth / m_fScreenSizeRef.x;
-					vPosition.y *= CM_Utils.ScreenHeight / m_fScreenSizeRef.y;				
+					vPosition.x *= CM_Utils.ScreenWidth / m_vScreenSizeRef.x;
+					vPosition.y *= CM_Utils.ScreenHeight / m_vScreenSizeRef.y;				
 				}
 				break;
 				
@@ -591,7 +591,7 @@ public class CM_GUILayouts
 				case GUIComponentNames.NAME_HUD_FASTFORWARD:
 				{
 					vPosition.x *= ScaleFactor;
-					vPosition.y *= CM_Utils.ScreenHeight / m_fScreenSizeRef.y;
+					vPosition.y *= CM_Utils.ScreenHeight / m_vScreenSizeRef.y;
 				}
 				break;
 				
@@ -599,7 +599,7 @@ public class CM_GUILayouts
 				case GUIComponentNames.NAME_LEVELSELECTION_PREVPAGE:
 				case GUIComponentNames.NAME_LEVELSELECTION_NEXTPAGE:
 				{				
-					vPosition.x *= CM_Utils.ScreenWidth / m_fScreenSizeRef.x;
+					vPosition.x *= CM_Utils.ScreenWidth / m_vScreenSizeRef.x;
 					vPosition.y *= ScaleFactor;
 				}
 				break;
@@ -650,8 +650,8 @@ public class CM_GUILayouts
 				case GUILabelNames.LABEL_WORLDSPAGE_TOTALSTARCOUNT:
 				case GUILabelNames.LABEL_WORLDSPAGE_TOTALSTARCOUNT_SHADOW:
 				{
-					vRect.x = CM_Utils.ScreenWidth * 0.5f + ( vRect.x * ( CM_Utils.ScreenWidth / m_fScreenSizeRef.x ) - vRect.width * 0.5f );
-					vRect.y = CM_Utils.ScreenHeight * 0.5f + ( vRect.y * ( CM_Utils.ScreenHeight / m_fScreenSizeRef.y ) - vRect.height * 0.5f );
+					vRect.x = CM_Utils.ScreenWidth * 0.5f + ( vRect.x * ( CM_Utils.ScreenWidth / m_vScreenSizeRef.x ) - vRect.width * 0.5f );
+					vRect.y = CM_Utils.ScreenHeight * 0.5f + ( vRect.y * ( CM_Utils.ScreenHeight / m_vScreenSizeRef.y ) - vRect.height * 0.5f );
 				}
 				break;
 				
@@ -661,7 +661,7 @@ public class CM_GUILayouts
 				case GUILabelNames.LABEL_HUD_TIMER_BESTTIME:
 				{
 					vRect.x = CM_Utils.ScreenWidth * 0.5f + ( vRect.x * ScaleFactor - vRect.width * 0.5f );
-					vRect.y = CM_Utils.ScreenHeight * 0.5f + ( vRect.y * ( CM_Utils.ScreenHeight / m_fScreenSizeRef.y ) - vRect.height * 0.5f );
+					vRect.y = CM_Utils.ScreenHeight * 0.5f + ( vRect.y * ( CM_Utils.ScreenHeight / m_vScreenSizeRef.y ) - vRect.height * 0.5f );
 				}
 				break;
 				

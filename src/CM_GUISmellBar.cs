@@ -32,11 +32,11 @@ public class CM_GUISmellBar : CM_GUIComponent
         this.m_v2SecondStarPos = new Vector2(fSecondStarRealXPos, fStarRealYPos);
         this.m_v2ThirdStarPos = new Vector2(fThirdStarRealXPos, fStarRealYPos);
 
-        float fHeightOverWidthRatio = 1.1f;
+        float fHeightSlop = 1.1f;
         float fWidthSlop = ((int)CM_Utils.m_ePlatformFamily == (int)CM_Utils.PlatformFamily.FAMILY_TOUCH)? 1.1f:1.0f;
 
         this.m_rectTouchArea.width = this.m_rectBarForeground.width * fWidthSlop;
-        this.m_rectTouchArea.height = this.m_rectBarForeground.height * fHeightOverWidthRatio;
+        this.m_rectTouchArea.height = this.m_rectBarForeground.height * fHeightSlop;
         this.m_rectTouchArea.center = this.m_rectBarForeground.center;
 
         this.m_rDrawAlphaInterpolator = new CM_FloatInterpolator(CM_IntMethod.InterpolatorType.IT_QUAD_EASE_OUT);

@@ -8,7 +8,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
     // INIZIO DATA MUSICA/CUT FINALIIZZATI
 
     public GameObject m_rFinalCutOverlayPrefab;
-    public GameObject m_rOutroPrefabPrefab;
+    public GameObject m_rOutroPrefab;
     private GameObject m_rFinalCutOverlay;
 
     // FINE DATA MUSICA/CUT FINALIZZATI
@@ -34,7 +34,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
     private ArrayList m_vGameScoreButtons = null;
     private GameObject m_rStarOne = null;
     private GameObject m_rStarTwo = null;
-    private GameObject m_rStarTree = null;
+    private GameObject m_rStarThree = null;
     private GameObject m_rImprovedResult_right = null;
     private GameObject m_rImprovedResult_left = null;
     private GameObject m_rBackground = null;
@@ -203,7 +203,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
 
             if (CM_AppDataManager.Instance().CurrentLevel == iLastLevelNumber)
             {
-                m_rOutro = Instantiate(m_rOutroPrefabPrefab) as GameObject;
+                m_rOutro = Instantiate(m_rOutroPrefab) as GameObject;
                 m_rOutro.transform.parent = rMouseWinFinalCut.transform.parent;
                 m_rOutro.transform.localPosition = Vector3.zero;
             }
@@ -278,8 +278,8 @@ public class CM_GameScoreGUI : MonoBehaviour {
             m_rStarTwo = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_FINALCUT_STAR] + "_" + 2);
             m_rStarTwo.SetActiveRecursively(false);
 
-            m_rStarTree = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_FINALCUT_STAR] + "_" + 3);
-            m_rStarTree.SetActiveRecursively(false);
+            m_rStarThree = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_FINALCUT_STAR] + "_" + 3);
+            m_rStarThree.SetActiveRecursively(false);
 
             m_rImprovedResult_right = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_FINALCUT_IMPROVEDRESULT_RIGHT]);
             m_rImprovedResult_right.SetActiveRecursively(false);
@@ -391,7 +391,7 @@ public class CM_GameScoreGUI : MonoBehaviour {
     {
         m_rStarOne.SetActiveRecursively(true);
         m_rStarTwo.SetActiveRecursively(true);
-        m_rStarTree.SetActiveRecursively(true);
+        m_rStarThree.SetActiveRecursively(true);
         m_rImprovedResult_right.SetActiveRecursively(true);
         m_rImprovedResult_left.SetActiveRecursively(true);
         m_rBackground.SetActiveRecursively(true);
@@ -404,9 +404,9 @@ public class CM_GameScoreGUI : MonoBehaviour {
 		
         if (m_rOutro == null)
         {
-            GameObject mw = GameObject.Find("mouse@anim_mouse_win");
-            mw.animation[mw.animation.clip.name].time = mw.animation[mw.animation.clip.name].length;
-            mw.animation[mw.animation.clip.name].wrapMode = WrapMode.Once;
+            GameObject rMouseWin = GameObject.Find("mouse@anim_mouse_win");
+            rMouseWin.animation[rMouseWin.animation.clip.name].time = rMouseWin.animation[rMouseWin.animation.clip.name].length;
+            rMouseWin.animation[rMouseWin.animation.clip.name].wrapMode = WrapMode.Once;
         }
         else
         {
@@ -528,8 +528,8 @@ public class CM_GameScoreGUI : MonoBehaviour {
         {
             szStarAnimName = CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_ANIM_STAR_NONE];
         }
-        m_rStarTree.animation.clip = (AnimationClip)Resources.Load(szStarAnimName);
-        m_rStarTree.animation.Play();
+        m_rStarThree.animation.clip = (AnimationClip)Resources.Load(szStarAnimName);
+        m_rStarThree.animation.Play();
         if ((!m_bSkip && m_iStarsCount >= 3) || (m_bSkip && m_iStarsCount == 3))
         {
             CM_AudioManager.Instance.PlaySoundAtPoint(CM_Utils.SFXId.SFX_STAR_3_AWARD, Vector3.zero);
@@ -551,10 +551,10 @@ public class CM_GameScoreGUI : MonoBehaviour {
     {
         if (m_bSkip)
         {
-            m_rStarTree.animation[m_rStarTree.animation.clip.name].time = m_rStarTree.animation.clip.length;
+            m_rStarThree.animation[m_rStarThree.animation.clip.name].time = m_rStarThree.animation.clip.length;
         }
 
-        if (!m_rStarTree.animation.isPlaying)
+        if (!m_rStarThree.animation.isPlaying)
         {
             NextState = States.STATE_SHOW_TIME;
         }

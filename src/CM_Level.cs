@@ -109,8 +109,8 @@ public class CM_Level : CM_LevelObject
         get
         {
             bool bTraceEnabled = false;
-            GameObject rTutorialNode = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_SCENEMANAGER]);
-            if (rTutorialNode == null
+            GameObject rSceneManagerNode = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_SCENEMANAGER]);
+            if (rSceneManagerNode == null
                 || m_rLevelTutorial.CanTrace
                 && (CM_AppDataManager.Instance().CurrentWorld > 0
                     || (CM_AppDataManager.Instance().CurrentWorld == 0 && CM_AppDataManager.Instance().CurrentLevel > m_iTraceLevelTutorial - 1)))
@@ -309,10 +309,10 @@ public class CM_Level : CM_LevelObject
             m_vNodesToShutdown[i].m_rNode = GameObject.Find(CM_Utils.m_sdictLabels[m_vNodesToShutdown[i].m_eNodeId]);
         }
 
-        GameObject rTutorialNode = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_SCENEMANAGER]);
-        if (rTutorialNode != null)
+        GameObject rSceneManagerNode = GameObject.Find(CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_SCENEMANAGER]);
+        if (rSceneManagerNode != null)
         {
-            m_rSceneManager = rTutorialNode.GetComponent<CM_SceneManager>();
+            m_rSceneManager = rSceneManagerNode.GetComponent<CM_SceneManager>();
         }
         else if (Debug.isDebugBuild)
         {

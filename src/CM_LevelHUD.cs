@@ -141,7 +141,7 @@ public class CM_LevelHUD : MonoBehaviour
 		
 		// Create Background Texture => From bottom
 		Vector2 vImagePosition		= CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_HUD_BOTTOMAREA);
-		m_bottomHUDBGOutputRect		= new Rect(vImagePosition.x, vImagePosition.y, CM_Utils.ScreenWidth, CM_GUILayouts.m_vBottomHUDRefSize.y * CM_Utils.ScreenHeight / CM_GUILayouts.m_fScreenSizeRef.y);
+		m_bottomHUDBGOutputRect		= new Rect(vImagePosition.x, vImagePosition.y, CM_Utils.ScreenWidth, CM_GUILayouts.m_vBottomHUDRefSize.y * CM_Utils.ScreenHeight / CM_GUILayouts.m_vScreenSizeRef.y);
 		m_rBottomHUDbackgroundTexture = new CM_GUITexture(CM_Utils.m_sdictTextureNames[CM_Utils.TextureId.TEXTUREID_HUD_BACKGROUND]);
 		
 		// Create Idle components background texture => From bottom

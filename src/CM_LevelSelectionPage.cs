@@ -134,9 +134,9 @@ public class CM_LevelSelectionPage : CM_Page
 				int 	iCurCol = i%m_iNumOfCols; 
 				
 				// Le coordinate del buttone
-				float 	iXPos = -fGridWidth * 0.5f + fColWidth * 0.5f + iCurCol*fColWidth;
-				float 	iYPos = componentCenter.y + levelButtonPageSize * 0.5f + iCurRow * levelButtonPageSize;
-				Vector2 componentPos = new Vector2(iXPos, iYPos);
+				float 	fXPos = -fGridWidth * 0.5f + fColWidth * 0.5f + iCurCol*fColWidth;
+				float 	fYPos = componentCenter.y + levelButtonPageSize * 0.5f + iCurRow * levelButtonPageSize;
+				Vector2 componentPos = new Vector2(fXPos, fYPos);
 				
 				m_vLevelButtons.Add(new CM_LevelButton(CM_SceneData.m_WorldsData[m_iWorld][iLevelCounter].m_LevelType, 
 		        												   m_iWorld, 
@@ -226,10 +226,10 @@ public class CM_LevelSelectionPage : CM_Page
 		m_iCurrentPageToShow = CM_AppDataManager.Instance().CurrentLevel / m_iLevelsPerPage;
 	}
 
-	public override void PageOnGUI(float iActualXPos)
+	public override void PageOnGUI(float fActualXPos)
 	{		
 		// Begin Page
-		GUI.BeginGroup(new Rect(iActualXPos, 0.0f, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight));
+		GUI.BeginGroup(new Rect(fActualXPos, 0.0f, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight));
 		
 		if(m_bIsTransitioning)
 		{

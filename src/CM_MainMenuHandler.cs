@@ -179,12 +179,12 @@ public class CM_MainMenuHandler : MonoBehaviour
 		//----------------------------
 		m_currentPage = null;
 		// Cerco la pagina da visualizzare
-		foreach (CM_Page iPage in m_vListOfPages) 
+		foreach (CM_Page rPage in m_vListOfPages) 
 		{
-			if(iPage.PageId == startingPage)
+			if(rPage.PageId == startingPage)
 			{
 				// Trovata la pagina corretta la imposto come corrente 
-				m_currentPage = (CM_Page)(iPage);
+				m_currentPage = (CM_Page)(rPage);
 				m_currentPage.Init();
 				break;
 			}
@@ -203,9 +203,9 @@ public class CM_MainMenuHandler : MonoBehaviour
 		// dealloco il "gestore dei messaggi"
 		m_myMessageHandler.RemoveFromDispatcher();
 		
-		foreach (CM_Page iPage in m_vListOfPages) 
+		foreach (CM_Page rPage in m_vListOfPages) 
 		{
-			iPage.ClearForDestruction();
+			rPage.ClearForDestruction();
 		}	
 	}
 	

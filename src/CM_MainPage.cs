@@ -56,9 +56,9 @@ public class CM_MainPage : CM_Page
 		CM_AppDataManager.Instance().SetCurrentWorldAndLevel(0, 0);
 	}
 	
-	public override void PageOnGUI (float iActualXPos)
+	public override void PageOnGUI (float fActualXPos)
 	{
-		GUI.BeginGroup (new Rect (iActualXPos, 0f, CM_Utils.ScreenWidth , CM_Utils.ScreenHeight));
+		GUI.BeginGroup (new Rect (fActualXPos, 0f, CM_Utils.ScreenWidth , CM_Utils.ScreenHeight));
 		
 		m_rCatTexture.UpdateAndDraw(m_vCatPos);
 		// custom rect, 0.0f -> 1.0f on x axis makes texture stretch horizontally depending on device width

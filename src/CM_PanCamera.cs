@@ -109,26 +109,26 @@ public class CM_PanCamera : CM_BaseCamera
 		Vector3 vFrustumBottomRightCorner;
 		Vector3 vWorldBottomLeftCorner 	= m_rGameLevel.WorldDescriptor.BottomLeftCorner;
 		Vector3 vWorldBottomRightCorner = m_rGameLevel.WorldDescriptor.BottomRightCorner;
-		Vector3 vVector 				= m_rCamera.transform.position;
+		Vector3 vAdjustedPosition 				= m_rCamera.transform.position;
 		// Calculate the rectangle surfer that contains (intersects) the bottom of the camera frustrum
 		BottomFrustumWithFloorIntersection( m_rCamera, out vFrustumBottomLeftCorner, out vFrustumBottomRightCorner );
 		// If the rectangle passes through the limit adjust it
 		if( vFrustumBottomLeftCorner.y < vWorldBottomLeftCorner.y )
 		{
-			vVector.y += vWorldBottomLeftCorner.y - vFrustumBottomLeftCorner.y;
+			vAdjustedPosition.y += vWorldBottomLeftCorner.y - vFrustumBottomLeftCorner.y;
 		}
 		if( Mathf.Abs( vFrustumBottomLeftCorner.x - vFrustumBottomRightCorner.x ) > Mathf.Abs( vWorldBottomLeftCorner.x - vWorldBottomRightCorner.x ) ) 
         {
-            vVector.x += ( vWorldBottomLeftCorner.x + vWorldBottomRightCorner.x - ( vFrustumBottomRightCorner.x + vFrustumBottomLeftCorner.x ) ) * 0.5f;
+            vAdjustedPosition.x += ( vWorldBottomLeftCorner.x + vWorldBottomRightCorner.x - ( vFrustumBottomRightCorner.x + vFrustumBottomLeftCorner.x ) ) * 0.5f;
         }
         else if( vFrustumBottomLeftCorner.x < vWorldBottomLeftCorner.x ) 
         {
-            vVector.x += vWorldBottomLeftCorner.x - vFrustumBottomLeftCorner.x;
+            vAdjustedPosition.x += vWorldBottomLeftCorner.x - vFrustumBottomLeftCorner.x;
         }
         else if( vFrustumBottomRightCorner.x > vWorldBottomRightCorner.x ) 
         {
-            vVector.x += vWorldBottomRightCorner.x - vFrustumBottomRightCorner.x;
+            vAdjustedPosition.x += vWorldBottomRightCorner.x - vFrustumBottomRightCorner.x;
         }
-        return vVector;
+        return vAdjustedPosition;
 	}
 }

@@ -1347,7 +1347,7 @@ public class CM_PathManager : CM_LevelObject
             rSmellPoint.CleanBackupData();
         }
 
-		CM_SmellPoint rSmellPoint1 = m_rFirstSmellPoint;
+		CM_SmellPoint rLastSmellPoint = m_rFirstSmellPoint;
 
 		if (m_vReplayData != null)
 		{
@@ -1355,7 +1355,7 @@ public class CM_PathManager : CM_LevelObject
 			for (int i = 1; i < m_vReplayData.Count; ++i)
 			{
 				ReplayData data = (ReplayData)m_vReplayData[i];
-				rSmellPoint1 = InitializeSmellPoint(rSmellPoint1, data.m_vPoint, float.MaxValue, data.m_fSmellLevel);
+				rLastSmellPoint = InitializeSmellPoint(rLastSmellPoint, data.m_vPoint, float.MaxValue, data.m_fSmellLevel);
 			}
 		}
 	}
@@ -1467,29 +1467,29 @@ public class CM_PathManager : CM_LevelObject
 			CM_SmellPoint rPrevSmellPoint = rSmellPoint.Prev;
 			CM_SmellPoint rNextSmellPoint = rSmellPoint.Next;
 
-			string iCurrentId = rSmellPoint.Id;
+			string sCurrentId = rSmellPoint.Id;
 
 			if (rPrevSmellPoint != null && rNextSmellPoint != null)
 			{
-				Debug.Log("[ " + rPrevSmellPoint.Id + " ] <- [ " + iCurrentId + " ] -> [ " + rNextSmellPoint.Id + " ] State: [ " 
+				Debug.Log("[ " + rPrevSmellPoint.Id + " ] <- [ " + sCurrentId + " ] -> [ " + rNextSmellPoint.Id + " ] State: [ " 
 					+ rSmellPoint.CurrentState + " ] SmellGrade: "
 					+ rSmellPoint.SmellGrade + " Confirmed: " + rSmellPoint.IsConfirmed);
 			}
 			else if (rPrevSmellPoint == null && rNextSmellPoint != null)
 			{
-				Debug.Log("[ " + "NOTHING" + " ] <- [ " + iCurrentId + " ] -> [ " + rNextSmellPoint.Id + " ] State: [ "
+				Debug.Log("[ " + "NOTHING" + " ] <- [ " + sCurrentId + " ] -> [ " + rNextSmellPoint.Id + " ] State: [ "
 					+ rSmellPoint.CurrentState + " ] SmellGrade: "
 					+ rSmellPoint.SmellGrade + " Confirmed: " + rSmellPoint.IsConfirmed);
 			}
 			else if (rPrevSmellPoint != null && rNextSmellPoint == null)
 			{
-				Debug.Log("[ " + rPrevSmellPoint.Id + " ] <- [ " + iCurrentId + " ] -> [ " + "NOTHING" + " ] State: [ "
+				Debug.Log("[ " + rPrevSmellPoint.Id + " ] <- [ " + sCurrentId + " ] -> [ " + "NOTHING" + " ] State: [ "
 					+ rSmellPoint.CurrentState + " ] SmellGrade: "
 					+ rSmellPoint.SmellGrade + " Confirmed: " + rSmellPoint.IsConfirmed);
 			}
 			else if (rPrevSmellPoint == null && rNextSmellPoint == null)
 			{
-				Debug.Log("[ " + "NOTHING" + " ] <- [ " + iCurrentId + " ] -> [ " + "NOTHING" + " ] State: [ " 
+				Debug.Log("[ " + "NOTHING" + " ] <- [ " + sCurrentId + " ] -> [ " + "NOTHING" + " ] State: [ " 
 					+ rSmellPoint.CurrentState + " ] SmellGrade: "
 					+ rSmellPoint.SmellGrade + " Confirmed: " + rSmellPoint.IsConfirmed);
 			}

@@ -20,9 +20,9 @@ public class CM_QuitPage : CM_Page
 		m_vPageButtons.Add(new CM_GUIButton((int)MenuButtonsName.NAME_YES, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MenuButtonsName.NAME_NONE, CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_QUIT_YES, CM_GUILayouts.GUITriggerNames.TRIGGER_QUIT_YESNO, CM_Utils.TextureId.TEXTUREID_QUIT_YES));
 	}
 	
-	public override void PageOnGUI (float iActualXPos)
+	public override void PageOnGUI (float fActualXPos)
 	{
-		GUI.BeginGroup (new Rect (iActualXPos, 0f, CM_Utils.ScreenWidth , CM_Utils.ScreenHeight));
+		GUI.BeginGroup (new Rect (fActualXPos, 0f, CM_Utils.ScreenWidth , CM_Utils.ScreenHeight));
 		
 		m_QuitExitTexture.UpdateAndDraw(CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_QUIT_EXIT));
 		

@@ -45,7 +45,7 @@ public class CM_Rodent : CM_LevelObject
 	private float				m_fStateEndTime;
 	private int					m_iLayerMask;
 	private Vector3				m_vStartPosition;
-	private Quaternion			m_vStartRotation;
+	private Quaternion			m_qStartRotation;
 	private Vector3				m_vWanderPoint;
 	private CM_SmellPoint		m_rTargetPoint;
 	private GameObject			m_rRodentObject;
@@ -88,7 +88,7 @@ public class CM_Rodent : CM_LevelObject
 		AddProperty(Property.PROP_SMELLRESIZER);
 
 		m_vStartPosition = transform.position;
-		m_vStartRotation = transform.rotation;
+		m_qStartRotation = transform.rotation;
 
 		m_rRodentObject = CM_Utils.FindInChildren(gameObject, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_RODENT_OBJ]);
 		m_rBrawlEmitter = CM_Utils.FindInChildren(gameObject, CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_OBJECT_RODENT_OBJ_BRAWL]).GetComponent<ParticleSystem>();
@@ -107,7 +107,7 @@ public class CM_Rodent : CM_LevelObject
 	private void InitializeIdleState()
 	{
 		transform.position = m_vStartPosition;
-		transform.rotation = m_vStartRotation;
+		transform.rotation = m_qStartRotation;
 
 		m_bTerminal = false;
 		m_eFinalReason = FinalStateReason.REASON_NONE;

@@ -275,13 +275,13 @@ public class CM_SamplePathTutorial {
 						case PenStates.STATE_START: {
 							m_rPenFeedback = m_rGameLevel.FeedbackGenerator.RunFeedback(m_eFeedbackName);
 							Camera rMainCamera = m_rGameLevel.CameraManager.MainCamera;
-							Vector3 vViewportPoint = Vector3.zero;
+							Vector3 vScreenPoint = Vector3.zero;
 							if(m_bPointerFromConnection) {
-								vViewportPoint = rMainCamera.WorldToScreenPoint(m_rGameLevel.PathManager.ConnectionPoint.Point);
+								vScreenPoint = rMainCamera.WorldToScreenPoint(m_rGameLevel.PathManager.ConnectionPoint.Point);
 							} else {
-								vViewportPoint = rMainCamera.WorldToScreenPoint(m_vPointsSequence[0]);
+								vScreenPoint = rMainCamera.WorldToScreenPoint(m_vPointsSequence[0]);
 							}
-							Ray rClickRay = rMainCamera.ScreenPointToRay(vViewportPoint);
+							Ray rClickRay = rMainCamera.ScreenPointToRay(vScreenPoint);
 							m_rPenFeedback.transform.position = CM_Utils.RayPlaneIntersection(m_rDrawPlane, rClickRay.origin, rClickRay.direction);
 							m_fPenPauseStartTimestamp = Time.time;
 							m_ePenState = PenStates.STATE_START_PAUSE;
@@ -316,8 +316,8 @@ public class CM_SamplePathTutorial {
 								m_iCurrentPointSequence++;
 								if(m_iCurrentPointSequence < m_vPointsSequence.Length) {
 									Camera rMainCamera = m_rGameLevel.CameraManager.MainCamera;
-									Vector3 vViewportPoint = rMainCamera.WorldToScreenPoint(m_vPointsSequence[m_iCurrentPointSequence]);
-									Ray rClickRay = rMainCamera.ScreenPointToRay(vViewportPoint);
+									Vector3 vScreenPoint = rMainCamera.WorldToScreenPoint(m_vPointsSequence[m_iCurrentPointSequence]);
+									Ray rClickRay = rMainCamera.ScreenPointToRay(vScreenPoint);
 									Vector3 vFeedbackNewPosition = CM_Utils.RayPlaneIntersection(m_rDrawPlane, rClickRay.origin, rClickRay.direction);
 									CM_Utils.StartVector3Interpolation(m_rPenFeedback.transform.position, vFeedbackNewPosition, m_fPenSpeed, Time.time, m_rPenPositionInterpolator);
 								} else {

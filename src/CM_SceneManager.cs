@@ -38,9 +38,9 @@ public class CM_SceneManager : MonoBehaviour {
         public CM_Utils.StringLabel m_eNameId;
         public LoadingType m_eLoadingType;
 
-        public SceneData(Scenes eSceneName, CM_Utils.StringLabel eNameId, LoadingType eLoadingType)
+        public SceneData(Scenes eSceneId, CM_Utils.StringLabel eNameId, LoadingType eLoadingType)
         {
-            m_eSceneId = eSceneName;
+            m_eSceneId = eSceneId;
             m_eNameId = eNameId;
             m_eLoadingType = eLoadingType;
         }

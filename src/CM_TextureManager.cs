@@ -62,37 +62,37 @@ public class CM_TextureManager
 					
 					IDictionary 				attributes 	= (IDictionary)((IDictionary)d.Value)["frame"];
 					
-					float 						iPosX 		= float.Parse(attributes["x"].ToString());
-					float 						iPosY 		= float.Parse(attributes["y"].ToString());
-					float 						iWidth 		= float.Parse(attributes["w"].ToString());
-					float 						iHeight 	= float.Parse(attributes["h"].ToString());
+					float 						fPosX 		= float.Parse(attributes["x"].ToString());
+					float 						fPosY 		= float.Parse(attributes["y"].ToString());
+					float 						fWidth 		= float.Parse(attributes["w"].ToString());
+					float 						fHeight 	= float.Parse(attributes["h"].ToString());
 					
-					IDictionary 				attributes1 = (IDictionary)((IDictionary)d.Value)["spriteSourceSize"];
+					IDictionary 				spriteSourceSizeAttributes = (IDictionary)((IDictionary)d.Value)["spriteSourceSize"];
 					
-					float 						iPosX1 		= float.Parse(attributes1["x"].ToString());
-					float 						iPosY1 		= float.Parse(attributes1["y"].ToString());
-					float 						iWidth1 	= float.Parse(attributes1["w"].ToString());
-					float 						iHeight1 	= float.Parse(attributes1["h"].ToString());
+					float 						fSourcePosX 		= float.Parse(spriteSourceSizeAttributes["x"].ToString());
+					float 						fSourcePosY 		= float.Parse(spriteSourceSizeAttributes["y"].ToString());
+					float 						fSourceWidth 	= float.Parse(spriteSourceSizeAttributes["w"].ToString());
+					float 						fSourceHeight 	= float.Parse(spriteSourceSizeAttributes["h"].ToString());
 					
 					bool 						bTrimmed 	= (bool)((IDictionary)d.Value)["trimmed"];				//Se l'immagine è ritagliata
 					
 					Vector2						vOriginalSize = Vector2.zero;
-					IDictionary 				attributes2	= (IDictionary)((IDictionary)d.Value)["sourceSize"];
-					vOriginalSize.x = float.Parse(attributes2["w"].ToString()) * CM_GUILayouts.ScaleFactor;
-					vOriginalSize.y = float.Parse(attributes2["h"].ToString()) * CM_GUILayouts.ScaleFactor;
+					IDictionary 				sourceSizeAttributes	= (IDictionary)((IDictionary)d.Value)["sourceSize"];
+					vOriginalSize.x = float.Parse(sourceSizeAttributes["w"].ToString()) * CM_GUILayouts.ScaleFactor;
+					vOriginalSize.y = float.Parse(sourceSizeAttributes["h"].ToString()) * CM_GUILayouts.ScaleFactor;
 					
 					TextureInfo					textureInfo	= new TextureInfo();
 					
 					// compensates for Unity's using OpenGL notation with origin at bottom left corner for texture coordinates
 					textureInfo.m_rTextureAtlas = rLocalTexture;
-					textureInfo.m_rectNormalizedFrame = new Rect(iPosX / rLocalTexture.width,
-																 (((float)rLocalTexture.height) - iPosY - iHeight) / rLocalTexture.height,
-																 iWidth / rLocalTexture.width,
-					                           					 iHeight / rLocalTexture.height);
-					textureInfo.m_rectSpriteSourceSize = new Rect(iPosX1 * CM_GUILayouts.ScaleFactor,
-																  iPosY1 * CM_GUILayouts.ScaleFactor,
-					                   							  iWidth1 * CM_GUILayouts.ScaleFactor,
-																  iHeight1 * CM_GUILayouts.ScaleFactor);
+					textureInfo.m_rectNormalizedFrame = new Rect(fPosX / rLocalTexture.width,
+																 (((float)rLocalTexture.height) - fPosY - fHeight) / rLocalTexture.height,
+																 fWidth / rLocalTexture.width,
+					                           					 fHeight / rLocalTexture.height);
+					textureInfo.m_rectSpriteSourceSize = new Rect(fSourcePosX * CM_GUILayouts.ScaleFactor,
+																  fSourcePosY * CM_GUILayouts.ScaleFactor,
+					                   							  fSourceWidth * CM_GUILayouts.ScaleFactor,
+																  fSourceHeight * CM_GUILayouts.ScaleFactor);
 					textureInfo.m_bTrimmed = bTrimmed;
 					textureInfo.m_vOriginalSize = vOriginalSize;
 						
@@ -235,26 +235,26 @@ public class CM_TextureManager
 	public string GetTextureName(CM_Utils.TextureId eTextureId)
 	{
 		string 						retVal 	= string.Empty;
-		MultiPlatformTextures 		tmp;
-		CM_Utils.TextureId 			eTmp 	= eTextureId;
+		MultiPlatformTextures 		multiPlatformTextures;
+		CM_Utils.TextureId 			ePlatformTextureId 	= eTextureId;
 		
-		if ( m_sdictMultiPlatformTextures.TryGetValue(eTextureId, out tmp) )
+		if ( m_sdictMultiPlatformTextures.TryGetValue(eTextureId, out multiPlatformTextures) )
 		{
 			switch( CM_Utils.CurrentPlatformVersion )
 			{
-			case CM_Utils.PlatformSpecific.VERSION_SPEN_SMALL : 	eTmp = tmp.m_eSPen_Small;  break;
-			case CM_Utils.PlatformSpecific.VERSION_SPEN_LARGE : 	eTmp = tmp.m_eSPen_Large;  break;
-			case CM_Utils.PlatformSpecific.VERSION_TOUCH_SMALL : 	eTmp = tmp.m_eTouch_Small;  break;
-			case CM_Utils.PlatformSpecific.VERSION_TOUCH_MEDIUM : 	eTmp = tmp.m_eTouch_Medium;  break;
-			case CM_Utils.PlatformSpecific.VERSION_TOUCH_LARGE : 	eTmp = tmp.m_eTouch_Large;  break;
+			case CM_Utils.PlatformSpecific.VERSION_SPEN_SMALL : 	ePlatformTextureId = multiPlatformTextures.m_eSPen_Small;  break;
+			case CM_Utils.PlatformSpecific.VERSION_SPEN_LARGE : 	ePlatformTextureId = multiPlatformTextures.m_eSPen_Large;  break;
+			case CM_Utils.PlatformSpecific.VERSION_TOUCH_SMALL : 	ePlatformTextureId = multiPlatformTextures.m_eTouch_Small;  break;
+			case CM_Utils.PlatformSpecific.VERSION_TOUCH_MEDIUM : 	ePlatformTextureId = multiPlatformTextures.m_eTouch_Medium;  break;
+			case CM_Utils.PlatformSpecific.VERSION_TOUCH_LARGE : 	ePlatformTextureId = multiPlatformTextures.m_eTouch_Large;  break;
 			case CM_Utils.PlatformSpecific.VERSION_NATIVE :	
-			default : 												eTmp = eTextureId; break;
+			default : 												ePlatformTextureId = eTextureId; break;
 			}
 			
 		}
 		
-		if ( !CM_Utils.m_sdictTextureNames.TryGetValue(eTmp, out retVal) ) {
-			Debug.Log("GetTextureName(" + eTextureId + "): " + eTmp + " non trovato.");
+		if ( !CM_Utils.m_sdictTextureNames.TryGetValue(ePlatformTextureId, out retVal) ) {
+			Debug.Log("GetTextureName(" + eTextureId + "): " + ePlatformTextureId + " non trovato.");
 		}
 		
 		return retVal;

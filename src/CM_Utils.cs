@@ -577,7 +577,7 @@ public class CM_Utils
 	
 	public static readonly float m_fSmellPointZPos = -2f;
 
-	public static readonly string m_strMainTextName = "_MainTex";
+	public static readonly string m_strMainTexName = "_MainTex";
 	public static float m_fRatVSCatBrawlTime = 2.0f;
 	
 	public static readonly PlatformFamily m_ePlatformFamily = PlatformFamily.FAMILY_TOUCH;
@@ -1022,13 +1022,13 @@ public class CM_Utils
 
 	private class TextureAnimationData
 	{
-		public float m_fFrameRate;				// delta time
+		public float m_fFrameTime;				// delta time
 		public Vector2 m_vFrameSize;      		// size in normalized space
 		public int[] m_vFrames;					// mapping
 
-		public TextureAnimationData(float fFrameRate, Vector2 vFrameSize, int[] vFrames)
+		public TextureAnimationData(float fFrameTime, Vector2 vFrameSize, int[] vFrames)
 		{
-			m_fFrameRate = fFrameRate;
+			m_fFrameTime = fFrameTime;
 			m_vFrameSize = vFrameSize;
 			m_vFrames = vFrames;
 		}
@@ -1644,17 +1644,17 @@ public class CM_Utils
 		ArrayList alHitInfo = new ArrayList();
 		RaycastHit[] hits = Physics.RaycastAll(vOrigin, vDirection, fDistance, iLayerMask);
 		
-		bool bOrdered = true;
-		while(bOrdered)
+		bool bSwapped = true;
+		while(bSwapped)
 		{
-			bOrdered = false;
+			bSwapped = false;
 			for( int i = 1; i < hits.Length ; ++i){
             	if (Vector3.Distance(vOrigin, hits[i].point) < Vector3.Distance(vOrigin, hits[i-1].point)){
                 	RaycastHit hitSwitch;
                 	hitSwitch = hits[i-1];
                 	hits[i-1] = hits[i];
                 	hits[i] = hitSwitch;
-                	bOrdered = true;
+                	bSwapped = true;
 	            }
         	}
 		}
@@ -1700,7 +1700,7 @@ public class CM_Utils
 	private static void AddAnimationCurve(Renderer rRenderer, Material rMaterial, AnimationClip rAnimClip, TextureAnimationData rTexAnimData)
 	{
 		//set the size
-		rMaterial.SetTextureScale(m_strMainTextName, rTexAnimData.m_vFrameSize);
+		rMaterial.SetTextureScale(m_strMainTexName, rTexAnimData.m_vFrameSize);
 
 		float fTimePoint = 0f;
 	
@@ -1725,7 +1725,7 @@ public class CM_Utils
 			keyFramesY[iFrame] = new Keyframe(fTimePoint, fTexOffFrameY);
 			keyFramesY[iFrame].inTangent = Mathf.Infinity;
 			
-			fTimePoint += rTexAnimData.m_fFrameRate;
+			fTimePoint += rTexAnimData.m_fFrameTime;
 		}
 
 		// add a last frame for looping
@@ -1739,8 +1739,8 @@ public class CM_Utils
 		AnimationCurve curveX = new AnimationCurve(keyFramesX);
 		AnimationCurve curveY = new AnimationCurve(keyFramesY);
 
-		rAnimClip.SetCurve(rRenderer.gameObject.name, typeof(Material), m_strMainTextName + ".offset.x", curveX);
-		rAnimClip.SetCurve(rRenderer.gameObject.name, typeof(Material), m_strMainTextName + ".offset.y", curveY);
+		rAnimClip.SetCurve(rRenderer.gameObject.name, typeof(Material), m_strMainTexName + ".offset.x", curveX);
+		rAnimClip.SetCurve(rRenderer.gameObject.name, typeof(Material), m_strMainTexName + ".offset.y", curveY);
 	}
 	
 	public static Vector2 GetTextureOffset(Vector2 vFrameSize, int iFrameIndex)
@@ -1774,10 +1774,10 @@ public class CM_Utils
 	{
 		GameObject rGameObject = null;
 		
-		Transform rTransformChild = rRootGameObject.transform;
-		for( int iChildIndex = 0; iChildIndex < rTransformChild.GetChildCount() && !rGameObject; ++iChildIndex )
+		Transform rRootTransform = rRootGameObject.transform;
+		for( int iChildIndex = 0; iChildIndex < rRootTransform.GetChildCount() && !rGameObject; ++iChildIndex )
 		{
-			Transform rTempTransform = rTransformChild.GetChild(iChildIndex);
+			Transform rTempTransform = rRootTransform.GetChild(iChildIndex);
 			if ( rTempTransform.name == strChildName )
 			{
 				rGameObject = rTempTransform.gameObject;
@@ -1801,10 +1801,10 @@ public class CM_Utils
 		}
 		else
 		{
-			Transform rTransformChild = rRootGameObject.transform;
-			for( int iChildIndex = 0; iChildIndex < rTransformChild.GetChildCount() && !rRenderer; ++iChildIndex )
+			Transform rRootTransform = rRootGameObject.transform;
+			for( int iChildIndex = 0; iChildIndex < rRootTransform.GetChildCount() && !rRenderer; ++iChildIndex )
 			{
-				Transform rTempTransform = rTransformChild.GetChild(iChildIndex);
+				Transform rTempTransform = rRootTransform.GetChild(iChildIndex);
 				if ( rTempTransform.renderer != null )
 				{
 					rRenderer = rTempTransform.renderer;
@@ -1941,7 +1941,7 @@ public class CM_Utils
 
 	public static float RefAspectRatio
 	{
-		get { return (float)(CM_GUILayouts.m_fScreenSizeRef.y) / (float)(CM_GUILayouts.m_fScreenSizeRef.x); }
+		get { return (float)(CM_GUILayouts.m_vScreenSizeRef.y) / (float)(CM_GUILayouts.m_vScreenSizeRef.x); }
 	}
 	
 	public static float RefGameAreaAspectRatio

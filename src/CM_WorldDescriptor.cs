@@ -39,7 +39,7 @@ public class CM_WorldDescriptor : CM_LevelObject {
 	}
 
 	public float GridDiagonal {
-		get { return m_vGridDiagonal; }
+		get { return m_fGridDiagonal; }
 	}
 
 	public Vector3 GridWorldPosition {
@@ -72,10 +72,10 @@ public class CM_WorldDescriptor : CM_LevelObject {
 
 	public ArrayList CopyWorldTiles {
 		get {
-			ArrayList i_ewtNode = new ArrayList();
+			ArrayList vExportedTiles = new ArrayList();
 			foreach(CM_WorldTile node in m_vWorldTiles)
-				i_ewtNode.Add(node.m_exportData);
-			return i_ewtNode;
+				vExportedTiles.Add(node.m_exportData);
+			return vExportedTiles;
 		}
 	}
 
@@ -86,7 +86,7 @@ public class CM_WorldDescriptor : CM_LevelObject {
 		base.Awake();
 
 		m_vGridSize = new Vector2(m_iColumnsCount*m_vCellSize.x, m_iRowsCount*m_vCellSize.y);
-		m_vGridDiagonal = Mathf.Sqrt(m_vGridSize.x*m_vGridSize.x+m_vGridSize.y*m_vGridSize.y);
+		m_fGridDiagonal = Mathf.Sqrt(m_vGridSize.x*m_vGridSize.x+m_vGridSize.y*m_vGridSize.y);
 		m_vWorldTiles = new ArrayList((int)(m_iRowsCount*m_iColumnsCount));
 		
 		// Ricavo le tile del mondo a partire dall'albero della scena
@@ -97,10 +97,10 @@ public class CM_WorldDescriptor : CM_LevelObject {
 		// La seguente, dato che si legge l'id della tile sopra, ordina le tile dalla Origine in basso a sinistra.
 		// Per ogni riga della griglia...
 		int iCurTile = 0;
-		bool bIsEmpty = true;
-		while(iCurTile < CellsCount && bIsEmpty) {
+		bool bTileFound = true;
+		while(iCurTile < CellsCount && bTileFound) {
 			// Se trova un elemento allora assumo che anche gli altri siano pieni e si interrompe il ciclo
-			bIsEmpty = false;
+			bTileFound = false;
 			// ...scorro la lista dei figli e quando c'è un figlio che appartiene alla riga corrente lo aggiungo alle tile del mondo
 			for(int i = 0; i < gameObject.transform.childCount; i++) {
 				CM_WorldTile rCell = gameObject.transform.GetChild(i).GetComponent<CM_WorldTile>();
@@ -109,7 +109,7 @@ public class CM_WorldDescriptor : CM_LevelObject {
 					// Aggiungo la cella e interrompo il ciclo per lavorare sulla prossima riga
 					m_vWorldTiles.Add(rCell);
 					iCurTile++;
-					bIsEmpty = true;
+					bTileFound = true;
 					break;
 				}
 			}
@@ -292,5 +292,5 @@ public class CM_WorldDescriptor : CM_LevelObject {
 	private GridType m_eType;
 	private ArrayList m_vWorldTiles;
 	private Vector2 m_vGridSize;
-	private float m_vGridDiagonal;
+	private float m_fGridDiagonal;
 }

@@ -73,12 +73,12 @@ public class CM_WorldSelectionPage : CM_Page
 
     /// Method that draws this page in the OnGUI() method
     ///
-    /// @param  iActualXPos the actual position which should be
+    /// @param  fActualXPos the actual position which should be
     ///         used during the transition between the pages.
     ///
-    public override void PageOnGUI(float iActualXPos)
+    public override void PageOnGUI(float fActualXPos)
     {
-        GUI.BeginGroup(new Rect(iActualXPos, 0, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight));
+        GUI.BeginGroup(new Rect(fActualXPos, 0, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight));
 
         // Draw the world strip
         m_rStripTexture.UpdateAndDrawWithCustomCoords(m_stripRect, new Rect(0.0f, 0.0f, 1.0f, 1.0f), false);

@@ -41,8 +41,8 @@ public class CM_WorldTile : MonoBehaviour
 
 	public void Awake()
 	{
-        string sWall0 = CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_WALL_ENABLE];
-        string sWall1 = CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_WALL_INVISIBLE];
+        string sWallEnableTag = CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_WALL_ENABLE];
+        string sWallInvisibleTag = CM_Utils.m_sdictLabels[CM_Utils.StringLabel.LABEL_TAG_WALL_INVISIBLE];
 
 		/// left-wall
 		GameObject oLeftWall;
@@ -51,7 +51,7 @@ public class CM_WorldTile : MonoBehaviour
 
 		if( oLeftWall != null )
         {
-            if (oLeftWall.tag == sWall0 || oLeftWall.tag == sWall1)
+            if (oLeftWall.tag == sWallEnableTag || oLeftWall.tag == sWallInvisibleTag)
             {
                 m_bLeftWall = true;
             }
@@ -64,7 +64,7 @@ public class CM_WorldTile : MonoBehaviour
 
 		if( oTopWall != null )
 		{
-            if (oTopWall.tag == sWall0 || oTopWall.tag == sWall1)
+            if (oTopWall.tag == sWallEnableTag || oTopWall.tag == sWallInvisibleTag)
             {
                 m_bTopWall = true;
             }
