@@ -74,7 +74,7 @@ public class CM_AndroidJNIBridge
 	
 	public float getY(int pointerIndex)
 	{
-		return (int)m_iScreenHeight - mCurrentActivityObject.Call<float>("getY",pointerIndex);
+		return m_iScreenHeight - mCurrentActivityObject.Call<float>("getY",pointerIndex);
 	}
 
 	public int ScreenWidth

@@ -189,8 +189,7 @@ public class CM_AudioManager
 		m_dictRandomAudioGroups.Add(AudioGroups.GROUP_DOG_BARK, m_svRandom_Dog_Bark);
 
 		// legge lo stato dell'audio dal file
-		bool audioStatus = CM_AppDataManager.Instance().SoundStatus_OnFile;
-		AudioEnabled = audioStatus;
+		AudioEnabled = CM_AppDataManager.Instance().SoundStatus_OnFile;
 		
 		//caricamento clips unity in base ai nomi di file
 		for (CM_Utils.SFXId eId = CM_Utils.SFXId.SFX_LEVEL_BEGIN; eId < CM_Utils.SFXId.SOUNDID_COUNT; ++eId)
@@ -214,8 +213,7 @@ public class CM_AudioManager
 		
 		AudioEnabled = !m_bAudioEnabled;
 		
-		bool audioStatus = !NoRinger && m_bAudioEnabled;
-		AudioListener.volume = (audioStatus ? 1 : 0);
+		AudioListener.volume = (!NoRinger && m_bAudioEnabled ? 1 : 0);
 	}
 	
 	public void DisableAudioStatus()

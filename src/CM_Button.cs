@@ -114,7 +114,7 @@ public class CM_Button : CM_LevelObject
 			m_rUnpressedButton.SetActiveRecursively( true );			
 		}
 			
-		if ( bPressed && ( m_eCurrentInteraction == 0 || m_eCurrentInteraction == InteractionType.INTTYPE_RELEASE ) )
+		if ( bPressed && ( m_eCurrentInteraction == InteractionType.INTTYPE_NONE || m_eCurrentInteraction == InteractionType.INTTYPE_RELEASE ) )
 		{
 			m_eCurrentInteraction = InteractionType.INTTYPE_PRESS;
 			CM_AudioManager.Instance.PlaySoundAtPoint( CM_Utils.SFXId.SFX_BUTTON_PRESSED , transform.position );

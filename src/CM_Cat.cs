@@ -307,9 +307,7 @@ public class CM_Cat : CM_LevelObject
             if(Vector3.Distance(vHitPositionCell, vDogCell) <= 1)
             {
                 Vector2 vCellSize = CM_WorldDescriptor.CellSize;
-                Vector3 vLeftCatPosition       = m_rBadDogObject.transform.position + (m_rBadDogObject.transform.right * vCellSize.x * 2);
-                
-                vNewPosition     = vLeftCatPosition;
+                vNewPosition     = m_rBadDogObject.transform.position + (m_rBadDogObject.transform.right * vCellSize.x * 2);
                 vNewPosition = m_rGameLevel.WorldDescriptor.GetCellCenterWorldPositionFromWorldPosition(vNewPosition);
             }
             else

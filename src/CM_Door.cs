@@ -92,7 +92,7 @@ public class CM_Door : CM_LevelObject
 	
 	private void UpdateIdleState()
 	{
-		if( m_rGameLevel.CurrentState == 1 ){
+		if( m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_PLAY ){
 			CurrentState = (int)m_eInitState;
 		}
 		else if ( m_rMessageHandler.ReceivedMessageWithID( CM_Button.GetMessageId( m_eChannel , true ) ) != null )
@@ -140,7 +140,7 @@ public class CM_Door : CM_LevelObject
 			CurrentState = (int)States.STATE_OPEN;
 		}
 		
-		if( m_rGameLevel.CurrentState == 2 ){
+		if( m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_IDLE ){
 			CurrentState = (int)States.STATE_IDLE;
 		}
 	}
@@ -166,7 +166,7 @@ public class CM_Door : CM_LevelObject
 			CurrentState = (int)States.STATE_CLOSE;
 		}
 		
-		if( m_rGameLevel.CurrentState == 2 ){
+		if( m_rGameLevel.CurrentState == (int)CM_Level.States.STATE_IDLE ){
 			CurrentState = (int)States.STATE_IDLE;
 		}
 	}

@@ -683,8 +683,6 @@ public class CM_GUILayouts
   	/// </summary>
   	public static Vector2 GetAbsolutePosFromScreenCenter( Vector2 v2ToConvert )
   	{
-  		Vector2 v2 = new Vector2( 0.0f, 0.0f );
-  		v2 = new Vector2( ( CM_Utils.ScreenWidth * 0.5f + v2ToConvert.x ), ( CM_Utils.ScreenHeight * 0.5f + v2ToConvert.y ) );
-  		return v2;
+  		return new Vector2( ( CM_Utils.ScreenWidth * 0.5f + v2ToConvert.x ), ( CM_Utils.ScreenHeight * 0.5f + v2ToConvert.y ) );
   	}
 }

@@ -33,7 +33,7 @@ public class CM_GUISmellBar : CM_GUIComponent
         this.m_v2ThirdStarPos = new Vector2(fThirdStarRealXPos, fStarRealYPos);
 
         float fHeightSlop = 1.1f;
-        float fWidthSlop = ((int)CM_Utils.m_ePlatformFamily == (int)CM_Utils.PlatformFamily.FAMILY_TOUCH)? 1.1f:1.0f;
+        float fWidthSlop = (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_TOUCH)? 1.1f:1.0f;
 
         this.m_rectTouchArea.width = this.m_rectBarForeground.width * fWidthSlop;
         this.m_rectTouchArea.height = this.m_rectBarForeground.height * fHeightSlop;

@@ -243,7 +243,7 @@ public class CM_Level : CM_LevelObject
         CM_TextureManager.Instance.LoadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HQ_RGBA);
 
         m_vLevelObjects = new ArrayList();
-        RegisterLevelObject((CM_LevelObject)this);
+        RegisterLevelObject(this);
         m_rMessageHandler = new CM_MessageHandler();
 
         m_rPathManager = this.gameObject.GetComponent<CM_PathManager>();

@@ -165,7 +165,7 @@ public class CM_LevelSelectionPage : CM_Page
 		// Parametri: (	int nName, Type nType, [Optional] int nMessageID,[Optional int nSFX,[Optional] 
 		//				string sHelpLayoutName, [Optional] string sTriggerName, [Optional] string textureName)
 		//
-		m_vPageButtons.Add(new CM_GUIButton(0,
+		m_vPageButtons.Add(new CM_GUIButton((int)MenuButtonsName.NAME_MENU,
 											CM_GUIButton.Type.TYPE_ONRELEASE,
 											(int)MessageID.MSGID_MAINMENU_MAIN,CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,
 	                                        CM_GUILayouts.GUIComponentNames.NAME_MAINMENU_BACK,
@@ -174,7 +174,7 @@ public class CM_LevelSelectionPage : CM_Page
 	                                        )); 
         
         // Prev Page Button
-        m_vPageButtons.Add(new CM_GUIButton(1,
+        m_vPageButtons.Add(new CM_GUIButton((int)MenuButtonsName.NAME_PREVPAGE,
         									CM_GUIButton.Type.TYPE_ONRELEASE,
         										CM_Utils.NONE,
 				                                   	 		CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,
@@ -184,7 +184,7 @@ public class CM_LevelSelectionPage : CM_Page
                                                     		)); 
         
         // Next Page Button
-        m_vPageButtons.Add(new CM_GUIButton(2,
+        m_vPageButtons.Add(new CM_GUIButton((int)MenuButtonsName.NAME_NEXTPAGE,
         									CM_GUIButton.Type.TYPE_ONRELEASE,
         										CM_Utils.NONE,
 				                                 CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED,

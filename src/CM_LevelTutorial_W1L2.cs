@@ -260,10 +260,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 	
 	private void UpdateIntroState()
 	{
-		CM_BaseMessage rMessageStruct = null;
-		
-		rMessageStruct = m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_EDIT_PHASE);
-		if (rMessageStruct != null)
+		if (m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_EDIT_PHASE) != null)
 		{
 			NextState = (int)States.STATE_DRAW_LINE_IMAGE;
 		}
@@ -478,9 +475,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 			}
 		}
 		
-		CM_BaseMessage rMessageStruct = null;
-		rMessageStruct = m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_EDIT_PHASE);
-		if (rMessageStruct != null)
+		if (m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_EDIT_PHASE) != null)
 		{
 			NextState = (int)States.STATE_DRAW_LINE;
 		}
@@ -496,10 +491,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 	
 	private void UpdatePressPlayState()
 	{
-		CM_BaseMessage rMessageStruct = null;
-		
-		rMessageStruct = m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_RUN_PHASE);
-		if (rMessageStruct != null)
+		if (m_rMessageHandler.ReceivedMessageWithID(MessageID.MSGID_GAME_START_RUN_PHASE) != null)
 		{
 			NextState = (int)States.STATE_PLAY;
 		}
@@ -578,7 +570,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 
 	public override void ChangeState()
 	{
-		if (NextState != -1)
+		if (NextState != (int)States.STATE_NONE)
 		{
 			base.ChangeState();
 
@@ -612,7 +604,7 @@ public class CM_LevelTutorial_W1L2 : CM_BaseLevelTutorial
 				break;
 			}
 			
-			NextState = -1;
+			NextState = (int)States.STATE_NONE;
 		}
 	}
 

@@ -42,7 +42,7 @@ public class CM_LoadingScreen : MonoBehaviour
 	{				
 		if ( m_rAsyncOperation != null )
 		{			
-			GUI.depth = 10; // Force this GUI group draw order
+			GUI.depth = (int)CM_Utils.GUIDepth.GUI_LOADING; // Force this GUI group draw order
 			
 			GUI.color			= new Color(0.0f, 0.0f, 0.0f, 1.0f);
 			m_textLoadingScreenBackground.UpdateAndDrawWithCustomCoords(new Rect(m_vLoadingScreenPos.x, m_vLoadingScreenPos.y, CM_Utils.ScreenWidth, CM_Utils.ScreenHeight), new Rect(0.0f, 0.0f, 1.0f, 1.0f), false, true);

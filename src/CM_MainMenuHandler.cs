@@ -105,7 +105,7 @@ public class CM_MainMenuHandler : MonoBehaviour
 		//
 		// Aggiungo le megatexture di sistema per il main menu
 		//
-		if ((int)CM_Utils.m_ePlatformFamily == 0)
+		if (CM_Utils.m_ePlatformFamily == CM_Utils.PlatformFamily.FAMILY_SPEN)
 			CM_TextureManager.Instance.LoadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGB_SPEN);
 			
 		CM_TextureManager.Instance.LoadTexture(CM_Utils.TextureId.TEXTUREID_MEGATEXTURE_HUD_RGBA); // Indipendente dalla piattaforma
@@ -184,7 +184,7 @@ public class CM_MainMenuHandler : MonoBehaviour
 			if(rPage.PageId == startingPage)
 			{
 				// Trovata la pagina corretta la imposto come corrente 
-				m_currentPage = (CM_Page)(rPage);
+				m_currentPage = rPage;
 				m_currentPage.Init();
 				break;
 			}
@@ -213,7 +213,7 @@ public class CM_MainMenuHandler : MonoBehaviour
 	public void OnGUI () 
 	{
 		// Il menu ï¿½ visualizzato in primo piano
-		GUI.depth = 50; // w numero ï¿½ quello consigliato in bibliografia
+		GUI.depth = (int)CM_Utils.GUIDepth.GUI_MAINMENUPAGE; // w numero ï¿½ quello consigliato in bibliografia
 		
 		if(m_bIsTransitioning)
 		{

@@ -99,8 +99,7 @@ public class CM_PanCamera : CM_BaseCamera
 		Ray vRay 						= new Ray( vDesiredTargetPosition, -vCameraForward );
 		float vRaycastDistance 			= 0.0f;
 		vFrontPlane.Raycast( vRay, out vRaycastDistance );
-		Vector3 vCalculatedPosition 	= vDesiredTargetPosition + ( vRay.direction * vRaycastDistance );
-		return vCalculatedPosition;
+		return vDesiredTargetPosition + ( vRay.direction * vRaycastDistance );
 	}
 	
 	private Vector3 AdjustPositionConstraints()

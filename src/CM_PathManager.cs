@@ -869,7 +869,7 @@ public class CM_PathManager : CM_LevelObject
 		        // controlla se la posizione non è fuori dalla mappa
 		        if (m_rGameLevel.WorldDescriptor.CellToVectorIndex(m_rGameLevel.WorldDescriptor.GetCellFromWorldPosition(vPointBPosition)) >= 0)
 		        {
-		            m_rDrawOnWallFeedback = (CM_FeedbackObject)
+		            m_rDrawOnWallFeedback =
 		                m_rGameLevel.FeedbackGenerator.RunFeedback(CM_FeedbackGenerator.FeedbackName.FEED_WARNING, null);
     		        
                     m_rDrawnOnWallSmellPoint = rSmellPoint;

@@ -53,8 +53,7 @@ public class CM_TextureManager
 			
 			if ( (rLocalTexture != null) && (textAsset != null) ) {
 				
-				string 		textAssetText 	= textAsset.text;
-				Hashtable 	hashtable 		= MiniJsonExtensions.hashtableFromJson(textAssetText);
+				Hashtable 	hashtable 		= MiniJsonExtensions.hashtableFromJson(textAsset.text);
 				IDictionary frames 			= (IDictionary)hashtable["frames"];
 				
 				foreach(DictionaryEntry d in frames)

@@ -1941,12 +1941,12 @@ public class CM_Utils
 
 	public static float RefAspectRatio
 	{
-		get { return (float)(CM_GUILayouts.m_vScreenSizeRef.y) / (float)(CM_GUILayouts.m_vScreenSizeRef.x); }
+		get { return CM_GUILayouts.m_vScreenSizeRef.y / CM_GUILayouts.m_vScreenSizeRef.x; }
 	}
 	
 	public static float RefGameAreaAspectRatio
 	{
-		get { return (float)(1.4f); }
+		get { return 1.4f; }
 	}
 	
 	public static CM_Utils.PlatformSpecific CurrentPlatformVersion

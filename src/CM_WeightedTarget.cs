@@ -79,8 +79,7 @@ public class CM_WeightedTarget
             if (m_rStateDict.ContainsKey(m_iCurrentStateName))
             {
                 StateWeightInfo rStateInfo = m_rStateDict[m_iCurrentStateName];
-                float fResultingWeight = rStateInfo.fStateWeight + m_rFloatInterpolator.CurrentValue;
-                return fResultingWeight;
+                return rStateInfo.fStateWeight + m_rFloatInterpolator.CurrentValue;
             }
             else
             {

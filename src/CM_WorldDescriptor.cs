@@ -87,7 +87,7 @@ public class CM_WorldDescriptor : CM_LevelObject {
 
 		m_vGridSize = new Vector2(m_iColumnsCount*m_vCellSize.x, m_iRowsCount*m_vCellSize.y);
 		m_fGridDiagonal = Mathf.Sqrt(m_vGridSize.x*m_vGridSize.x+m_vGridSize.y*m_vGridSize.y);
-		m_vWorldTiles = new ArrayList((int)(m_iRowsCount*m_iColumnsCount));
+		m_vWorldTiles = new ArrayList(m_iRowsCount*m_iColumnsCount);
 		
 		// Ricavo le tile del mondo a partire dall'albero della scena
 		if(UnityEngine.Debug.isDebugBuild && CellsCount != gameObject.transform.childCount) {

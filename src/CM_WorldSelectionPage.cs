@@ -18,16 +18,16 @@ public class CM_WorldSelectionPage : CM_Page
             m_vWorldButtons.Add(new CM_WorldButton(k, CM_GUILayouts.GetScaledComponentPosition(CM_GUILayouts.GUIComponentNames.NAME_WORLDSELECTION_WORLDBUTTON)));
         }
 
-        m_vPageButtons.Add(new CM_GUIButton(0, CM_GUIButton.Type.TYPE_ONRELEASE, 41,
+        m_vPageButtons.Add(new CM_GUIButton((int)MenuButtonsName.NAME_MENU, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MessageID.MSGID_MAINMENU_MAIN,
             CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_MAINMENU_BACK, CM_GUILayouts.GUITriggerNames.TRIGGER_LEVELSELECTION_BACK,
             CM_Utils.TextureId.TEXTUREID_LEVELS_MENU));
 
-        m_vPageButtons.Add(new CM_GUIButton(1, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MenuButtonsName.NAME_NONE, 
+        m_vPageButtons.Add(new CM_GUIButton((int)MenuButtonsName.NAME_PREVPAGE, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MenuButtonsName.NAME_NONE, 
             CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_WORLDSELECTION_PREVPAGE,
             CM_GUILayouts.GUITriggerNames.TRIGGER_LEVELSELECTION_PREVPAGE,
             CM_Utils.TextureId.TEXTUREID_LEVELS_PREVPAGE));
 
-        m_vPageButtons.Add(new CM_GUIButton(2, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MenuButtonsName.NAME_NONE, 
+        m_vPageButtons.Add(new CM_GUIButton((int)MenuButtonsName.NAME_NEXTPAGE, CM_GUIButton.Type.TYPE_ONRELEASE, (int)MenuButtonsName.NAME_NONE, 
             CM_Utils.SFXId.SFX_HUD_BUTTON_PRESSED, CM_GUILayouts.GUIComponentNames.NAME_WORLDSELECTION_NEXTPAGE,
             CM_GUILayouts.GUITriggerNames.TRIGGER_LEVELSELECTION_NEXTPAGE,
             CM_Utils.TextureId.TEXTUREID_LEVELS_NEXTPAGE));
@@ -108,7 +108,7 @@ public class CM_WorldSelectionPage : CM_Page
         {
             // Disable PREV/NEXT page buttons on the first/last world
             if ((button.Name == (int)MenuButtonsName.NAME_PREVPAGE && m_iWorldToShow == 0) ||
-                (button.Name == 2 && m_iWorldToShow == m_iNumOfWorlds - 1))
+                (button.Name == (int)MenuButtonsName.NAME_NEXTPAGE && m_iWorldToShow == m_iNumOfWorlds - 1))
             {
                 // If there is no previous or next world disable the buttons
                 button.CurrentState = CM_GUIComponent.States.STATE_DISABLED;
