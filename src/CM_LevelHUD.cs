@@ -231,7 +231,7 @@ public class CM_LevelHUD : MonoBehaviour
 			m_rMessageHandler.SendMessage(m_rGameLevel.MessageHandler, new CM_BaseMessage( (MessageID) m_pauseButton.MessageId, m_rMessageHandler));
 		}
 
-		// Only available in iphone version
+		// Only available in the S-Pen version
 		if (CM_Utils.m_ePlatformFamily == PlatformFamily.FAMILY_SPEN) {
 			m_snapshotButton.CurrentState	= GetComponentState(NameComponents.NAME_SNAPSHOT);
 			m_snapshotButton.UpdateValue();
@@ -304,7 +304,7 @@ public class CM_LevelHUD : MonoBehaviour
 				}
 			}			
 
-			// Banner feedback for iPhone port when saving a glimpse
+			// Banner feedback for the S-Pen version when saving a snapshot
 			if (CM_Utils.m_ePlatformFamily == PlatformFamily.FAMILY_SPEN) {
 				if (m_rGameLevel.ShouldWaitScreenshot)
 				{

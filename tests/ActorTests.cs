@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// The level actors' jobs from the host's start: cat, dog, button and door, fan, grass, rat (layouts in host/levels).
+/// The level actors from the host's start: cat, dog, button and door, fan, grass, rat (layouts in host/levels).
 public class ActorTests
 {
 	static readonly int FOLLOW = State("STATE_FOLLOW"), WANDER = State("STATE_WANDER"), SEARCH = State("STATE_SEARCH"), BRAWL = State("STATE_BRAWL");

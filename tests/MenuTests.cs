@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// The main menu's jobs, from the host's start: title page, quit prompt, credits, level selection, saved settings.
+/// The main menu from the host's start: title page, quit prompt, credits, level selection, saved settings.
 public class MenuTests
 {
 	// GUI pixels of the buttons, as `screen` prints them (placeholder art is 64×64 at the sprite's centre)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// Jobs 25 (the three tutorial levels) and 26 (pre-level feature cuts), from the host's start.
+/// The three tutorial levels and the pre-level feature cuts, from the host's start.
 public class TutorialTests
 {
 	const string PLAY = "tap 101 1196", SMELLSHIFT = "tap 699 1196", HINT = "tap 400 600";
